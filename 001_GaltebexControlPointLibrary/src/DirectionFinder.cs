@@ -65,6 +65,42 @@ namespace Galtebex.ControlPointLibrary
         public const uint AVG_BASE = 0x01;
         public const uint SWP_BASE = 0x06;
 
+        /// <summary>
+        /// DF unit command numbers. Those the constants above give keep their values; the others
+        /// follow on from them. A calibration bearing b goes out as 33 + b (b up to 206), else as
+        /// 49 + b, and a receiver type as its Receiver.RXTYPE value. ADDR1 + n gives a DF address
+        /// n; BADADDR is the address a DF answers to after DEFAULT until it is given one.
+        /// </summary>
+        public enum DFCommands : uint
+        {
+            AVERAGE1 = AVG_BASE,
+            SWPRATE0 = SWP_BASE,
+            NORMAL = SWP_BASE + 5,
+            PULSE,
+            SYNC,
+            TESTON,
+            TESTOFF,
+            DIMON,
+            DIMOFF,
+            ATTON,
+            ATTOFF,
+            S0,
+            S9,
+            LWBAND,
+            MDBAND,
+            HIBAND,
+            SINGLEDFREQ,
+            SINGLEDFREQP,
+            REQPARAM = GET_DF_PARAMETERS,
+            ADDR1,
+            ENABLE = DF_AUTO_OUT_ON,
+            DISABLE = DF_AUTO_OUT_OFF,
+            AZRANGE = GET_PANEL_SETTINGS,
+            DEFAULT = DF_SET_DEFAULT,
+            RESET = DF_RESET_PROCESSOR,
+            BADADDR = 0,
+        }
+
         public struct DFSettings
         {
             public Averages averages;

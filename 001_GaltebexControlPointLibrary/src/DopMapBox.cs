@@ -37,7 +37,7 @@ namespace Galtebex.ControlPointLibrary
 		private ToolStripMenuItem deleteBeaconMenuItem;
 		private ToolStripMenuItem enableAutoScrollToolStripMenuItem;
 		private ToolStripMenuItem deleteVirtualSiteMenuItem;
-		public MapCoords mapCoords = new MapCoords(0, 0, 512, 512);
+		public MapCoords mapCoords = new MapCoords { left = 0, top = 0, right = 512, bottom = 512 };
 		private ToolTip toolTip1;
 		private ZoomEventHandler zoomInHandler;
 		private ZoomEventHandler zoomOutHandler;
@@ -2049,16 +2049,16 @@ namespace Galtebex.ControlPointLibrary
 
 				switch (OptionsDialog.MobileSitePosition)
 				{
-					case OptionsDialog.SitePosition.AtCenter:
+					case OptionsDialog.SitePosition.SITE_CENTERED:
 						PlacePointInCenterOfTheMap(pointLoc, panelRect);
 						break;
-					case OptionsDialog.SitePosition.ToBeCenteredIfOffScreen:
+					case OptionsDialog.SitePosition.SITE_ON_MAP:
 						PlacePointOnMap(pointLoc, panelRect);
 						break;
-					case OptionsDialog.SitePosition.AtOneThird:
+					case OptionsDialog.SitePosition.SOURCE_CENTERED:
 						PlacePointInCenterOfTheMap(pointLoc, panelRect);
 						break;
-					case OptionsDialog.SitePosition.Nowhere:
+					case OptionsDialog.SitePosition.SOURCE_ON_MAP:
 						PlacePointOnMap(pointLoc, panelRect);
 						break;
 				}

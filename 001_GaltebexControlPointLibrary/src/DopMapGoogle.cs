@@ -246,7 +246,7 @@ namespace Galtebex.ControlPointLibrary
                 {
                     // A down status is only shown for enabled local sites; disabled ones stay
                     // black.
-                    if (s.Status == Site.StatusType.DOWN) // Overrides everything else
+                    if (s.Status == Site.SiteStatus.DOWN) // Overrides everything else
                     {
                         iconFile = iconFileNames[2]; // Red
                     }
@@ -530,7 +530,7 @@ namespace Galtebex.ControlPointLibrary
             // Writes a separate link file that points at the data file. The viewer reloads it when
             // the data changes and when the camera moves.
             using (KmlNetworkLinkGenerator nlg = new KmlNetworkLinkGenerator("SignalTrack", GoogleEarth.GoogleEarthDataFilename, GoogleEarth.GoogleEarthLinkFilename,
-                KmlNetworkLinkGenerator.RefreshMode.ON_CHANGE, 1, KmlNetworkLinkGenerator.ViewRefreshMode.ON_CAMERA_CHANGE, 3))
+                KmlNetworkLinkGenerator.RefreshMode.onChange, 1, KmlNetworkLinkGenerator.ViewRefreshMode.onStop, 3))
             {
                 nlg.GenerateKmlFile();
             }
@@ -549,7 +549,7 @@ namespace Galtebex.ControlPointLibrary
             string headingStr = string.Empty;
             if (site.Enabled)
             {
-                if(site.Status==Site.StatusType.DOWN)
+                if(site.Status==Site.SiteStatus.DOWN)
                     statusStr="Down";
                 else
                 statusStr = "Enabled";

@@ -230,12 +230,13 @@ namespace Galtebex.ControlPointLibrary
             if (todelete.Count > 0)
             {
                 // The timer is stopped while entries are removed so no tick starts in the middle;
-                // TimedOut is set only after the entry has left the list.
+                // TimedOut is set, and CommandTimedOut raised, only after the entry has left the list.
                 this.CommandTimer.Stop();
                 foreach (CommandData cdelete in todelete)
                 {
                     this.CommandList.Remove(cdelete);
                     cdelete.command.TimedOut = true;
+                    cdelete.command.OnCommandTimedOut();
                 }
 
                 this.CommandTimer.Start();

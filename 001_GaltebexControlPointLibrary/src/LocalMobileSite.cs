@@ -49,7 +49,7 @@ namespace Galtebex.ControlPointLibrary
                     {
                         // The heading is cut to whole degrees for the monitoring message, so 271.8
                         // is sent as 271.
-                        NetworkMonitoringMessage msg = NetworkMessages.MakeHeadingMessage(this.Name, (int)value, this.siteNum);
+                        byte[] msg = NetworkMessages.MakeHeadingMessage(this.Name, (int)value, this.siteNum);
                         DFNetworkMonitor.SendNetworkMonitoringMessage(msg);
                     }
                 }

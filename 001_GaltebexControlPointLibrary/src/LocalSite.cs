@@ -403,7 +403,7 @@ namespace Galtebex.ControlPointLibrary
 
 		public virtual void SetDirectionFinderMode(DirectionFinder.Mode dfMode)
 		{
-			if (dfMode == DirectionFinder.Mode.CW)
+			if (dfMode == DirectionFinder.Mode.CONT)
 			{
 				this.SendDFCommand((uint)DirectionFinder.DFCommands.NORMAL);
 			}
@@ -487,13 +487,13 @@ namespace Galtebex.ControlPointLibrary
 			switch (antenna)
 			{
 				
-				case Channel.Antenna.LOW_BAND:
+				case Channel.Antenna.VHF:
 					this.SendDFCommand((uint)DirectionFinder.DFCommands.LWBAND);
 					break;
-				case Channel.Antenna.MID_BAND:
+				case Channel.Antenna.UHF1:
 					this.SendDFCommand((uint)DirectionFinder.DFCommands.MDBAND);
 					break;
-				case Channel.Antenna.HIGH_BAND:
+				case Channel.Antenna.UHF2:
 					this.SendDFCommand((uint)DirectionFinder.DFCommands.HIBAND);
 					break;
 				default:

@@ -84,7 +84,7 @@ namespace Galtebex.ControlPointLibrary
                     if (retVal && NetworkMonitor.IsDialupConnection)
                         MakeAndInstallDialupEventHandlers();
                 }
-                else if (netStatus == NetworkMonitor.CONNECTION_STATUS.DIALING)
+                else if (netStatus == NetworkMonitor.CONNECTION_STATUS.WAITING_FOR_CONNECTION)
                 {
                     MakeAndInstallDialupEventHandlers();
                     DroppedConnectionTimer.Stop();

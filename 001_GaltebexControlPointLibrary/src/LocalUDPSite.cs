@@ -248,7 +248,7 @@ namespace Galtebex.ControlPointLibrary
             if (retVal && Enabled && Status != SiteStatus.CONNECTED && Status != SiteStatus.CONNECTING)
             {
                 NetworkMonitor.CONNECTION_STATUS resp = NetworkMonitor.ConnectToInternet();
-                if (resp == NetworkMonitor.CONNECTION_STATUS.ALREADY_ONLINE)
+                if (resp == NetworkMonitor.CONNECTION_STATUS.CONNECTED)
                 {
                     retVal = MakeNewSocketConnection();
                     if (retVal && NetworkMonitor.IsDialupConnection)
@@ -256,7 +256,7 @@ namespace Galtebex.ControlPointLibrary
                         this.MakeAndInstallDialupEventHandlers();
                     }
                 }
-                else if (resp == NetworkMonitor.CONNECTION_STATUS.CONNECT_CANCELLED)
+                else if (resp == NetworkMonitor.CONNECTION_STATUS.NO_CONNECTION)
                 {
                     //their may or may not have been a connect attempt depending on the monitor state,
                     //so manually make sure there is an event handler

@@ -275,7 +275,7 @@ namespace Galtebex.ControlPointLibrary
 
         public void CalibrateCompass()
         {
-            Serial6002Command cmd;
+            SerialMPTCommand cmd;
 
             if (compassHeading >= 0)
             {
@@ -298,7 +298,7 @@ namespace Galtebex.ControlPointLibrary
             if (calCompassDlg != null)
                 calCompassDlg.Close();
 
-            MessageBox.Show("Compass did not respond to " + (sender as Serial6002Command).Name +
+            MessageBox.Show("Compass did not respond to " + (sender as SerialMPTCommand).Name +
                             " command.\r\n Compass calibration terminated",
                             "Compass Calibration Error");
         }

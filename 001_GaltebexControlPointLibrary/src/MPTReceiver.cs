@@ -1,6 +1,5 @@
 using System;
 using Galtebex;
-using DopComLibrary;
 using Galtebex.Utilities;
 
 namespace Galtebex.ControlPointLibrary
@@ -122,7 +121,7 @@ namespace Galtebex.ControlPointLibrary
 				squelchCommand[0] = (char)(value & 0xff);
 			}
 		}
-		public override DopComLibrary.SerialPollCommand SquelchSetCommand
+		public override SerialPollCommand SquelchSetCommand
 		{
 			get
 			{
@@ -146,7 +145,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand VolSetCommand
+		public override SerialPollCommand VolSetCommand
 		{
 			get
 			{
@@ -162,7 +161,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand FreqGetCommand
+		public override SerialPollCommand FreqGetCommand
 		{
 			get
 			{
@@ -171,13 +170,13 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialRXGetMemoryCommand GetMemoryCommand(uint bank, uint channel)
+		public override SerialRXGetMemoryCommand GetMemoryCommand(uint bank, uint channel)
 		{
 			SerialRXGetMPTMemoryCommand cmd = new SerialRXGetMPTMemoryCommand(bank, channel, rxType, aor5000Version);
 			return cmd;
 		}
 
-		public override DopComLibrary.SerialRXSetMemoryBankCommand GetSetMemoryBankCommand(uint bank)
+		public override SerialRXSetMemoryBankCommand GetSetMemoryBankCommand(uint bank)
 		{
 			SerialRXMPTSetMemoryBankCommand cmd = new SerialRXMPTSetMemoryBankCommand(bank, rxType);
 			return cmd;
@@ -193,7 +192,7 @@ namespace Galtebex.ControlPointLibrary
 			SerialRXMPTStopMemoryScanCommand cmd = new SerialRXMPTStopMemoryScanCommand(rxType);
 			return cmd;
 		}
-		public override DopComLibrary.SerialRXSetMemoryCommand SetMemoryCommand(uint bank, uint channel, string chanName, double frequency)
+		public override SerialRXSetMemoryCommand SetMemoryCommand(uint bank, uint channel, string chanName, double frequency)
 		{
 			// The argument 10 is passed through to the MPT memory command as it stands.
 			SerialRXSetMPTMemoryCommand cmd = new SerialRXSetMPTMemoryCommand(bank, channel, chanName, frequency, 10, rxType, aor5000Version);

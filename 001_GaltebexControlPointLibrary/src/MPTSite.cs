@@ -26,7 +26,7 @@ namespace Galtebex.ControlPointLibrary
         private int dfVolume;
         private System.Windows.Forms.Timer connectionTimer;
 
-        SolvanexComSocket socket;
+        DopComSocket socket;
 
         //  Properties
         public bool RadioModemConnected
@@ -103,7 +103,7 @@ namespace Galtebex.ControlPointLibrary
         /// </summary>
         protected void InitializeMPTSite()
         {
-            socket = new SolvanexComSocket();
+            socket = new DopComSocket();
             socket.Socket.Initialize();
             socket.Socket.OnRead += new EventHandler(Socket_OnRead);
             socket.Socket.Blocking = false;

@@ -29,7 +29,7 @@ namespace Galtebex.ControlPointLibrary
             if (Encryptor.EncryptionEnabled == true)
                 msgBuffer[2] = 15;
             else
-                msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.NCS_TO_MOBILE_TEXT;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToMobileTextMessage;
             msgBuffer[3] = (byte)(msg.Length + 2);
             msgBuffer[4] = (byte)(mobileID);
             msgBuffer[5] = (byte)(msg.Length);

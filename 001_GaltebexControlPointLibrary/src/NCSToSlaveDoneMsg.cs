@@ -35,7 +35,7 @@ namespace Galtebex.ControlPointLibrary
             Byte[] msgBuffer = new Byte[0 + 7];
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
-            msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.SYNC_COMPLETE;
+            msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveMobileSiteDone;
             msgBuffer[3] = 0;
             msgBuffer[4] = 0;
             msgBuffer[5] = 0;

@@ -70,7 +70,7 @@ namespace Galtebex.ControlPointLibrary
             if (Encryptor.EncryptionEnabled == true)
                 msgBuffer[2] = 13;
             else
-                msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.NCS_TO_SLAVE_TEXT;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveTextMessage;
             msgBuffer[3] = (byte)(msg.Length + name.Length + 2);
             msgBuffer[4] = (byte)(name.Length);
             int ptr = 0;

@@ -1,5 +1,5 @@
 using System;
-using Galtebex.NumTextLib;
+using Galtebex.NumTextLibrary;
 using Galtebex.Utilities;
 
 namespace Galtebex.ControlPointLibrary

@@ -1,4 +1,3 @@
-using DopComLibrary;
 using Galtebex.Utilities;
 namespace Galtebex.ControlPointLibrary
 {

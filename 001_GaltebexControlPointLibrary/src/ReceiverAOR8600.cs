@@ -76,7 +76,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand VolSetCommand
+		public override SerialPollCommand VolSetCommand
 		{
 			get
 			{
@@ -84,7 +84,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand SquelchSetCommand
+		public override SerialPollCommand SquelchSetCommand
 		{
 			get
 			{

@@ -1,5 +1,4 @@
 using System;
-using DopComLibrary;
 using Galtebex.Utilities;
 
 namespace Galtebex.ControlPointLibrary
@@ -64,7 +63,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand VolSetCommand
+		public override SerialPollCommand VolSetCommand
 		{
 			get
 			{
@@ -72,7 +71,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand SquelchSetCommand
+		public override SerialPollCommand SquelchSetCommand
 		{
 			get
 			{
@@ -116,7 +115,7 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialRXGetMemoryCommand GetMemoryCommand(uint bank, uint channel)
+		public override SerialRXGetMemoryCommand GetMemoryCommand(uint bank, uint channel)
 		{
 			// AR5001 units get their own memory command classes; any other version falls back to
 			// the ReceiverAOR defaults.
@@ -126,7 +125,7 @@ namespace Galtebex.ControlPointLibrary
 				return base.GetMemoryCommand(bank, channel);
 		}
 
-		public override DopComLibrary.SerialRXSetMemoryCommand SetMemoryCommand(uint bank, uint channel, string chanName, double frequency)
+		public override SerialRXSetMemoryCommand SetMemoryCommand(uint bank, uint channel, string chanName, double frequency)
 		{
 			if (version == SerialRXAORVersionCommand.AORRXVersion.AR5001)
 				return new SerialRXAOR5001DSetMemoryCommand(Address, bank, channel, chanName, frequency);

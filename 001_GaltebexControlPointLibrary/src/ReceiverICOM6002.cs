@@ -1,4 +1,4 @@
-using Galtebex.NumTextLib;
+using Galtebex.NumTextLibrary;
 
 
 namespace Galtebex.ControlPointLibrary

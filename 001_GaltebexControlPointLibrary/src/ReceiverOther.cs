@@ -1,4 +1,3 @@
-using DopComLibrary;
 using Galtebex.Utilities;
 
 namespace Galtebex.ControlPointLibrary
@@ -40,14 +39,14 @@ namespace Galtebex.ControlPointLibrary
 			}
 		}
 
-		public override DopComLibrary.SerialPollCommand FreqGetCommand
+		public override SerialPollCommand FreqGetCommand
 		{
 			get
 			{
 				return null;
 			}
 		}
-		public override DopComLibrary.SerialRXSetFrequencyCommand FreqSetCommand
+		public override SerialRXSetFrequencyCommand FreqSetCommand
 		{
 			get
 			{

@@ -1,5 +1,4 @@
 using System;
-using DopComLibrary;
 using Galtebex.Utilities;
 using Galtebex.PCR1500;
 

@@ -43,7 +43,7 @@ namespace Galtebex.ControlPointLibrary
             byte[] msgBuffer = new byte[s.Name.Length + 7];   // 3 framing bytes, 2 CRC bytes, length byte, cmd byte
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
-            msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.DISCONNECT;
+            msgBuffer[2] = (byte)RemoteMessageID.RemoteDisconnect;
             msgBuffer[3] = (byte)s.Name.Length;
             // add the site name
             int ptr = 0;

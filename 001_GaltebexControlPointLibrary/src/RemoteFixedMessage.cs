@@ -78,7 +78,7 @@ namespace Galtebex.ControlPointLibrary
             if (Encryptor.EncryptionEnabled == true)
                 msgBuffer[2] = 6;
             else
-                msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.FIXED_SITE_DATA;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveFixedSiteDataMessage;
             msgBuffer[3] = (byte)(s.Name.Length + 13);
 
             // add the site location

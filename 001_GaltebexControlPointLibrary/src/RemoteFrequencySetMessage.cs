@@ -39,7 +39,7 @@ namespace Galtebex.ControlPointLibrary
             byte[] msgBuffer = new byte[4 + 7];     // 3 framing chars, length char, message type char, 4 frequency bytes, CRC x 2
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
-            msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.FORCED_FREQUENCY_SET;
+            msgBuffer[2] = (byte)RemoteMessageID.RemSetFreq;
             msgBuffer[3] = (byte)(4);
             frequency = (int)Math.Round(freq * 1e6, MidpointRounding.AwayFromZero);
             msgBuffer[4] = (byte)(frequency & 0xFF);

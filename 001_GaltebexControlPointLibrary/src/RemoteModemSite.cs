@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Serial;
 using GPSTimeSynchronizer = Galtebex.GPSTime.GPSTimeSynchronizer;
 
 namespace Galtebex.ControlPointLibrary

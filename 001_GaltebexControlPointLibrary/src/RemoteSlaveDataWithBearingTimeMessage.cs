@@ -86,7 +86,7 @@ namespace Galtebex.ControlPointLibrary
             byte[] msgBuffer = new byte[OptionsDialog.SlaveName.Length + s.Name.Length + 23 + 7 + 2];   // 25 data + CRC + 2 characters for username + repeater name + framing
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
-            msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.MOBILE_SLAVE_DATA;
+            msgBuffer[2] = (byte)RemoteMessageID.RemoteFixedDataWithBearingTime;
             msgBuffer[3] = (byte)(OptionsDialog.SlaveName.Length + s.Name.Length + 23 + 2);
             if (hd < 0)
             {

@@ -45,7 +45,7 @@ namespace Galtebex.ControlPointLibrary
             byte[] msgBuffer = new byte[s.Name.Length + 4 + 7];     // 3 framing chars, length char, message type char, 4 frequency bytes, CRC x 2, site name
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
-            msgBuffer[2] = (byte)GENERIC_MESSAGE_TYPES.FREQ_CHANGE_REQUEST;
+            msgBuffer[2] = (byte)RemoteMessageID.RemRequestFreqChange;
             msgBuffer[3] = (byte)(s.Name.Length + 4);
             frequency = (int)Math.Round(freq * 1e6, MidpointRounding.AwayFromZero);
             int ptr = 4;

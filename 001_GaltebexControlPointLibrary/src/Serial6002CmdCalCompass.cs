@@ -5,7 +5,6 @@ using Galtebex.SerialLibrary;
 using System.Windows.Forms;
 using Galtebex.NetworkMonitoring;
 using Galtebex.Utilities;
-using Galtebex.DirectionFinder;
 
 namespace Galtebex.ControlPointLibrary
 {

@@ -1,5 +1,6 @@
 using System.Linq;
-using Galtebex.DirectionFinder;
+using Averages = Galtebex.ControlPointLibrary.DirectionFinder.Averages;
+using SweepRate = Galtebex.ControlPointLibrary.DirectionFinder.SweepRate;
 
 namespace Galtebex.ControlPointLibrary
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using DopComLibrary;
 using System.Diagnostics;
 using Galtebex.Utilities;
 

@@ -73,7 +73,7 @@ namespace Galtebex.ZenmeLia
 		}
 		#endregion
 
-		public enum IndicatorType { Line, Dot }
+		public enum IndicatorType { Line, Dot, KnobArc }
 
 		private IndicatorType indicator;
 		public IndicatorType Indicator
@@ -151,6 +151,12 @@ namespace Galtebex.ZenmeLia
 					Point point2;
 					CalculateLineEndPoints(out point1, out point2);
 					pe.Graphics.DrawLine(Pens.White, point1, point2);
+					break;
+
+				// An arc along the rim, 30 degrees wide and centred on the value.
+				case IndicatorType.KnobArc:
+					using (Pen p = new Pen(Color.Red, 2))
+						pe.Graphics.DrawArc(p, rect, (float)(-valueAngle - 15), 30);
 					break;
 			}
 			

@@ -68,7 +68,7 @@ namespace Galtebex.ZenmeLia
 
 				double stepWidth = ((double)angleRange)/(maxValue-minValue);
 
-				this.valueAngle = -stepWidth*this.Value+minValueAngle;
+				this.valueAngle = -stepWidth*(this.Value-minValue)+minValueAngle;
 			}
 		}
 		public KnobSetting()

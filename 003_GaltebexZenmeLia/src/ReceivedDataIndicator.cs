@@ -46,19 +46,19 @@ namespace Galtebex.ZenmeLia
         public string LED2Name
         {
             get { return toolTip1.GetToolTip(led2); }
-            set { toolTip1.SetToolTip(led2, value); led1.Visible = true; }
+            set { toolTip1.SetToolTip(led2, value); led2.Visible = true; }
         }
 
         public string LED3Name
         {
             get { return toolTip1.GetToolTip(led3); }
-            set { toolTip1.SetToolTip(led3, value); led1.Visible = true; }
+            set { toolTip1.SetToolTip(led3, value); led3.Visible = true; }
         }
 
         public string LED4Name
         {
             get { return toolTip1.GetToolTip(led4); }
-            set { toolTip1.SetToolTip(led4, value); led1.Visible = true; }
+            set { toolTip1.SetToolTip(led4, value); led4.Visible = true; }
         }
 
 		/// <summary>

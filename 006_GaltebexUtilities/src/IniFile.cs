@@ -60,14 +60,14 @@ namespace Galtebex.Utilities
                 if (!File.Exists(iniFileName))
                 {
                     //We want to strip off the last directory off the path.
-                    int locDir = Application.UserAppDataPath.LastIndexOf('\\');
+                    int locDir = Application.UserAppDataPath.LastIndexOf(Path.DirectorySeparatorChar);
                     int lenDir = Application.UserAppDataPath.Length;
                     // iniPath: Remove last directory
                     string iniPath = Application.UserAppDataPath;
                     // Drops the last folder, so "...\A\B\C" becomes "...\A\B".
                     iniPath = iniPath.Remove(locDir, lenDir - locDir);
                     //Strip off directories until we hit "Galtebex Systems"
-                    locDir = iniPath.LastIndexOf('\\');
+                    locDir = iniPath.LastIndexOf(Path.DirectorySeparatorChar);
                     // Drops one more folder and appends "ControlPoint\", so "...\A\B" becomes
                     // "...\A\ControlPoint\".
                     iniPath = iniPath.Remove(locDir + 1, iniPath.Length - locDir - 1) + "ControlPoint" + @"\";
@@ -86,7 +86,7 @@ namespace Galtebex.Utilities
                     }
                     //Do the same thing again for 3.2 and later where the directory is 
                     //"Galtebex Systems" instead of the product name....
-                    locDir = Application.UserAppDataPath.LastIndexOf('\\');
+                    locDir = Application.UserAppDataPath.LastIndexOf(Path.DirectorySeparatorChar);
                     lenDir = Application.UserAppDataPath.Length;
                     
                     // Second pass looks in sibling folders of the current version folder. It runs
@@ -125,13 +125,13 @@ namespace Galtebex.Utilities
             if (File.Exists(FilePath)) return true;
             //Try older versions.......
             //We want to strip off the last directory off the path.
-            int locDir = Application.UserAppDataPath.LastIndexOf('\\');
+            int locDir = Application.UserAppDataPath.LastIndexOf(Path.DirectorySeparatorChar);
             int lenDir = Application.UserAppDataPath.Length;
             // iniPath: Remove last directory
             string iniPath = Application.UserAppDataPath;
             iniPath = iniPath.Remove(locDir, lenDir - locDir);
             //Strip off directories until we hit "Galtebex Systems"
-            locDir = iniPath.LastIndexOf('\\');
+            locDir = iniPath.LastIndexOf(Path.DirectorySeparatorChar);
             iniPath = iniPath.Remove(locDir + 1, iniPath.Length - locDir - 1) + "ControlPoint" + @"\";
             //iterate through subdirectories
             foreach (string verStr in OldNames)
@@ -143,7 +143,7 @@ namespace Galtebex.Utilities
             }
             //Do the same thing again for 3.2 and later where the directory is 
             //"Galtebex Systems" instead of the product name....
-            locDir = Application.UserAppDataPath.LastIndexOf('\\');
+            locDir = Application.UserAppDataPath.LastIndexOf(Path.DirectorySeparatorChar);
             lenDir = Application.UserAppDataPath.Length;
             string newPath;
             foreach (string verStr in OldNames)

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using GUID = System.Guid;
 
 namespace Galtebex.Utilities
 {
@@ -448,5 +449,29 @@ namespace Galtebex.Utilities
         public string szPhonebook;
         public int dwSubEntry;
         public GUID guidEntry;
+    }
+
+    /// <summary>
+    /// Win32 RASENTRYNAME: one phonebook entry as RasEnumEntries fills it; dwSize must hold the
+    /// structure's size before the call.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+    public struct RasEntryName
+    {
+        public int dwSize;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
+        public string szEntryName;
+        public int dwFlags;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 261)]
+        public string szPhonebookPath;
+    }
+
+    /// <summary>
+    /// Win32 RAS_STATS, only named in the RasGetConnectionStatistics declaration, which nothing
+    /// calls.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal class RasStats
+    {
     }
 }

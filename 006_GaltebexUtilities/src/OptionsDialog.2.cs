@@ -5,9 +5,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Windows.Forms;
 
-using RadioControls;
 using Galtebex.GeoConversion;
-using Utilities;
 
 namespace Galtebex.Utilities
 {
@@ -27,8 +25,8 @@ namespace Galtebex.Utilities
 
             pollingInterval = iniFile.GetIntVal("POLLTIME", 500);
             ipResponseTime = iniFile.GetIntVal("IPTIME", 3000);
-            timeFormat = (TimeFormatEnum)iniFile.GetIntVal("TIMEFORMAT", (int)TimeFormatEnum.HHMMSS);
-            timeZone = (TimeZoneEnum)iniFile.GetIntVal("TIMEZONE", (int)TimeZoneEnum.GMT);
+            timeFormat = (TimeFormatEnum)iniFile.GetIntVal("TIMEFORMAT", (int)TimeFormatEnum.TWENTY_FOUR);
+            timeZone = (TimeZoneEnum)iniFile.GetIntVal("TIMEZONE", (int)TimeZoneEnum.UTC);
             ipConnectTime = iniFile.GetIntVal("IPCONNECTTIME", 5000);
             polledDFResponseTime = iniFile.GetIntVal("DFTIME", 300);
             polledRXResponseTime = iniFile.GetIntVal("RXTIME", 1000);
@@ -75,19 +73,18 @@ namespace Galtebex.Utilities
             loggingEnabled = iniFile.GetBoolVal("LOGFILEEN", false);
             bearingLoggingEnabled = iniFile.GetBoolVal("BEARINGLOGEN", true);
             positionLoggingEnabled = iniFile.GetBoolVal("POSLOGEN", true);
-            // This reads the BEARINGLOGEN key.
-            textMessageLoggingEnabled = iniFile.GetBoolVal("BEARINGLOGEN", true);
-            logFileType = (LogFileTypePref)iniFile.GetIntVal("LOGFILETYPE", (int)LogFileTypePref.COMMA_DELINEATED);
+            textMessageLoggingEnabled = iniFile.GetBoolVal("TEXTLOGEN", true);
+            logFileType = (LogFileTypePref)iniFile.GetIntVal("LOGFILETYPE", (int)LogFileTypePref.DAILY);
             logFileFolder = iniFile.GetStrVal("LOGFILEFOLDER", userFolder + "\\Log");
             errorFileFolder = userFolder + "\\Errors";
             screenCaptureFileFolder = iniFile.GetStrVal("SCRNCAPTURE", userFolder + "\\Screens");
             missionFileFolder = iniFile.GetStrVal("MISSION", userFolder + "\\Missions");
             PlayBackEnabled = iniFile.GetBoolVal("PLAYBKFILEEN", false);
             playBackFileFolder = iniFile.GetStrVal("PLAYBACKFOLDER", userFolder + "\\PLAYBACK");
-            playBackFileType = (LogFileTypePref)iniFile.GetIntVal("PLAYBACKFILETYPE", (int)LogFileTypePref.ELECTRA);
+            playBackFileType = (LogFileTypePref)iniFile.GetIntVal("PLAYBACKFILETYPE", (int)LogFileTypePref.RUN);
 
             remoteTimeOut = iniFile.GetIntVal("REMTIMEOUT", 60);
-            slaveConnectionType = (SlaveConnectionType)iniFile.GetIntVal("SLAVETYPE", (int)SlaveConnectionType.DIRECTCONNECT);
+            slaveConnectionType = (SlaveConnectionType)iniFile.GetIntVal("SLAVETYPE", (int)SlaveConnectionType.DIRECT);
             slaveConnectionEnabled = iniFile.GetBoolVal("SLAVEENABLED", false);
             slaveCOMPort = iniFile.GetStrVal("SLAVEPORT", "NONE");
             slaveIPPort = iniFile.GetIntVal("SLAVEIPPORT", 2102);
@@ -117,6 +114,8 @@ namespace Galtebex.Utilities
             networkIPPort = iniFile.GetIntVal("NETWORKIPPORT", 2103);
             networkMonitoringEnabled = iniFile.GetBoolVal("NETWORKMONENABLED", false);
             priorityChannelTime = iniFile.GetIntVal("PRIORITYTIME", 30);
+            systemSyncTime = iniFile.GetIntVal("SYNCTIME", 500);
+            localBlankingTimerInterval = iniFile.GetIntVal("BLANKTIME", 1000);
 
             //administrator options
             adminOptionEnabled = iniFile.GetStrVal("AEPD", "").Length > 0;
@@ -186,8 +185,8 @@ namespace Galtebex.Utilities
             {
                 // Direct access uses a COM port. Any other type uses an IP address and port
                 // instead.
-                mobileDFType = (MobileDFType)iniFile.GetIntVal("MOBILEDFTYPE", (int)MobileDFType.DIRECTACCESS);
-                if (mobileDFType == MobileDFType.DIRECTACCESS)
+                mobileDFType = (MobileDFType)iniFile.GetIntVal("MOBILEDFTYPE", (int)MobileDFType.DDF6002);
+                if (mobileDFType == MobileDFType.DDF6002)
                 {
                     mobileCOMPort = iniFile.GetStrVal("MOBILECOMPORT", "COM1");
                 }
@@ -197,7 +196,7 @@ namespace Galtebex.Utilities
                     mobileMPTIPAddress = iniFile.GetStrVal("MOBILEMPTIPADDRESS", "10.0.0.100");
                 }
             }
-            mobileSitePosition = (SitePosition)iniFile.GetIntVal("SITEPOSITION", (int)SitePosition.Top);
+            mobileSitePosition = (SitePosition)iniFile.GetIntVal("SITEPOSITION", (int)SitePosition.SITE_ON_MAP);
             autoScrollEnabled = iniFile.GetBoolVal("AUTOSCROLL", false);
             mobileSlaveID = iniFile.GetIntVal("MSLAVEID", 1);
 
@@ -245,7 +244,7 @@ namespace Galtebex.Utilities
             {
                 RemoveCOMPort(s);
             }
-            if (configuredAsMobile && mobileDFType == MobileDFType.DIRECTACCESS)
+            if (configuredAsMobile && mobileDFType == MobileDFType.DDF6002)
             {
                 RemoveCOMPort(mobileCOMPort);
             }
@@ -1443,7 +1442,7 @@ namespace Galtebex.Utilities
         {
             get
             {
-                if ((adminOptions & AdministratorOptions.DFEdit) > 0 && adminOptionEnabled && !PasswordEntryForm.PasswordEntered)
+                if ((adminOptions & AdministratorOptions.DFSettings) > 0 && adminOptionEnabled && !PasswordEntryForm.PasswordEntered)
                 {
                     PasswordEntryForm passwordEntry = new PasswordEntryForm(GetAdminPassword());
                     return (passwordEntry.ShowDialog() == DialogResult.OK);
@@ -1456,7 +1455,7 @@ namespace Galtebex.Utilities
         {
             get
             {
-                if ((adminOptions & AdministratorOptions.MapsMenus) > 0 && adminOptionEnabled && !PasswordEntryForm.PasswordEntered)
+                if ((adminOptions & AdministratorOptions.MapMenu) > 0 && adminOptionEnabled && !PasswordEntryForm.PasswordEntered)
                 {
                     PasswordEntryForm passwordEntry = new PasswordEntryForm(GetAdminPassword());
                     return (passwordEntry.ShowDialog() == DialogResult.OK);

@@ -535,7 +535,7 @@ namespace Galtebex.Utilities
                      }
                   }
                   // Checked boxes already own a port, so they are subtracted from the free count.
-                  int availablePorts = this.AvailableCOMPorts.Length - usedPortCount;
+                  int availablePorts = AvailableCOMPorts.Length - usedPortCount;
                   foreach (CheckBox cb in enCheckBoxes)
                   {
                      if (!cb.Checked)
@@ -567,7 +567,7 @@ namespace Galtebex.Utilities
                if (slaveSelectCheckBox.Checked)
                   if (!slaveRadioModemBtn.Checked)
                   {
-                     if (this.AvailableCOMPorts.Length == 0)
+                     if (AvailableCOMPorts.Length == 0)
                         slaveRadioModemBtn.Enabled = false;
                   }
 
@@ -722,8 +722,8 @@ namespace Galtebex.Utilities
          folderDialog.SelectedPath = screenCaptureFileFolder;
          if(folderDialog.ShowDialog() == DialogResult.OK)
          {
-            this.screenCaptureFileFolder = folderDialog.SelectedPath;
-            this.screenFolderBox.Text = this.screenCaptureFileFolder;      
+            screenCaptureFileFolder = folderDialog.SelectedPath;
+            this.screenFolderBox.Text = screenCaptureFileFolder;      
          }
          folderDialog.Dispose();
       }

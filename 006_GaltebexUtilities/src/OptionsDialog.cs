@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using Galtebex.NetworkMessaging;
-using Galtebex.GPSTimeSynchronizer;
-using GPSTimeSynchronizer.GPSClock;
 #region INITIALIZATION
 
 namespace Galtebex.Utilities
@@ -128,6 +126,8 @@ namespace Galtebex.Utilities
 
 
             ini.SetVal("PRIORITYTIME", priorityChannelTime);
+            ini.SetVal("SYNCTIME", systemSyncTime);
+            ini.SetVal("BLANKTIME", localBlankingTimerInterval);
             
             //Save Admin stuff
             ini.SetVal("AEOW", (int)adminOptions);
@@ -141,7 +141,7 @@ namespace Galtebex.Utilities
             // input type. Keys that are not written keep whatever the file already holds.
             if (configuredAsMobile)
             {
-                if (mobileDFType == MobileDFType.VIA_COM_PORT)
+                if (mobileDFType == MobileDFType.DDF6002)
                 {
                     ini.SetVal("MOBILECOMPORT", mobileCOMPort);
                 }
@@ -164,7 +164,7 @@ namespace Galtebex.Utilities
             ini.SetVal("MSITESIZE", mobileSiteSize);
             ini.SetVal("MRECEIVER", mobileReceiver);
             ini.SetVal("MICOMRECEIVERID", mobileICOMReceiverID);
-            ini.SetVal("COMPASSDIABLED", compassDisabled);
+            ini.SetVal("COMPASSDISABLED", compassDisabled);
 
             ini.SetVal("CENTERBDISP", centerBearingDisplayOnSite);
             ini.SetVal("BEARDISPBRIGHT", bearingDisplayBrightness);
@@ -332,7 +332,7 @@ namespace Galtebex.Utilities
             // controls.
             if (configuredAsMobile)
             {
-                if (mobileDFType == MobileDFType.VIA_COM_PORT)
+                if (mobileDFType == MobileDFType.DDF6002)
                 {
                     // If the selected item is not a string, "as" yields null, and null is what
                     // gets stored.
@@ -516,7 +516,7 @@ namespace Galtebex.Utilities
 
             // In COM mode the IP fields are hidden, the SR2200 choice is hidden, and the other
             // receiver button moves into its slot.
-            if (mobileDFType == MobileDFType.VIA_COM_PORT)
+            if (mobileDFType == MobileDFType.DDF6002)
             {
                 mobileCOMPortComboBox.Show();
                 mobileCOMPortComboBox.Items.Add(mobileCOMPort);

@@ -548,13 +548,13 @@ namespace Galtebex.Utilities
         private static int radioModemSlotTime;
 
         /// <summary>
-        /// Like every static reference field here (strings, lists, arrays and currentIniFile), this
-        /// is null until some code assigns it, and dereferencing it before then throws
-        /// NullReferenceException.
+        /// Starts empty, as do availableCOMPorts, missionFileName and mobileSiteColorIndices, because
+        /// callers read them before LoadOptions runs. The other static reference fields stay null
+        /// until assigned.
         /// </summary>
-        private static System.Collections.Generic.List<string> remoteEnabledCOMPorts;
+        private static System.Collections.Generic.List<string> remoteEnabledCOMPorts = new System.Collections.Generic.List<string>();
 
-        private static System.Collections.Generic.List<string> availableCOMPorts;
+        private static System.Collections.Generic.List<string> availableCOMPorts = new System.Collections.Generic.List<string>();
 
         private static bool remoteIPServerEnabled;
 
@@ -626,7 +626,7 @@ namespace Galtebex.Utilities
 
         private static string missionFileFolder;
 
-        private static string missionFileName;
+        private static string missionFileName = "";
 
         private static IniFile currentIniFile;
 
@@ -689,7 +689,7 @@ namespace Galtebex.Utilities
 
         private static System.Drawing.Color[] mobileSiteColors;
 
-        private static int[] mobileSiteColorIndices;
+        private static int[] mobileSiteColorIndices = new int[maxMobileSites];
 
         private static int mobileBeaconColorIndex;
 

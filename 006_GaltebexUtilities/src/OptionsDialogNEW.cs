@@ -14,149 +14,12 @@ namespace Galtebex.Utilities
     public partial class OptionsDialog : Form
     {
         // Static Properties and methods-------------------------
-        // Data Collection Options
-        public static int pollingInterval;
-        public static int ipResponseTime;
-        public static int ipConnectTime;
-        public static int polledDFResponseTime;
-        public static int polledRXResponseTime;
-        public static int numberOfBearingLinesToDisplay;
-        public static int numberOfEstimatedPositionsToDisplay;
-        public static int mobileBleedTime;
-
-        // Bearing Options
-        public static bool displayMinutes;
-
-        // Display Options
-        public static int systemSyncTime;
-        public static Color estimateColor;
-        public static Color updatedEstimateColor;
-        public static Color averageEstimateColor;
-        public static Color virtualSiteColor;
-
-        // Radio Modem Format
-        public static double radioModemFrequency;
-        public static int radioModemPollingInterval;
-        public static bool radioModemEnabled;
-        public static int radioModemSlotTime;
-
-        public static ArrayList remoteEnabledCOMPorts = new ArrayList();
-
-        // TCP/IP Server - defaults to not-enabled and port 2102
-        public static int tcpServerPort;
-        public static bool tcpServerEnabled;
-        public static bool remoteIPServerEnabled;
-
-        // UDP/IP Server - defaults to not-enabled and port 2103
-        public static int udpServerPort;
-        public static bool udpServerEnabled;
-
-        // Time Zone & Time Format Options
-        public static TimeFormatEnum timeFormat;
-        public static TimeZoneEnum timeZone;
-
+        // The settings fields are in OptionsDialogClass.cs; these few are only here.
         public static DateTime earthSyncTime = DateTime.UtcNow;
-
-        // Logging Setup Options
-        public static LogFileTypePref logFileType;
-        public static bool loggingEnabled;
-        public static bool textMessageLoggingEnabled;
-        public static bool bearingLoggingEnabled;
-        public static bool positionLoggingEnabled;
-        public static string logFileFolder;
-
-        //Screen Capture Setup Options
-        public static string screenCaptureFileFolder;
-        // Error File
-        public static string errorFileFolder;
-
-        //Playback Setup Options
-        public static LogFileTypePref playBackFileType;
-        public static bool playBackEnabled;
-        public static string playBackFileFolder;
-
-        // Remote Timeout Option
-        public static int remoteTimeOut;
-
-        // Slave / Master Settings
-        public static bool slaveConnectionEnabled;
-        public static SlaveConnectionType slaveConnectionType;
-        public static string slaveCOMPort;
-        public static string slaveIPAddress;
-        public static int slaveIPPort;
-        public static bool slaveURLEnabled;
-        public static string slaveURL;
-        public static string slavePhoneNumber;
-        public static string slaveSetupString;
-        public static string slaveName;
-
-        // Network address and port
         public static string networkAddress;
-        public static int networkIPPort;
-        public static double networkFrequency;
-
         public static Color siteColor;
-        public static bool holdBearing;
-        public static bool holdAverageEstimate;
-        public static TimeSpan bearingHoldTime;
-        public static TimeSpan averageEstimateHoldTime;
-        public static bool showMGRS;
-        public static int mgrsPrecision;
-        public static bool allowRemoteFrequencySetting;
-        public static int scanMonitorTime;
-        public static int scanLingerTime;
-        public static int scanDwellTime;
-        public static bool scanEnabled;
-        public static bool scanDwellEnabled;
-        public static int playSoundTimeout;
-        public static int playSoundInterval;
-        public static bool playSoundEnabled;
-        public static string playSoundFilename;
-        public static bool networkMonitoringEnabled;
-        public static int priorityChannelTime; // in seconds
-
         public static int explicitUserLevels;
-
-        public static bool adminOptionEnabled;
-
-        public static AdministratorOptions adminOptions;
-
-        /// <summary>
-        /// These are bit flags, so several can be stored together in adminOptions. Each value is a
-        /// distinct power of two, starting at 16. All is the OR of the seven flags, 2032 in total,
-        /// and None is 0. A new option needs its own unused power of two, or it will overlap an
-        /// existing one.
-        /// </summary>
-        public enum AdministratorOptions
-        {
-            CalibrateDF = 16,
-            TimeOptions = 32,
-            DisplayOptions = 64,
-            LoggingOptions = 128,
-            ScanOptions = 256,
-            RemoteOptions = 512,
-            AlertOptions = 1024,
-            None = 0,
-            All = AdministratorOptions.CalibrateDF | AdministratorOptions.TimeOptions | AdministratorOptions.DisplayOptions | AdministratorOptions.LoggingOptions | AdministratorOptions.ScanOptions | AdministratorOptions.RemoteOptions | AdministratorOptions.AlertOptions
-        }
-
-        // mobile settings dependent on computer hardware
-        public static int mobileSiteSize;
-        public static bool configuredAsMobile;
-        public static bool compassDisabled;
-        public static int mobileSlaveID;
-        public static string mobileCOMPort;
         public static int mobileSiteNumber;
-        public static int mobileMPTIPPort;
-        public static string mobileMPTIPAddress;
-        public static int mobileICOMReceiverID;
-        public static int mobileReceiver;
-        public static int[] mobileSiteColorIndices = new int[10];
-        public static int mobileFixedSiteColorIndex;
-        public static int mobileBeaconColorIndex;
-        public static SitePosition mobileSitePosition;
-        public static bool autoScrollEnabled;
-        public static bool centerBearingDisplayOnSite;
 
         public static bool AdminCalibrateEnabled
         {
@@ -165,7 +28,7 @@ namespace Galtebex.Utilities
                 // Prompts for the password only when calibration is restricted, restrictions are
                 // on, and no password has been entered yet. In every other case access is granted
                 // without a prompt.
-                if (((int)adminOptions & (int)AdministratorOptions.CalibrateDF) > 0
+                if (((int)adminOptions & (int)AdministratorOptions.SiteCal) > 0
                     && adminOptionEnabled && !PasswordEntryForm.PasswordEntered)
                 {
                     PasswordEntryForm PWdlg = new PasswordEntryForm(GetAdminPassword());
@@ -289,6 +152,7 @@ namespace Galtebex.Utilities
 
             // Screen Options
             systemSyncTime = 500;
+            localBlankingTimerInterval = 1000;
             estimateColor = Color.Black;
             updatedEstimateColor = Color.Blue;
             averageEstimateColor = Color.Magenta;

@@ -37,8 +37,9 @@ namespace Galtebex.GPSTime
         // Syncronization status
         static bool syncedToExternalSource = false;
 
-        // GPS update timer
-        static System.Windows.Forms.Timer gpsUpdateTimer = new System.Windows.Forms.Timer();
+        // GPS update timer. A thread timer, because fixes arrive on the worker thread, which has no
+        // message loop for a Forms timer to tick on.
+        static System.Threading.Timer gpsUpdateTimer = new System.Threading.Timer(delegate { gpsUpdateTimer_Tick(null, EventArgs.Empty); });
 
         // Syncronization update timer
         static System.Windows.Forms.Timer syncUpdateTimer = new System.Windows.Forms.Timer();
@@ -369,138 +370,7 @@ namespace Galtebex.GPSTime
                     {
                         // Read gps data and add it to the buffer
                         int bytesRead = serialPort.Read(gpsData, index, 1024 - index);
-
-                        // Transform the binary data to strings 
-                        // Reason why we use ASCII encoding is because that's the type of data 
-                        // the GPS's output protocol NMEA speaks
-                        String stringValue = Encoding.ASCII.GetString(gpsData);
-
-                        // Check for a valid GPGGA sentence
-
-                        int gpggaPosition = stringValue.IndexOf("GGA");
-                        int lastNewLine = stringValue.LastIndexOf("\r\n");
-
-                        // A sentence is handled only once a line break follows the GGA tag, so the
-                        // fields after it have arrived. Without this check the field lookups below
-                        // could run on a half-received sentence.
-                        if (gpggaPosition >= 0 && lastNewLine > gpggaPosition)
-                        {
-                            // We've found a valid GPS so reset index and clear the buffer
-                            index = 0;
-                            // The buffer is zeroed because the whole 1024 bytes are decoded each
-                            // pass, and stale bytes would otherwise show up as old sentences.
-                            Array.Clear(gpsData, 0, gpsData.Length);
-
-                            // That means that we may have valid GPS data
-                            string[] gpsFields = stringValue.Split(',');
-
-                            // Clear variables
-                            int fieldIndex = -1;
-
-                            // Find the right GPS sentence in the stream (GPGGA?)
-                            while ((!gpsFields[++fieldIndex].Contains("GGA"))) { }
-
-                            // Get the Time Field
-                            String time = gpsFields[++fieldIndex];
-                            // Only a time field of exactly six characters (hhmmss) is parsed; any
-                            // fractional-second form is skipped.
-                            if (time.Length == 6)
-                            {
-                                // Build a date object that represents GPS time
-
-                                int satellites = Convert.ToInt32(gpsFields[fieldIndex + 5]);
-
-                                if (satellites > 0)
-                                {
-                                    // Hour
-                                    int hours = Convert.ToInt32(time.Substring(0, 2));
-
-                                    // Minute
-                                    int minutes = Convert.ToInt32(time.Substring(2, 2));
-
-                                    // Second
-                                    int seconds = Convert.ToInt32(time.Substring(4, 2));
-
-                                    // Calculate the time difference in GPS and local time
-                                    CalculateTimeDifference(hours, minutes, seconds);
-
-                                    // Get the latitude
-                                    string latitudeString = gpsFields[fieldIndex + 1];
-
-                                    // Latitude arrives as ddmm.mmmm. For example, 4807.038 gives
-                                    // 48 degrees plus 7.038/60, which is 48.1173.
-                                    int latitudeDeg = Convert.ToInt32(latitudeString.Substring(0, 2));
-
-                                    latitudeString = latitudeString.Substring(2, latitudeString.Length - 2);
-
-                                    double latitudeMinuteInDegrees = Convert.ToDouble(latitudeString, CultureInfo.InvariantCulture);
-
-                                    double latitude = latitudeDeg + (latitudeMinuteInDegrees / 60);
-
-                                    if (gpsFields[fieldIndex + 2] == "S")
-                                    {
-                                        latitude *= -1;
-                                    }
-
-                                    string longitudeString = gpsFields[fieldIndex + 3];
-
-                                    // Longitude uses three degree digits (dddmm.mmmm). For
-                                    // example, 01131.000 gives 11 degrees plus 31/60, which is
-                                    // 11.5167.
-                                    int longitudeDeg = Convert.ToInt32(longitudeString.Substring(0, 3));
-
-                                    longitudeString = longitudeString.Substring(3, longitudeString.Length - 3);
-
-                                    double longitudeMinuteInDegrees = Convert.ToDouble(longitudeString, CultureInfo.InvariantCulture);
-
-                                    double longitude = longitudeDeg + (longitudeMinuteInDegrees / 60);
-
-                                    if (gpsFields[fieldIndex + 4] == "W")
-                                    {
-                                        longitude *= -1;
-                                    }
-
-                                    // Update GPS location object
-                                    if (location != null)
-                                    {
-                                        // The stored location changes only when both latitude and
-                                        // longitude differ from the stored values; a move along
-                                        // just one axis leaves it as it was.
-                                        if (location.latitude.Value != latitude &&
-                                            location.longitude.Value != longitude)
-                                        {
-                                            // Update the location
-                                            location.latitude.Value = latitude;
-                                            location.longitude.Value = longitude;
-                                        }
-                                    }
-                                    else
-                                    {
-                                        location = new GeographicalLocation(latitude, longitude);
-                                    }
-                                }
-                            }
-                        }
-                        else
-                        {
-                            // No valid GPS, probably a bad stream - so let's see if we can
-                            // find a valid packet in the stream
-
-                            // Increment the index
-                            index += bytesRead;
-
-                            // Some streams don't have the necessary build up sequence
-                            // reset stream if buffer is 1024 bytes (or hit the size of the buffer)
-                            if (index >= gpsData.Length)
-                            {
-                                // We have a stream that doesn't have a build up sequence so reset
-                                // the buffer and get new data
-                                index = 0;
-                                // When a full buffer holds no complete sentence, it is dropped so
-                                // the next read has room.
-                                Array.Clear(gpsData, 0, gpsData.Length);
-                            }
-                        }
+                        ProcessGpsData(gpsData, ref index, bytesRead);
                     }
 
                     // Check for cancel status
@@ -532,6 +402,145 @@ namespace Galtebex.GPSTime
         }
 
         /// <summary>
+        /// Handles the bytesRead bytes just read into gpsData at index. Once a whole GGA sentence is
+        /// in the buffer, the time difference and the location are taken from it and the buffer is
+        /// emptied; otherwise the bytes are kept and index moves past them.
+        /// </summary>
+        internal static void ProcessGpsData(byte[] gpsData, ref int index, int bytesRead)
+        {
+            // Transform the binary data to strings 
+            // Reason why we use ASCII encoding is because that's the type of data 
+            // the GPS's output protocol NMEA speaks
+            String stringValue = Encoding.ASCII.GetString(gpsData);
+
+            // Check for a valid GPGGA sentence
+
+            int gpggaPosition = stringValue.IndexOf("GGA");
+            int lastNewLine = stringValue.LastIndexOf("\r\n");
+
+            // A sentence is handled only once a line break follows the GGA tag, so the
+            // fields after it have arrived. Without this check the field lookups below
+            // could run on a half-received sentence.
+            if (gpggaPosition >= 0 && lastNewLine > gpggaPosition)
+            {
+                // We've found a valid GPS so reset index and clear the buffer
+                index = 0;
+                // The buffer is zeroed because the whole 1024 bytes are decoded each
+                // pass, and stale bytes would otherwise show up as old sentences.
+                Array.Clear(gpsData, 0, gpsData.Length);
+
+                // That means that we may have valid GPS data
+                string[] gpsFields = stringValue.Split(',');
+
+                // Clear variables
+                int fieldIndex = -1;
+
+                // Find the right GPS sentence in the stream (GPGGA?)
+                while ((!gpsFields[++fieldIndex].Contains("GGA"))) { }
+
+                // Get the Time Field
+                String time = gpsFields[++fieldIndex];
+                // The time field is hhmmss, or hhmmss.ss with fractional seconds, which are
+                // dropped.
+                if (time.Length >= 6)
+                {
+                    // Build a date object that represents GPS time
+
+                    int satellites = Convert.ToInt32(gpsFields[fieldIndex + 5]);
+
+                    if (satellites > 0)
+                    {
+                        // Hour
+                        int hours = Convert.ToInt32(time.Substring(0, 2));
+
+                        // Minute
+                        int minutes = Convert.ToInt32(time.Substring(2, 2));
+
+                        // Second
+                        int seconds = Convert.ToInt32(time.Substring(4, 2));
+
+                        // Calculate the time difference in GPS and local time
+                        CalculateTimeDifference(hours, minutes, seconds);
+
+                        // Get the latitude
+                        string latitudeString = gpsFields[fieldIndex + 1];
+
+                        // Latitude arrives as ddmm.mmmm. For example, 4807.038 gives
+                        // 48 degrees plus 7.038/60, which is 48.1173.
+                        int latitudeDeg = Convert.ToInt32(latitudeString.Substring(0, 2));
+
+                        latitudeString = latitudeString.Substring(2, latitudeString.Length - 2);
+
+                        double latitudeMinuteInDegrees = Convert.ToDouble(latitudeString, CultureInfo.InvariantCulture);
+
+                        double latitude = latitudeDeg + (latitudeMinuteInDegrees / 60);
+
+                        if (gpsFields[fieldIndex + 2] == "S")
+                        {
+                            latitude *= -1;
+                        }
+
+                        string longitudeString = gpsFields[fieldIndex + 3];
+
+                        // Longitude uses three degree digits (dddmm.mmmm). For
+                        // example, 01131.000 gives 11 degrees plus 31/60, which is
+                        // 11.5167.
+                        int longitudeDeg = Convert.ToInt32(longitudeString.Substring(0, 3));
+
+                        longitudeString = longitudeString.Substring(3, longitudeString.Length - 3);
+
+                        double longitudeMinuteInDegrees = Convert.ToDouble(longitudeString, CultureInfo.InvariantCulture);
+
+                        double longitude = longitudeDeg + (longitudeMinuteInDegrees / 60);
+
+                        if (gpsFields[fieldIndex + 4] == "W")
+                        {
+                            longitude *= -1;
+                        }
+
+                        // Update GPS location object
+                        if (location != null)
+                        {
+                            // The stored location changes when latitude or longitude
+                            // differs from the stored values.
+                            if (location.latitude.Value != latitude ||
+                                location.longitude.Value != longitude)
+                            {
+                                // Update the location
+                                location.latitude.Value = latitude;
+                                location.longitude.Value = longitude;
+                            }
+                        }
+                        else
+                        {
+                            location = new GeographicalLocation(latitude, longitude);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // No valid GPS, probably a bad stream - so let's see if we can
+                // find a valid packet in the stream
+
+                // Increment the index
+                index += bytesRead;
+
+                // Some streams don't have the necessary build up sequence
+                // reset stream if buffer is 1024 bytes (or hit the size of the buffer)
+                if (index >= gpsData.Length)
+                {
+                    // We have a stream that doesn't have a build up sequence so reset
+                    // the buffer and get new data
+                    index = 0;
+                    // When a full buffer holds no complete sentence, it is dropped so
+                    // the next read has room.
+                    Array.Clear(gpsData, 0, gpsData.Length);
+                }
+            }
+        }
+
+        /// <summary>
         /// Calculate the difference in GPS and loacl time
         /// </summary>
         /// <param name="hour"></param>
@@ -543,7 +552,7 @@ namespace Galtebex.GPSTime
             // difference nor refresh the connection timeout.
             if (!syncedToExternalSource)
             {
-                gpsUpdateTimer.Stop();
+                gpsUpdateTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 // Get the current date and time in UTC which is what we compare to
                 DateTime currentDateTime = DateTime.UtcNow;
@@ -576,14 +585,9 @@ namespace Galtebex.GPSTime
                 // Set GPS update timeout timer
                 // If we don't receive a GPS signal in 10 seconds
                 // set the GPS connected property to false
-                gpsUpdateTimer.Interval = 10000;
-                // Removing the handler before adding it keeps exactly one subscription, since this
-                // runs once per received fix.
-                gpsUpdateTimer.Tick -= new EventHandler(gpsUpdateTimer_Tick);
-                gpsUpdateTimer.Tick += new EventHandler(gpsUpdateTimer_Tick);
                 // Restarting the timer on each fix means gpsConnected only drops after 10 seconds
                 // with no accepted sentence.
-                gpsUpdateTimer.Start();
+                gpsUpdateTimer.Change(10000, Timeout.Infinite);
             }
         }
 

@@ -668,14 +668,14 @@ namespace Galtebex.RemoteControlLibrary
                             {
                                 DataLogger.WriteErrorMesage("Exception", "RemotePollController", "RemotePollWorker_DoWork"); 
                             }
-                            if (recvParseResult != RemoteMessage.RcvStatus.SARIS_RECVING)
+                            if (recvParseResult != RemoteMessage.RcvStatus.RECEIVING)
                             {
                                 break;
                             }
                         } 
                         while (((GPSTimeSynchronizer.Now - workerData.syncStartTime).TotalMilliseconds < workTime));
 
-                        if (recvParseResult == RemoteMessage.RcvStatus.SARIS_RECV_GOOD)
+                        if (recvParseResult == RemoteMessage.RcvStatus.COMPLETE)
                         {
                             COMPort.TerminateReadByte();
                             workerData.message = message;

@@ -466,15 +466,15 @@ namespace Galtebex.ControlPoint
                 DFAddressLabel.Hide();
                 label1.Hide();
             }
-            if (site.df.dfType == DirectionFinder.DFTYPE.EXT_DF)
+            if (site.df.dfType == DirectionFinder.DFTYPE.MPT)
             {
                 // The site does not have a built in DF.  It relies 
                 // on the External DF module
                 dimDispBox.Hide();
                 selfTestBox.Hide();
 
-                // Only the captions change here. The click handlers still send SWEEP_300 through
-                // SWEEP_2400, so picking "250" sends SWEEP_300.
+                // Only the captions change here. The click handlers still send SWP300 through
+                // SWP2400, so picking "250" sends SWP300.
                 swp300.Text = "250";
                 swp600.Text = "500";
                 swp1200.Text = "1000";
@@ -516,38 +516,38 @@ namespace Galtebex.ControlPoint
         {
             switch (site.df.dfSettings.averages)
             {
-                case (DirectionFinder.Averages.AVG_1):
+                case (DirectionFinder.Averages.AVG1):
                     avg1.Checked = true;
                     break;
-                case (DirectionFinder.Averages.AVG_2):
+                case (DirectionFinder.Averages.AVG2):
                     avg2.Checked = true;
                     break;
-                case (DirectionFinder.Averages.AVG_5):
+                case (DirectionFinder.Averages.AVG5):
                     avg5.Checked = true;
                     break;
-                case (DirectionFinder.Averages.AVG_10):
+                case (DirectionFinder.Averages.AVG10):
                     avg10.Checked = true;
                     break;
-                case (DirectionFinder.Averages.AVG_20):
+                case (DirectionFinder.Averages.AVG20):
                     avg20.Checked = true;
                     break;
             }
 
             switch (site.df.dfSettings.sweepRate)
             {
-                case (DirectionFinder.SweepRate.SWEEP_0):
+                case (DirectionFinder.SweepRate.SWP0):
                     swp0.Checked = true;
                     break;
-                case (DirectionFinder.SweepRate.SWEEP_300):
+                case (DirectionFinder.SweepRate.SWP300):
                     swp300.Checked = true;
                     break;
-                case (DirectionFinder.SweepRate.SWEEP_600):
+                case (DirectionFinder.SweepRate.SWP600):
                     swp600.Checked = true;
                     break;
-                case (DirectionFinder.SweepRate.SWEEP_1200):
+                case (DirectionFinder.SweepRate.SWP1200):
                     swp1200.Checked = true;
                     break;
-                case (DirectionFinder.SweepRate.SWEEP_2400):
+                case (DirectionFinder.SweepRate.SWP2400):
                     swp2400.Checked = true;
                     break;
             }
@@ -582,53 +582,53 @@ namespace Galtebex.ControlPoint
 
         private void avg1_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG_1);
+            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG1);
         }
 
         private void avg2_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG_2);
+            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG2);
         }
 
         private void avg5_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG_5);
+            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG5);
         }
 
         private void avg10_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG_10);
+            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG10);
         }
 
         private void avg20_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG_20);
+            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG20);
 
         }
 
         private void swp0_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWEEP_0);
+            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWP0);
         }
 
         private void swp300_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWEEP_300);
+            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWP300);
         }
 
         private void swp600_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWEEP_600);
+            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWP600);
         }
 
         private void swp1200_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWEEP_1200);
+            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWP1200);
         }
 
         private void swp2400_Click(object sender, EventArgs e)
         {
-            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWEEP_2400);
+            site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWP2400);
         }
 
         /// <summary>

@@ -92,8 +92,8 @@ namespace Galtebex.ControlPoint
                 if (allowAdd && siteToAdd.Enabled)
                 {
 
-                    // Only R5000, R2000 and R1000 receivers can be chosen to drive scanning.
-                    if ((siteToAdd.rx.RxType == RECEIVER.R5000) || (siteToAdd.rx.RxType == RECEIVER.R2000) || (siteToAdd.rx.RxType == RECEIVER.R1000))
+                    // Only AOR5000, SR2200 and ICOM receivers, the ones with memory banks, can be chosen to drive scanning.
+                    if ((siteToAdd.rx.RxType == Receiver.RXTYPE.AOR5000) || (siteToAdd.rx.RxType == Receiver.RXTYPE.SR2200) || (siteToAdd.rx.RxType == Receiver.RXTYPE.ICOM))
                     {
                         ToolStripMenuItem tsmi = new ToolStripMenuItem(siteToAdd.Name);
                         tsmi.Tag = siteToAdd;
@@ -240,7 +240,7 @@ namespace Galtebex.ControlPoint
             FreqDisplay.Enabled = false;
             tuneReceiverToolStripMenuItem.Enabled = false;
 
-            if (controlSite.rx.RxType == RECEIVER.R5000)
+            if (controlSite.rx.RxType == Receiver.RXTYPE.AOR5000)
             {
                 // The bank is selected before the scan command is sent, and the pause gives the
                 // receiver time to switch banks. Sending both back to back could start the scan on
@@ -331,7 +331,7 @@ namespace Galtebex.ControlPoint
                 now = DateTime.UtcNow;
             }
 
-            if(OptionsDialog.TimeFormat == OptionsDialog.TimeFormatEnum.Numeric)
+            if(OptionsDialog.TimeFormat == OptionsDialog.TimeFormatEnum.TWENTY_FOUR)
             {
                 timeToolText.Text = now.ToString();
             }
@@ -400,7 +400,7 @@ namespace Galtebex.ControlPoint
                 {
                     switch (NetworkMonitor.ConnectToInternet())
                     {
-                        case NetworkMonitor.CONNECTION_STATUS.NOT_CONNECTED:
+                        case NetworkMonitor.CONNECTION_STATUS.NO_CONNECTION:
                          
                             break;
                         case NetworkMonitor.CONNECTION_STATUS.CONNECTED:
@@ -409,7 +409,7 @@ namespace Galtebex.ControlPoint
                             break;
                         // While the link is still connecting, only the handlers are hooked.
                         // ConnectionSucceeded later opens the sockets.
-                        case NetworkMonitor.CONNECTION_STATUS.CONNECTING:
+                        case NetworkMonitor.CONNECTION_STATUS.WAITING_FOR_CONNECTION:
                             MakeAndInstallDialupEventHandlers();
                             break;
                     }
@@ -516,7 +516,7 @@ namespace Galtebex.ControlPoint
         {
                 // Error 10013 is reported as a port held by another program. Any other error shows
                 // the library's text.
-                if (socket.LastError == 10013)
+                if (socket.LastError == SocketTools.SocketWrench.ErrorCode.WSAEACCES)
                 {
                     MessageBox.Show("IP port " + port.ToString() + " is currently being used by another program.\r\n"
                         + "Try specifying an alternate port number for this server.", "IP Error",

@@ -14,12 +14,6 @@ using Galtebex.TextMessaging;
 using Galtebex.RemoteControlLibrary;
 using Galtebex.Mapping;
 using Galtebex.NetworkMonitoring;
-using GeoConversion;
-using Mapping;
-using Alvas.Audio;
-using LatestSoftwareUpdate;
-using Galtebex.InstanceCheck;
-using Utilities;
 
 namespace Galtebex.ControlPoint
 {
@@ -36,21 +30,21 @@ namespace Galtebex.ControlPoint
             {
                 switch (ls.rx.RxType)
                 {
-                    case Receiver.RXTYPE.ICOM209TYPEsp:
+                    case Receiver.RXTYPE.SR2200:
                         RxMemor = true;
                         RxButton = true;
                         break;
-                    case Receiver.RXTYPE.ICOM209TYPE:
+                    case Receiver.RXTYPE.ICOM:
                         RxMemor = true;
                         RxButton = true;
                         break;
-                    case Receiver.RXTYPE.R75:
+                    case Receiver.RXTYPE.PCR1500:
                         RxButton = true;
                         break;
-                    case Receiver.RXTYPE.AR8200:
+                    case Receiver.RXTYPE.AOR8600:
                         RxButton = true;
                         break;
-                    case Receiver.RXTYPE.Galtebex:
+                    case Receiver.RXTYPE.AOR5000:
                         RxMemor = true;
                         RxButton = true;
                         break;
@@ -98,18 +92,18 @@ namespace Galtebex.ControlPoint
             tuneReceiverToolStripMenuItem.Visible = true;
             switch (rxType)
             {
-                case Receiver.RXTYPE.AR8200:
+                case Receiver.RXTYPE.AOR8600:
 
                     //correct for AR8200
                     rxMemoryDropDownButton.Visible = false;
 
                     break;
-                case Receiver.RXTYPE.R75:
+                case Receiver.RXTYPE.PCR1500:
                     rxMemoryDropDownButton.Visible = false;
                     break;
 
 
-                case Receiver.RXTYPE.None:
+                case Receiver.RXTYPE.OTHER:
                     rxMemoryDropDownButton.Visible = false;
                     receiverButton.Visible = false;
                     tuningStepMenuItem.Visible = false;
@@ -390,13 +384,13 @@ namespace Galtebex.ControlPoint
 
                 switch (OptionsDialog.SlaveConnection)
                 {
-                    case OptionsDialog.SlaveConnectionType.RADIOMODEM:
+                    case OptionsDialog.SlaveConnectionType.RADIO_MODEM:
                         slaveConnect = new SlaveRadioModemConnect(OptionsDialog.SlaveCOMPort,
                             dopData.localSites,dopData.ActiveMobileSite,dopData.ActiveMobileMPTSite);
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_FrequencyChanged);
                         (slaveConnect as SlaveRadioModemConnect).SlaveNCSReceived += new SlaveRadioModemConnect.SlaveNCSReceivedEventHandler(slaveRadioModemNCSReceived);
                         break;
-                    case OptionsDialog.SlaveConnectionType.TCP:
+                    case OptionsDialog.SlaveConnectionType.TCPIP:
                         if (OptionsDialog.ConfiguredAsMobile)
                         {
                             if (dopData.ActiveMobileSite != null)
@@ -411,7 +405,7 @@ namespace Galtebex.ControlPoint
                         (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(NCSMobileSiteDataReceived);
                         (slaveConnect as SlaveDirectConnect).NCSMobileDone += new EventHandler(NCSMobileDone);
                         break;
-                    case OptionsDialog.SlaveConnectionType.UDP:
+                    case OptionsDialog.SlaveConnectionType.UDPIP:
                         if (OptionsDialog.ConfiguredAsMobile)
                         {
                             if (dopData.ActiveMobileSite != null)
@@ -426,13 +420,13 @@ namespace Galtebex.ControlPoint
                         (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(NCSMobileSiteDataReceived);
                         (slaveConnect as SlaveDirectConnect).NCSMobileDone += new EventHandler(NCSMobileDone);
                         break;
-                    case OptionsDialog.SlaveConnectionType.MODEM:
+                    case OptionsDialog.SlaveConnectionType.PHONE:
                         slaveConnect = new SlaveDirectConnectModem(dopData.localSites);
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_FrequencyChanged);
                         (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(slaveCOMInterface_NCSFNCSFixedSiteDataReceived);
                         (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(slaveCOMInterface_NCSFNCSMobileSiteDataReceived);
                         break;
-                    case OptionsDialog.SlaveConnectionType.COM:
+                    case OptionsDialog.SlaveConnectionType.DIRECT:
                         slaveConnect = new SlaveDirectConnectCOM(dopData.localSites);
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_FrequencyChanged);
                         (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(slaveCOMInterface_NCSFNCSFixedSiteDataReceived);

@@ -9,10 +9,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Threading;
 
-using Seagull.DMap;
-using ESRI.ArcGIS.Controls;
 
-using Alvas.Audio;
 
 using Galtebex.Utilities;
 using Galtebex.RemoteControlLibrary;
@@ -21,13 +18,8 @@ using Galtebex.SerialLibrary;
 using Galtebex.ZenmeLia;
 using Galtebex.Mapping;
 using Galtebex.GeoConversion;
-using Galtebex.SocketMessaging;
 using Galtebex.GPSTime;
-using Galtebex.ModemLibrary;
-using Galtebex.GoogleEarthControl;
-using Galtebex.ArcGisControl;
 using System.IO.Ports;
-using Galtebex.WizardBase;
 
 #endregion
 
@@ -629,7 +621,7 @@ namespace Galtebex.ControlPoint
                 {
                     ((LocalCOMSite)dopData.ActiveMobileSite).Port = OptionsDialog.MobileCOMPort;
                 }
-                else if (dopData.ActiveMobileMPTSite.Status == Galtebex.ControlPointLibrary.Site.SiteStatus.Online)
+                else if (dopData.ActiveMobileMPTSite.Status == Galtebex.ControlPointLibrary.Site.SiteStatus.CONNECTED)
                 {
                     // An online MPT site is reconnected only when its address or port actually
                     // changed; an offline one just stores the new values for its next connect.
@@ -953,7 +945,7 @@ namespace Galtebex.ControlPoint
         {
             if (OptionsDialog.ConfiguredAsMobile)
             {
-                if (OptionsDialog.MobileDFKind == OptionsDialog.MobileDFType.DU4)
+                if (OptionsDialog.MobileDFKind == OptionsDialog.MobileDFType.DDF6002)
                 {
 
                     ReceiverControlDialog.AddSite(dopData.ActiveMobileSite );

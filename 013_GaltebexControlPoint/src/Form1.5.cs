@@ -242,11 +242,11 @@ namespace Galtebex.ControlPoint
                 #region change log files if necessary
                 if (OptionsDialog.DataCollectionRunning)
                 {
-                    if (OptionsDialog.LogFileType == OptionsDialog.LogFileTypePref.FrequencyDependent)
+                    if (OptionsDialog.LogFileType == OptionsDialog.LogFileTypePref.FREQUENCY)
                     {
                         DataLogger.CheckAndOpenLogFiles();
                     }
-                    if (OptionsDialog.PlayBackFileType == OptionsDialog.LogFileTypePref.FrequencyDependent)
+                    if (OptionsDialog.PlayBackFileType == OptionsDialog.LogFileTypePref.FREQUENCY)
                     {
                         CheckAndOpenPlaybackFile();
                     }
@@ -265,14 +265,14 @@ namespace Galtebex.ControlPoint
 		{
 			LocalSite mobileSite;
 			Channel.Antenna antenna;
-			// The antenna is chosen by frequency band: below 250 gives A250, 250 up to but not
-			// including 500 gives A450, and 500 or above gives SMA. For example, 300 selects A450.
+			// The antenna is chosen by frequency band: below 250 gives VHF, 250 up to but not
+			// including 500 gives UHF1, and 500 or above gives UHF2. For example, 300 selects UHF1.
 			if (freq < 250)
-				antenna = Channel.Antenna.A250;
+				antenna = Channel.Antenna.VHF;
 			else if (freq < 500)
-				antenna = Channel.Antenna.A450;
+				antenna = Channel.Antenna.UHF1;
 			else
-				antenna = Channel.Antenna.SMA;
+				antenna = Channel.Antenna.UHF2;
 
 			foreach (LocalSite site in dopData.localSites)
 			{
@@ -461,7 +461,7 @@ namespace Galtebex.ControlPoint
 
             foreach (LocalSite site in dopData.localSites)
             {
-                if (site.Status == Galtebex.ControlPointLibrary.Site.SiteStatus.RCV)
+                if (site.Status == Galtebex.ControlPointLibrary.Site.SiteStatus.CONNECTED)
                 {
                     site.Disconnect(true);
                 }
@@ -469,7 +469,7 @@ namespace Galtebex.ControlPoint
                 // A LocalCOMSite that still reports a live status has not finished disconnecting.
                 // The close is cancelled and retried by closeTimer, so the port is not closed
                 // under an active site.
-                if (site is LocalCOMSite && site.Status != Galtebex.ControlPointLibrary.Site.SiteStatus.NORESPONSE && site.Status != Galtebex.ControlPointLibrary.Site.SiteStatus.SEARCHING)
+                if (site is LocalCOMSite && site.Status != Galtebex.ControlPointLibrary.Site.SiteStatus.DISCONNECTED && site.Status != Galtebex.ControlPointLibrary.Site.SiteStatus.DOWN)
                 {
                     e.Cancel = true;
                     break;
@@ -682,7 +682,7 @@ namespace Galtebex.ControlPoint
         public LocalSite MakeANewSite(SiteType type, String name)
         {
             LocalSite newSite;
-            if (type.DirectionFinderType == SiteType.DFType.IONOSPHERIC)
+            if (type.DirectionFinderType == SiteType.DFType.DDF6001)
             {
                 switch (type.CommunicationsType)
                 {

@@ -10,28 +10,8 @@ using Galtebex.ZenmeLia;
 using Galtebex.ControlPointLibrary;
 using Galtebex.Utilities;
 using Galtebex.GPSTime;
-using Galtebex.TCPLibraries;
-using Galtebex.SerialIO;
-using Galtebex.RemoteControl;
 using Galtebex.GeoConversion;
-using Galtebex.MappingIntegration;
 using Galtebex.TextMessaging;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.ADF;
-using ESRI.ArcGIS.ADF.Connection.Local;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Controls;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Analyst3DTools;
-using ESRI.ArcGIS.DataSourcesFile;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.DataSourcesOleDB;
-using Galtebex.DopMapping;
-using Galtebex.Diagnostics;
 
 namespace Galtebex.ControlPoint
 {
@@ -51,7 +31,7 @@ namespace Galtebex.ControlPoint
             // by the year for March 15; single-file mode then appends HHmmss, and both modes read
             // GPSTimeSynchronizer.Now.
             FileName = GPSTimeSynchronizer.Now.Month.ToString("00") + GPSTimeSynchronizer.Now.Day.ToString("00") + GPSTimeSynchronizer.Now.Year.ToString();
-            if (OptionsDialog.PlayBackFileType == OptionsDialog.LogFileTypePref.LogFileSingle)
+            if (OptionsDialog.PlayBackFileType == OptionsDialog.LogFileTypePref.RUN)
             {
                 // single file mode requires full timestamp
                 FileName = FileName + GPSTimeSynchronizer.Now.Hour.ToString("00") + GPSTimeSynchronizer.Now.Minute.ToString("00") + GPSTimeSynchronizer.Now.Second.ToString("00");

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 
 using Galtebex.Utilities;
 using Galtebex.ControlPointLibrary;
-using Galtebex.NetworkMessages;
 using Galtebex.RemoteControlLibrary;
 using Galtebex.NetworkMonitoring;
 using Galtebex.SerialLibrary;
@@ -20,11 +19,8 @@ using Galtebex.Wizards;
 using Galtebex.Mapping;
 using Galtebex.ZenmeLia;
 using Galtebex.TextMessaging;
-using Galtebex.Calc;
 
 using Galtebex.GPSTime;
-using Galtebex.AudioMonitor;
-using GeoConversion;
 using System.Drawing.Imaging;
 
 namespace Galtebex.ControlPoint
@@ -390,7 +386,7 @@ namespace Galtebex.ControlPoint
                 {
                     case 1:
                     {
-                        ConfigurationWizard wiz = new ConfigurationWizard(ConfigurationWizard.CONFIGURATION_TYPE.WIRED);
+                        ConfigurationWizard wiz = new ConfigurationWizard(ConfigurationWizard.CONFIGURATION_TYPE.FIXED);
                         wiz.ShowDialog();
                         wiz.Dispose();
 

@@ -16,33 +16,6 @@ namespace Galtebex.ControlPoint
 {
     public partial class Form1 : System.Windows.Forms.Form
     {
-        #region Class Variables
-
-        private ReceiverControl1 ReceiverControlDialog;
-
-        private EventHandler controlSiteFrequencyReceivedEventHandler;
-        private Galtebex.ControlPointLibrary.ControlSite.FreqRetryer FrequencyRetryer;
-
-        private Galtebex.NetworkMonitoring.DFNetworkMonitor networkMonitor = null;
-
-        private System.Collections.Generic.List<RemoteUDPSite> udpSites;
-
-        private bool remoteRequestingFrequencyChange;
-
-        private FloatingRoseForm roseForm = null;
-
-        private bool runAfterInitialize = false;
-
-        private ToolStripReceivedDataIndicator mobileMessageReceivedIndicator;
-
-        private Galtebex.ZenmeLia.Channel.Antenna currentAntenna;
-
-        private Queue<Galtebex.ControlPointLibrary.SerialCommand> cmdQue = null;
-
-        private Galtebex.ControlPointLibrary.DopDataContainer dopData;
-
-        #endregion
-
         //*********************************************************************
         #region Form1
 
@@ -95,7 +68,7 @@ namespace Galtebex.ControlPoint
             ReceiverControlDialog.IncrementChanged += new EventHandler(ReceiverControlDialog_IncrementChanged);
 
             remoteRequestingFrequencyChange = false;
-            currentAntenna = Channel.Antenna.OFF;
+            currentAntenna = Channel.Antenna.NONE;
             // The CRC tables are built here, before any site is created in Form1_Load, so that
             // site traffic can be checked from its first message.
             CRC.CRCCalculator.InitialzeCRC();
@@ -316,7 +289,7 @@ namespace Galtebex.ControlPoint
         /// </summary>
         private void MakeActiveMobileSite()
         {
-            if (OptionsDialog.MobileDFKind == OptionsDialog.MobileDFType.ADIS)
+            if (OptionsDialog.MobileDFKind == OptionsDialog.MobileDFType.DDF6002)
             {
                 LocalActiveMobileSite adisSite = new LocalActiveMobileSite(this, OptionsDialog.MobileCOMPort);
                 adisSite.CompassDiscovered += new EventHandler(activeMobileSite_CompassDiscovered);

@@ -45,7 +45,7 @@ namespace Galtebex.ControlPoint
                 // blank.
                 switch (mobileSite.rx.RxType)
                 {
-                    case Receiver.RXTYPE.ICM7200:
+                    case Receiver.RXTYPE.ICOM:
                         page2.Text = "ICOM";
                         break;
 
@@ -60,7 +60,7 @@ namespace Galtebex.ControlPoint
                         control2.VolumeEnabled = false;
                         break;
 
-                    case Receiver.RXTYPE.AOR2200:
+                    case Receiver.RXTYPE.SR2200:
                         page2.Text = "AOR SR2200";
                         break;
                 }

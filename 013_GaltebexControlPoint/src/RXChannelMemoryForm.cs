@@ -190,7 +190,7 @@ namespace Galtebex.ControlPoint
             }
 
             // AOR5000 only: a frequency query is sent once the memory read is done.
-            if (controlSite.rx.RxType == Icd.RECEIVER_TYPE.RX_TYPE_AOR5000)
+            if (controlSite.rx.RxType == Receiver.RXTYPE.AOR5000)
             {
                 SerialAORRXGetFrequencyCommand mCmd = new SerialAORRXGetFrequencyCommand(controlSite.ReceiverAddress);
                 controlSite.SendRXCommand(mCmd);
@@ -418,15 +418,15 @@ namespace Galtebex.ControlPoint
                     // Banks with no data, and channels past a column's end, are written as ",,".
                     int nBanks = controlSite.rx.Banks;
                     int nChannelsPerBank = controlSite.rx.ChannelsPerBank;
-                    if (controlSite.rx.RxType == Icd.RECEIVER_TYPE.RX_TYPE_ICOM8500)
+                    if (controlSite.rx.RxType == Receiver.RXTYPE.ICOM)
                     {
                         sw.WriteLine("Receiver,ICOMR8500");
                     }
-                    else if (controlSite.rx.RxType == Icd.RECEIVER_TYPE.RX_TYPE_AOR5000)
+                    else if (controlSite.rx.RxType == Receiver.RXTYPE.AOR5000)
                     {
                         sw.WriteLine("Receiver,AOR5000");
                     }
-                    else if (controlSite.rx.RxType == Icd.RECEIVER_TYPE.RX_TYPE_SR2200)
+                    else if (controlSite.rx.RxType == Receiver.RXTYPE.SR2200)
                     {
                         sw.WriteLine("Receiver,SR2200");
                     }
@@ -505,11 +505,11 @@ namespace Galtebex.ControlPoint
                     string line = sr.ReadLine();
                     // Substring tests against the first line, so "ICOMR8500" matches "R8500". A
                     // first line that names none of the three types is not rejected.
-                    if (line.Contains("R8500") && controlSite.rx.RxType != Icd.RECEIVER_TYPE.RX_TYPE_ICOM8500)
+                    if (line.Contains("R8500") && controlSite.rx.RxType != Receiver.RXTYPE.ICOM)
                         typeError = true;
-                    if (line.Contains("AOR5000") && controlSite.rx.RxType != Icd.RECEIVER_TYPE.RX_TYPE_AOR5000)
+                    if (line.Contains("AOR5000") && controlSite.rx.RxType != Receiver.RXTYPE.AOR5000)
                         typeError = true;
-                    if (line.Contains("SR2200") && controlSite.rx.RxType != Icd.RECEIVER_TYPE.RX_TYPE_SR2200)
+                    if (line.Contains("SR2200") && controlSite.rx.RxType != Receiver.RXTYPE.SR2200)
                         typeError = true;
 
                     if (typeError)

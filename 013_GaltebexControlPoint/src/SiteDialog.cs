@@ -217,7 +217,7 @@ namespace Galtebex.ControlPoint
         {
             // Any type that is not a direction finder always becomes an MPTSite; otherwise the
             // communications type picks the class, and each is built from the site being replaced.
-            if (e.siteType.DirectionFinderType == SiteType.DFType.DIRECTIONFINDER)
+            if (e.siteType.DirectionFinderType == SiteType.DFType.DDF6001)
             {
                 switch(e.siteType.CommunicationsType)
                 {
@@ -343,7 +343,7 @@ namespace Galtebex.ControlPoint
             int i = tabControl1.TabPages.Count;
 
             // always build a DF6001 site.  Convert later if necessary
-            LocalSite ls = owner.MakeANewSite(new SiteType(SiteType.DFType.DF6001, n.siteComType), n.SiteName);
+            LocalSite ls = owner.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, n.siteComType), n.SiteName);
 
             // auto increment ID's not yet used
             while (addr.IndexOf(ls.df.dfAddress.ToString("X")) >= 0)

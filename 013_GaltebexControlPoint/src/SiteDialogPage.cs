@@ -36,23 +36,23 @@ namespace Galtebex.ControlPoint
                 site = value;
                 if (site is PolledSite)
                 {
-                    Type = new SiteType(SiteType.DFType.DF6001, SiteType.ComType.POLLED);
+                    Type = new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.POLLED);
                 }
                 else if (site is LocalModemSite)
                 {
-                    Type = new SiteType(SiteType.DFType.DF6001, SiteType.ComType.MODEM);
+                    Type = new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.MODEM);
                 }
                 else if (site is LocalCOMSite)
                 {
-                    Type = new SiteType(SiteType.DFType.DF6001, SiteType.ComType.LOCALCOM);
+                    Type = new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.LOCALCOM);
                 }
                 else if (site is LocalTCPSite)
                 {
-                    Type = new SiteType(SiteType.DFType.DF6001, SiteType.ComType.TCP);
+                    Type = new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP);
                 }
                 else if (site is LocalUDPSite)
                 {
-                    Type = new SiteType(SiteType.DFType.DF6001, SiteType.ComType.UDP);
+                    Type = new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.UDP);
                 }
                 else if (site is MPTSite)
                 {
@@ -390,7 +390,7 @@ namespace Galtebex.ControlPoint
                     this.rxAddressBox.Enabled = false;  
                     this.rxAddressBox.Show();
                     break;
-                case Receiver.RXTYPE.ICOM8500:
+                case Receiver.RXTYPE.ICOM:
                     this.rxComboBox.SelectedIndex = 2;
                     this.rxAddressBox.Enabled = false;
                     this.rxAddressBox.Show();
@@ -399,11 +399,11 @@ namespace Galtebex.ControlPoint
                     this.rxAddressBox.Hide();
                     this.rxComboBox.SelectedIndex = 3;
                     break;
-                case Receiver.RXTYPE.AORSR2200:
+                case Receiver.RXTYPE.SR2200:
                     this.rxComboBox.SelectedIndex = 4;
                     this.rxAddressBox.Hide();
                     break;
-                case Receiver.RXTYPE.Other:
+                case Receiver.RXTYPE.OTHER:
                     this.rxAddressBox.Hide();
                     this.rxComboBox.SelectedIndex = this.rxComboBox.Items.Count - 1;
                     break;
@@ -464,7 +464,7 @@ namespace Galtebex.ControlPoint
                     break;
                 }
             }
-            if (site.df.dfType == DirectionFinder.DFTYPE.APTSIM)
+            if (site.df.dfType == DirectionFinder.DFTYPE.MPT)
             {
                 if (!foundSR2200)
                 {
@@ -811,7 +811,7 @@ namespace Galtebex.ControlPoint
                     this.label16.Hide ();
                     break;
                 case 2:
-                    this.site.SetReceiver(Receiver.RXTYPE.ICOM8500);
+                    this.site.SetReceiver(Receiver.RXTYPE.ICOM);
                     this.site.ReceiverAddress = site.df.dfAddress + (32);
                     this.rxAddressBox.SelectedItem = this.site.ReceiverAddress;
                     this.rxAddressBox.Hide();
@@ -830,21 +830,21 @@ namespace Galtebex.ControlPoint
                     // Index 4 holds "Other" when CheckForSR2200 has removed the SR2200 entry.
                     if ((this.rxComboBox.SelectedItem as string).Contains("SR2200"))
                     {
-                        this.site.SetReceiver(Receiver.RXTYPE.AORSR2200);
+                        this.site.SetReceiver(Receiver.RXTYPE.SR2200);
                         this.site.ReceiverAddress = (74);
                         this.rxAddressBox.Hide();
                         label16.Hide();
                     }
                     else
                     {
-                        this.site.SetReceiver(Receiver.RXTYPE.Other);
+                        this.site.SetReceiver(Receiver.RXTYPE.OTHER);
                         this.site.ReceiverAddress = (74);
                         this.rxAddressBox.Hide();
                         label16.Hide();
                     }
                     break;
                 case 5: // other
-                        this.site.SetReceiver(Receiver.RXTYPE.Other);
+                        this.site.SetReceiver(Receiver.RXTYPE.OTHER);
                         this.site.ReceiverAddress = (74);
                         this.rxAddressBox.Hide();
                         label16.Hide();

@@ -203,7 +203,7 @@ namespace Galtebex.ControlPoint
           switch (state)
           {
             case 0:     // waiting for message start character
-               if (buf[i] == RemoteMessage.START)				// we have a start
+               if (buf[i] == RemoteMessage.STX)				// we have a start
                   state = 1;
                break;
             case 1:     // waiting for second start character
@@ -229,14 +229,14 @@ namespace Galtebex.ControlPoint
             case 4:     // Take on the characters.  When a complete message has arrived,
                // set a flag, and report we are done collecting message.
                RemoteMessage.RcvStatus receiveStatus = msgReceived.AddByteToRcvBuffer(buf[i]);
-               if (receiveStatus == RemoteMessage.RcvStatus.COMPLETE_MESSAGE)
+               if (receiveStatus == RemoteMessage.RcvStatus.COMPLETE)
                {
                   // DecodeMessage raises Decoded, which runs the handler attached in
                   // MakeRemoteMessage.
                   msgReceived.DecodeMessage();
                   state = 0;
                }
-               else if (receiveStatus == RemoteMessage.RcvStatus.INCOMPLETE_MESSAGE)
+               else if (receiveStatus == RemoteMessage.RcvStatus.ERROR)
                   state = 0;
                break;
             default:
@@ -255,49 +255,35 @@ namespace Galtebex.ControlPoint
 
          switch(remoteID)
          {
-            case RemoteMessage.RemoteMessageID.REMOTE_FREQ_SET_MESSAGE_ID:
+            case RemoteMessage.RemoteMessageID.RemSetFreq:
                r = new RemoteFrequencySetMessage();
                r.Decoded += new EventHandler(remoteFreqSetMsg_Decoded);
                break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_FIXED_SITE_MSG_ID:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveFixedSiteDataMessage:
                r = new NCSToSlaveFixedSiteDataMsg();
                r.Decoded += new EventHandler(ncsFixedSiteMsg_Decoded);
                break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_FIXED_SITE_MSG_BEARING_TIME_ID:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveFixedSiteDataMessageWithBearingTime:
                r = new NCSToSlaveFixedSiteDataWithBearingTimeMsg();
                r.Decoded += new EventHandler(ncsFixedSiteMsg_Decoded);
                break;
-            // Feet-down mobile site data is decoded with the same types and handler as fixed site
-            // data.
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_FEET_DOWN_MOBILE_SITE_MSG_ID:
-               r = new NCSToSlaveFixedSiteDataMsg();
-               r.Decoded += new EventHandler(ncsFixedSiteMsg_Decoded);
-               break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_FEET_DOWN_MOBILE_SITE_MSG_BEARING_TIME_ID:
-               r = new NCSToSlaveFixedSiteDataWithBearingTimeMsg();
-               r.Decoded += new EventHandler(ncsFixedSiteMsg_Decoded);
-               break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_TRX_MOBILE_SITE_MSG_ID:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteDataMessage:
                r = new NCSToSlaveMobileDataMsg();
                r.Decoded += new EventHandler(ncsMobileSiteMsg_Decoded);
                break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_TRX_INCLINIOMETER_MOBILE_SITE_MSG_ID:
-               r = new NCSToSlaveMobileDataMsg();
-               r.Decoded += new EventHandler(ncsMobileSiteMsg_Decoded);
-               break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_SYNC_MSG_ID:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteSync:
                r = new NCSToSlaveSyncMsg();
                r.Decoded += new EventHandler(ncsMobleSyncMsg_Decoded);
                break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_MOBILE_DONE_MSG_ID:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteDone:
                r = new NCSToSlaveDoneMsg();
                r.Decoded += new EventHandler(ncsMobileDone_Decoded);
                break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_FIXED_TEXT_MSG_ID:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveTextMessage:
                r = new NCSToSlaveTextMessage();
                r.Decoded += new EventHandler(ncsText_Decoded);
                break;
-            case RemoteMessage.RemoteMessageID.NCS_TO_SLAVE_MOBILE_TEXT_MSG_ID:
+            case RemoteMessage.RemoteMessageID.NCSToMobileTextMessage:
                r = new NCSToSlaveTextMessage();
                r.Decoded += new EventHandler(ncsText_Decoded);
                break;

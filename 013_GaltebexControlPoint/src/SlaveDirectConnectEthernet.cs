@@ -117,7 +117,7 @@ namespace Galtebex.ControlPoint
                if (ret && NetworkMonitor.IsDialupConnection)
                   MakeAndInstallDialupEventHandlers();
             }
-            else if (status == NetworkMonitor.CONNECTION_STATUS.CONNECTING)
+            else if (status == NetworkMonitor.CONNECTION_STATUS.WAITING_FOR_CONNECTION)
             {
                MakeAndInstallDialupEventHandlers();
                droppedConnectionTimer.Stop();

@@ -167,7 +167,7 @@ namespace Galtebex.Wizards
             }
 
             // The dialog starts in the Maps folder under MyDocuments\CompanyName\ProductName.
-            openFileDialog1.InitialDirectory = FileIO.SpecialDirectories.MyDocuments + "\\" +
+            openFileDialog1.InitialDirectory = Microsoft.VisualBasic.FileIO.SpecialDirectories.MyDocuments + "\\" +
                                                Application.CompanyName + "\\" +
                                                Application.ProductName + "\\Maps";
 

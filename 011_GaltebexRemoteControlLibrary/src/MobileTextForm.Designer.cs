@@ -1,0 +1,88 @@
+namespace Galtebex.RemoteControlLibrary
+{
+    partial class MobileTextForm
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.receivedTextBox = new System.Windows.Forms.TextBox();
+            this.sendTextBox = new System.Windows.Forms.TextBox();
+            this.buttonPanel = new System.Windows.Forms.FlowLayoutPanel();
+            this.allMobilesButton = new System.Windows.Forms.Button();
+            this.buttonPanel.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // receivedTextBox
+            // 
+            this.receivedTextBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.receivedTextBox.Multiline = true;
+            this.receivedTextBox.Name = "receivedTextBox";
+            this.receivedTextBox.ReadOnly = true;
+            this.receivedTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.receivedTextBox.TabIndex = 2;
+            // 
+            // sendTextBox
+            // 
+            this.sendTextBox.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.sendTextBox.Name = "sendTextBox";
+            this.sendTextBox.TabIndex = 0;
+            // 
+            // buttonPanel
+            // 
+            this.buttonPanel.AutoSize = true;
+            this.buttonPanel.Controls.Add(this.allMobilesButton);
+            this.buttonPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.buttonPanel.Name = "buttonPanel";
+            this.buttonPanel.TabIndex = 1;
+            // 
+            // allMobilesButton
+            // 
+            this.allMobilesButton.Name = "allMobilesButton";
+            this.allMobilesButton.Tag = -1;
+            this.allMobilesButton.Text = "All Mobiles";
+            this.allMobilesButton.UseVisualStyleBackColor = true;
+            this.allMobilesButton.Click += new System.EventHandler(this.sendButton_Click);
+            // 
+            // MobileTextForm
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(360, 240);
+            this.Controls.Add(this.receivedTextBox);
+            this.Controls.Add(this.sendTextBox);
+            this.Controls.Add(this.buttonPanel);
+            this.Name = "MobileTextForm";
+            this.Text = "Mobile Text Messages";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MobileTextForm_FormClosing);
+            this.buttonPanel.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private System.Windows.Forms.TextBox receivedTextBox;
+        private System.Windows.Forms.TextBox sendTextBox;
+        private System.Windows.Forms.FlowLayoutPanel buttonPanel;
+        private System.Windows.Forms.Button allMobilesButton;
+    }
+}

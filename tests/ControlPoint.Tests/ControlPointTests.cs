@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Galtebex.ControlPoint;
+using Galtebex.ControlPointLibrary;
+using Galtebex.Utilities;
+using Galtebex.ZenmeLia;
+using Xunit;
+
+namespace ControlPoint.Tests
+{
+    /// <summary>
+    /// The main window, made once as Main makes it and shown, for the tests that need it.
+    /// </summary>
+    public class MainWindowFixture : IDisposable
+    {
+        public Form1 Window;
+
+        public MainWindowFixture()
+        {
+            // With the product ini in place the start is a later one, so no New Mission dialog opens.
+            string ini = Application.UserAppDataPath + "\\" + Application.ProductName;
+            if (!File.Exists(ini))
+                File.WriteAllText(ini, "");
+            Window = new Form1(new string[0]);
+            Window.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            Window.Close();
+            Window.Dispose();
+        }
+    }
+
+    public class MainWindowTests : IClassFixture<MainWindowFixture>
+    {
+        private readonly Form1 window;
+
+        public MainWindowTests(MainWindowFixture fixture)
+        {
+            window = fixture.Window;
+        }
+
+        [Fact]
+        public void MainWindowOpensWithItsMenusToolStripAndMapBox()
+        {
+            Assert.Equal(new[] { "&File", "&View", "&Maps", "&Analysis", "&Setup", "&Help" },
+                window.MainMenuStrip.Items.Cast<ToolStripItem>().Where(i => i.Available).Select(i => i.Text));
+            ToolStrip toolStrip = (ToolStrip)window.Controls["toolStrip1"];
+            Assert.IsType<ToolStripNumericUpdown>(toolStrip.Items[5]);
+            Panel mapPanel = window.Controls.OfType<Panel>().Single();
+            Assert.IsType<DopMapBox>(mapPanel.Controls[0]);
+        }
+
+        [Fact]
+        public void NewSiteIsMadeOfTheKindItsTypeNames()
+        {
+            LocalSite tcpSite = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "DF TCP");
+            LocalSite mptSite = window.MakeANewSite(new SiteType(SiteType.DFType.MPT, SiteType.ComType.TCP), "MPT");
+            try
+            {
+                Assert.IsType<LocalTCPSite>(tcpSite);
+                Assert.IsType<MPTSite>(mptSite);
+            }
+            finally
+            {
+                window.RemoveLocalSite(tcpSite);
+                window.RemoveLocalSite(mptSite);
+            }
+        }
+    }
+
+    public class ControlPointTests
+    {
+        [Fact]
+        public void ReceiverWindowSavesTheTunedFrequencyAsAChannelAndOnlyHidesOnClose()
+        {
+            using (ReceiverControl1 receiver = new ReceiverControl1())
+            {
+                Channel saved = null;
+                receiver.ChannelSaved += (s, e) => saved = e.channel;
+                receiver.Show();
+                receiver.FrequencyDisplay = 146.52;
+                receiver.Controls.OfType<TextBox>().Single().Text = "Net A";
+                receiver.Controls.OfType<Button>().Single(b => b.Text == "Save Channel").PerformClick();
+                Assert.Equal("Net A", saved.Name);
+                Assert.Equal(146.52, saved.Frequency);
+
+                receiver.Close();
+                Assert.False(receiver.IsDisposed);
+                Assert.False(receiver.Visible);
+            }
+        }
+
+        private static PlaybackRecord Record(string site, DateTime time, int bearing)
+        {
+            PlaybackRecord p = new PlaybackRecord();
+            p.recordTime = time;
+            p.siteType = "Galtebex.ControlPointLibrary.LocalSite";
+            p.siteName = site;
+            p.bearing = bearing;
+            return p;
+        }
+
+        [Fact]
+        public void PlaybackStepHandsOnTheRecordsOfTheNextTime()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "playback-" + Guid.NewGuid().ToString("N") + ".pck");
+            DateTime start = new DateTime(2026, 3, 15, 14, 30, 5);
+            Assert.True(Playback.CreatePlaybackFile(file, FileMode.CreateNew, FileAccess.Write));
+            Playback.WritePlaybackFileHeader(new FixedSitePlaybackRecord[0]);
+            Playback.LogPlaybackRecord(Record("North", start, 10));
+            Playback.LogPlaybackRecord(Record("South", start, 20));
+            Playback.LogPlaybackRecord(Record("North", start.AddSeconds(5), 30));
+            Playback.ClosePlaybackFile();
+            Assert.True(Playback.OpenPlaybackFilePlayback(file));
+            try
+            {
+                using (PlaybackControlDlg dialog = new PlaybackControlDlg())
+                {
+                    List<PlaybackEventArg> updates = new List<PlaybackEventArg>();
+                    dialog.PlaybackRecordUpdate += (s, e) => updates.Add(e);
+                    dialog.Show();
+                    Button step = dialog.Controls.OfType<Button>().Single(b => b.Text == "Step");
+                    step.PerformClick();
+                    step.PerformClick();
+
+                    Assert.Equal(start, updates[0].time);
+                    Assert.Equal(new[] { 10, 20 }, updates[0].playBackRecords.Select(p => p.bearing));
+                    Assert.Equal(start.AddSeconds(5), updates[1].time);
+                    Assert.Equal(new[] { 30 }, updates[1].playBackRecords.Select(p => p.bearing));
+                }
+            }
+            finally
+            {
+                Playback.StopPlayback();
+                File.Delete(file);
+            }
+        }
+    }
+}
