@@ -70,6 +70,8 @@ namespace Galtebex.ControlPointLibrary
         /// follow on from them. A calibration bearing b goes out as 33 + b (b up to 206), else as
         /// 49 + b, and a receiver type as its Receiver.RXTYPE value. ADDR1 + n gives a DF address
         /// n; BADADDR is the address a DF answers to after DEFAULT until it is given one.
+        /// SINGLEDFREQ (16, which LocalUDPSite sends once a DF answers) is acknowledged and the
+        /// bearing follows as the DF's own output does; SINGLEDFREQP is answered with the bearing.
         /// </summary>
         public enum DFCommands : uint
         {
@@ -80,6 +82,8 @@ namespace Galtebex.ControlPointLibrary
             SYNC,
             TESTON,
             TESTOFF,
+            SINGLEDFREQ,
+            SINGLEDFREQP,
             DIMON,
             DIMOFF,
             ATTON,
@@ -89,8 +93,6 @@ namespace Galtebex.ControlPointLibrary
             LWBAND,
             MDBAND,
             HIBAND,
-            SINGLEDFREQ,
-            SINGLEDFREQP,
             REQPARAM = GET_DF_PARAMETERS,
             ADDR1,
             ENABLE = DF_AUTO_OUT_ON,

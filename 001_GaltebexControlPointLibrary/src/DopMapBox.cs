@@ -1078,6 +1078,8 @@ namespace Galtebex.ControlPointLibrary
 				// The bounds are read and the stream is closed before the image is opened, so the
 				// bounds are in place before the transform is computed from the new image size.
 				this.Image = Image.FromFile(mapName);
+				// Mono's PictureBox does not take the image's size in AutoSize mode by itself.
+				this.Size = this.Image.Size;
 				CalcTransformParams();
 				CalculateAllBearingDisplayProperties();
 				CalculateScreenLocationOfEstimates();

@@ -77,6 +77,7 @@ namespace Galtebex.ControlPointLibrary
 		/// </summary>
 		public SerialPollCommand(uint cmd, uint address)
 		{
+			Name = cmd.ToString();
 			rcvLength = 6;
 			timeOut = (uint)Utilities.OptionsDialog.PolledDFResponseTime;
 			MakeTxCmd(cmd, address);

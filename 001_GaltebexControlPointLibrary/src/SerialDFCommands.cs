@@ -3,15 +3,14 @@ using System;
 namespace Galtebex.ControlPointLibrary
 {
 	/// <summary>
-	/// A DF unit command that the unit acknowledges with FE FE E0 address FB FD; Name is set by
-	/// the sender where it means something to the operator.
+	/// A DF unit command that the unit acknowledges with FE FE E0 address FB FD; Name is the
+	/// command number unless the sender gives it one.
 	/// </summary>
 	public class SerialPlainJaneCommand : SerialPollCommand
 	{
 		public SerialPlainJaneCommand(uint cmd, uint address)
 			: base(cmd, address)
 		{
-			Name = "DF";
 		}
 
 		public override bool Decode(byte[] buffer)
@@ -149,8 +148,8 @@ namespace Galtebex.ControlPointLibrary
 
 	/// <summary>
 	/// Polls the DF for a bearing. The reply, which the DF also sends on its own while its auto
-	/// output is on, is FE FE E0 address 1A bearing(2 BCD bytes, 0..359) sMeter(0..9) valid FD;
-	/// valid is 1 when the bearing is good.
+	/// output is on, is FE FE E0 address SINGLEDFREQP bearing(2 BCD bytes, 0..359) sMeter(0..9)
+	/// valid FD; valid is 1 when the bearing is good.
 	/// </summary>
 	public class SerialPollingCommand : SerialPollCommand
 	{

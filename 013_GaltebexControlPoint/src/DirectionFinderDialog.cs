@@ -47,6 +47,7 @@ namespace Galtebex.ControlPoint
                         site.SendDFCommand(0x3af);
                     }
                     this.tabControl1.TabPages[num].Controls.Add(page);
+                    this.tabControl1.TabPages[num].Tag = site;
                     num++;
                 }
             }
@@ -62,6 +63,7 @@ namespace Galtebex.ControlPoint
                     this.mobileSite.SendDFCommand(0x3e5);
                 }
                 this.tabControl1.TabPages[num].Controls.Add(page2);
+                this.tabControl1.TabPages[num].Tag = this.mobileSite;
                 // The page is subscribed before Connect, so panel updates that arrive once
                 // connected reach it.
                 this.mobileSite.Connect();
@@ -77,24 +79,27 @@ namespace Galtebex.ControlPoint
                     this.mobileMPTSite.SendDFCommand(0x3e5);
                 }
                 this.tabControl1.TabPages[num].Controls.Add(page3);
+                this.tabControl1.TabPages[num].Tag = this.mobileMPTSite;
                 this.mobileMPTSite.Connect();
                 num++;
             }
         }
 
         /// <summary>
-        /// The selected tab index picks the local site that gets both commands.
+        /// The selected tab's site gets the commands: a fixed site both, a mobile site the first.
+        /// Disabled sites have no tab, so the tab is known by the site in its Tag, not by index.
         /// </summary>
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this.tabControl1.SelectedIndex < this.tabControl1.TabPages.Count)
+            LocalSite site = this.tabControl1.SelectedTab.Tag as LocalSite;
+            if (this.LocalSites.IndexOf(site) >= 0)
             {
-                this.LocalSites[this.tabControl1.SelectedIndex].SendDFCommand(0x3e5);
-                this.LocalSites[this.tabControl1.SelectedIndex].SendDFCommand(0x3af);
+                site.SendDFCommand(0x3e5);
+                site.SendDFCommand(0x3af);
             }
-            else
+            else if (site != null)
             {
-                this.mobileSite.SendDFCommand(0x3e5);
+                site.SendDFCommand(0x3e5);
             }
         }
 

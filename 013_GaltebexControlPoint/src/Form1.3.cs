@@ -350,7 +350,7 @@ namespace Galtebex.ControlPoint
                 // An immediate sync tick is forced only if polling is enabled and collection is
                 // already running, so the first poll does not wait a full interval.
                 if (remotePollController.EnableRemotePolling(dopData.radioModemSites) &&
-                    runButton.Pressed)
+                    runButton.Checked)
                     remotePollController_SyncTimerTick(this, new EventArgs());
 
 

@@ -434,7 +434,7 @@ namespace Galtebex.ControlPoint
             // mapsToolStripMenuItem (rebuilt from the mission's MAP section on load)
             // 
             this.mapsToolStripMenuItem.Name = "mapsToolStripMenuItem";
-            this.mapsToolStripMenuItem.Text = "&Maps";
+            this.mapsToolStripMenuItem.Text = "Maps";
             this.mapBuilderToolStipMenuItem.Name = "mapBuilderToolStipMenuItem";
             this.mapBuilderToolStipMenuItem.Text = "Map &Builder...";
             this.mapBuilderToolStipMenuItem.Click += new System.EventHandler(this.mapBuilderToolStripMenuItem_Click);
@@ -655,6 +655,9 @@ namespace Galtebex.ControlPoint
             this.calibrationToolStripLabel.Name = "calibrationToolStripLabel";
             this.calibrationToolStripLabel.Visible = false;
             this.mgrsToolText.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
+            // Not auto-sized: its Paint handler widens it to fit the text.
+            this.mgrsToolText.AutoSize = false;
+            this.mgrsToolText.Size = new System.Drawing.Size(120, 22);
             this.mgrsToolText.Name = "mgrsToolText";
             this.mgrsToolText.Visible = false;
             this.mgrsToolText.Paint += new System.Windows.Forms.PaintEventHandler(this.mgrsToolText_Paint);
@@ -662,6 +665,9 @@ namespace Galtebex.ControlPoint
             this.separator.Name = "separator";
             this.separator.Visible = false;
             this.latLongToolText.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
+            // Not auto-sized: its Paint handler widens it to fit the text.
+            this.latLongToolText.AutoSize = false;
+            this.latLongToolText.Size = new System.Drawing.Size(150, 22);
             this.latLongToolText.Name = "latLongToolText";
             this.latLongToolText.Paint += new System.Windows.Forms.PaintEventHandler(this.latLongToolText_Paint);
             this.toolStripSeparator10.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;

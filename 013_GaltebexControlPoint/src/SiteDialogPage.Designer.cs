@@ -107,9 +107,9 @@ namespace Galtebex.ControlPoint
             this.rxComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.rxComboBox.FormattingEnabled = true;
             this.rxComboBox.Items.AddRange(new object[] {
-            "ICOM 8500",
             "AOR 5000",
             "AOR 8600",
+            "ICOM 8500",
             "PCR1500",
             "AOR SR2200",
             "Other"});

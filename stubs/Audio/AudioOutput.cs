@@ -8,7 +8,7 @@ namespace Audio
         private long bytesPlayed;
 
         /// <summary>
-        /// The number of audio bytes handed to the device since it was opened.
+        /// The number of audio bytes handed to the device.
         /// </summary>
         public long BytesPlayed
         {

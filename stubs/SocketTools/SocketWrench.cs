@@ -594,6 +594,9 @@ namespace SocketTools
             catch (ObjectDisposedException)
             {
             }
+            catch (ThreadAbortException)
+            {
+            }
             catch (Exception ex)
             {
                 if (socket != s)

@@ -201,6 +201,38 @@ namespace ControlPoint.Tests
             Assert.Equal(new byte[] { 0xFE, 0xFE, 0x4A, 0xE0, 0x05, 0x00, 0x00, 0x52, 0x46, 0x01, 0xFD }, rx.FreqSetCommand.txCmd);
         }
 
+        /// <summary>A direct-connected site whose commands only wait for their replies.</summary>
+        private class WaitingSite : LocalDirectConnectedSite
+        {
+            public void Wait(SerialCommand cmd)
+            {
+                CommandList.Add(new CommandData(cmd));
+            }
+        }
+
+        [Fact]
+        public void UnansweredCommandTimesOutOnce()
+        {
+            UtilitiesTests.NewMission();
+            OptionsDialog.LoadOptions();
+            WaitingSite site = new WaitingSite();
+            SerialPlainJaneCommand cmd = new SerialPlainJaneCommand((uint)DirectionFinder.DFCommands.RESET, 1);
+            cmd.timeOut = 50;
+            int timeOuts = 0;
+            cmd.CommandTimedOut += delegate { timeOuts++; };
+            site.Wait(cmd);
+
+            DateTime end = DateTime.Now.AddMilliseconds(600);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+
+            Assert.True(cmd.TimedOut);
+            Assert.Equal(1, timeOuts);
+        }
+
         [Theory]
         [InlineData("")]
         [InlineData("0123456789ABCDEF")]

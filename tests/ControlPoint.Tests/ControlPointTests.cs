@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
 using Galtebex.ControlPoint;
 using Galtebex.ControlPointLibrary;
 using Galtebex.Utilities;
 using Galtebex.ZenmeLia;
+using Audio;
 using Xunit;
 
 namespace ControlPoint.Tests
@@ -36,6 +40,7 @@ namespace ControlPoint.Tests
         }
     }
 
+    [Collection("OptionsDialog")]
     public class MainWindowTests : IClassFixture<MainWindowFixture>
     {
         private readonly Form1 window;
@@ -48,7 +53,7 @@ namespace ControlPoint.Tests
         [Fact]
         public void MainWindowOpensWithItsMenusToolStripAndMapBox()
         {
-            Assert.Equal(new[] { "&File", "&View", "&Maps", "&Analysis", "&Setup", "&Help" },
+            Assert.Equal(new[] { "&File", "&View", "Maps", "&Analysis", "&Setup", "&Help" },
                 window.MainMenuStrip.Items.Cast<ToolStripItem>().Where(i => i.Available).Select(i => i.Text));
             ToolStrip toolStrip = (ToolStrip)window.Controls["toolStrip1"];
             Assert.IsType<ToolStripNumericUpdown>(toolStrip.Items[5]);
@@ -72,8 +77,65 @@ namespace ControlPoint.Tests
                 window.RemoveLocalSite(mptSite);
             }
         }
+        [Fact]
+        public void SiteWithAMemoryBankReceiverJoinsTheControlSiteMenu()
+        {
+            LocalSite site = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "Scanner");
+            try
+            {
+                site.Enabled = true;
+                site.SetReceiver(Receiver.RXTYPE.AOR5000);
+                ToolStrip toolStrip = (ToolStrip)window.Controls["toolStrip1"];
+                ToolStripDropDownButton rxMemory = (ToolStripDropDownButton)toolStrip.Items["rxMemoryDropDownButton"];
+                ToolStripMenuItem controlSite = (ToolStripMenuItem)rxMemory.DropDownItems["controlSiteToolStripMenuItem"];
+                Assert.Equal(new[] { "Scanner", "None" }, controlSite.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            }
+            finally
+            {
+                window.RemoveLocalSite(site);
+            }
+        }
+
+        [Fact]
+        public void AudioMonitorPlaysTheAudioOfItsCheckedSitesWhileMonitoring()
+        {
+            using (AudioMonitorForm monitor = new AudioMonitorForm())
+            {
+                MPTSite site = (MPTSite)window.MakeANewSite(new SiteType(SiteType.DFType.MPT, SiteType.ComType.TCP), "Audio");
+                site.IpAddress = "127.0.0.1";
+                monitor.AddSite(site);
+                UdpClient probe = new UdpClient(0);
+                monitor.IPPort = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+                probe.Close();
+                UdpClient siteAudio = new UdpClient(0);
+                AudioOutput soundCard = (AudioOutput)typeof(AudioMonitorForm)
+                    .GetField("audioOutput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monitor);
+                monitor.StartAudioMonitoring();
+                try
+                {
+                    IPEndPoint monitorPort = new IPEndPoint(IPAddress.Loopback, monitor.IPPort);
+                    siteAudio.Send(new byte[160], 160, monitorPort);
+                    for (int i = 0; i < 50 && soundCard.BytesPlayed < 160; i++)
+                        System.Threading.Thread.Sleep(20);
+                    Assert.Equal(160, soundCard.BytesPlayed);
+
+                    // Unchecking the site mutes it.
+                    monitor.Controls.OfType<CheckedListBox>().Single().SetItemChecked(0, false);
+                    siteAudio.Send(new byte[160], 160, monitorPort);
+                    System.Threading.Thread.Sleep(200);
+                    Assert.Equal(160, soundCard.BytesPlayed);
+                }
+                finally
+                {
+                    monitor.StopAudioMonitoring();
+                    siteAudio.Close();
+                    window.RemoveLocalSite(site);
+                }
+            }
+        }
     }
 
+    [Collection("OptionsDialog")]
     public class ControlPointTests
     {
         [Fact]
