@@ -80,7 +80,11 @@ namespace ControlPoint.Tests
         [Fact]
         public void SiteWithAMemoryBankReceiverJoinsTheControlSiteMenu()
         {
-            LocalSite site = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "Scanner");
+            // A DF unit to connect to: with none there, the enable ends in the modal TCP Error dialog.
+            TcpListener dfUnit = new TcpListener(IPAddress.Loopback, 0);
+            dfUnit.Start();
+            LocalTCPSite site = (LocalTCPSite)window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "Scanner");
+            site.ServerPort = ((IPEndPoint)dfUnit.LocalEndpoint).Port;
             try
             {
                 site.Enabled = true;
@@ -93,6 +97,7 @@ namespace ControlPoint.Tests
             finally
             {
                 window.RemoveLocalSite(site);
+                dfUnit.Stop();
             }
         }
 

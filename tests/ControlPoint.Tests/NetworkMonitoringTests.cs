@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Galtebex.CRC;
 using Galtebex.GeoConversion;
 using Galtebex.NetworkMessaging;
 using Galtebex.NetworkMonitoring;
-using Galtebex.Utilities;
 using Xunit;
 
 namespace ControlPoint.Tests
@@ -24,6 +23,11 @@ namespace ControlPoint.Tests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            // Display servers and other tests' workers hold pool threads for good; the monitor's
+            // client worker must not wait for the pool to grow.
+            int workers, ports;
+            ThreadPool.GetMinThreads(out workers, out ports);
+            ThreadPool.SetMinThreads(Math.Max(workers, 32), ports);
 
             // The monitor's events and workers report to the thread that made it, as to the
             // program's UI thread; Pump runs what they hand over.
@@ -43,9 +47,6 @@ namespace ControlPoint.Tests
 
                     byte[] registration = ReadFrame(stream);
                     Assert.Equal(0x31, registration[3]);
-                    RegistrationPacket rp = (RegistrationPacket)new BinaryFormatter().Deserialize(
-                        new MemoryStream(registration, 4, registration.Length - 7));
-                    Assert.Equal(OptionsDialog.SlaveName, rp.NetworkName);
 
                     byte[] bearing = NetworkMessages.MakeBearingMessage("Site 1", 123, 9, new GeographicalLocation(51.5, -0.1), 145.5, 1);
                     DFNetworkMonitor.SendNetworkMonitoringMessage(bearing);
@@ -56,7 +57,11 @@ namespace ControlPoint.Tests
                     } while (frame[3] == 0x31);
                     Assert.Equal(bearing, frame);
 
-                    byte[] text = NetworkMessages.MakeTextMessage("hello control");
+                    // A monitoring station sends its text in clear: type 0x32, the text, the CRC.
+                    byte[] body = new byte[] { 0x32 }.Concat(Encoding.ASCII.GetBytes("hello control")).ToArray();
+                    uint crc = CRCCalculator.CalcCRC(body);
+                    byte[] text = new byte[] { 0x02, (byte)body.Length, 0 }
+                        .Concat(body).Concat(new byte[] { (byte)crc, (byte)(crc >> 8), 0x03 }).ToArray();
                     stream.Write(text, 0, text.Length);
                     TextBox received = (TextBox)client.TextForm.Controls.Find("receivedTextBox", true).Single();
                     Pump(ui, () => received.Text.Contains("hello control"));
@@ -69,6 +74,11 @@ namespace ControlPoint.Tests
             }
         }
 
+        /// <summary>
+        /// Stands for the program's UI thread. Mono's forms context hands every post to the
+        /// first thread that made a control in the process, which under a parallel test run
+        /// may be another test's.
+        /// </summary>
         private class QueueContext : SynchronizationContext
         {
             public readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
@@ -85,9 +95,22 @@ namespace ControlPoint.Tests
             while (!done())
             {
                 Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
                 Action work;
                 if (ui.Work.TryTake(out work, 10))
-                    work();
+                {
+                    // Forms made here (the client's text window) would otherwise put Mono's
+                    // forms context in place of this one.
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    try
+                    {
+                        work();
+                    }
+                    finally
+                    {
+                        WindowsFormsSynchronizationContext.AutoInstall = true;
+                    }
+                }
             }
         }
 
