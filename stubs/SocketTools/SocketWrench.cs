@@ -323,43 +323,37 @@ namespace SocketTools
             Socket s = NewSocket();
             Status = SocketStatus.Connecting;
             if (Blocking)
-            {
-                try
-                {
-                    s.Connect(host, RemotePort);
-                }
-                catch (Exception ex)
-                {
-                    SetError(ex);
-                    s.Close();
-                    Status = SocketStatus.NotConnected;
-                    return false;
-                }
-                peer = (IPEndPoint)s.RemoteEndPoint;
-                Attach(s);
-                Status = SocketStatus.Connected;
-                return true;
-            }
+                return ConnectTo(s, host);
             ThreadPool.QueueUserWorkItem(delegate
             {
-                try
+                if (!ConnectTo(s, host))
                 {
-                    s.Connect(host, RemotePort);
-                }
-                catch (Exception ex)
-                {
-                    SetError(ex);
-                    s.Close();
-                    Status = SocketStatus.NotConnected;
                     Raise(delegate { if (OnError != null) OnError(this, new ErrorEventArgs(LastError, LastErrorString)); });
                     return;
                 }
-                peer = (IPEndPoint)s.RemoteEndPoint;
-                Attach(s);
-                Status = SocketStatus.Connected;
                 Raise(delegate { if (OnConnect != null) OnConnect(this, EventArgs.Empty); });
                 StartEvents();
             });
+            return true;
+        }
+
+        /// <summary>Connects s to host and RemotePort; on a failure the error is set and s closed.</summary>
+        private bool ConnectTo(Socket s, string host)
+        {
+            try
+            {
+                s.Connect(host, RemotePort);
+            }
+            catch (Exception ex)
+            {
+                SetError(ex);
+                s.Close();
+                Status = SocketStatus.NotConnected;
+                return false;
+            }
+            peer = (IPEndPoint)s.RemoteEndPoint;
+            Attach(s);
+            Status = SocketStatus.Connected;
             return true;
         }
 
