@@ -25,7 +25,8 @@ namespace ControlPoint.Tests
         public MainWindowFixture()
         {
             // With the product ini in place the start is a later one, so no New Mission dialog opens.
-            string ini = Application.UserAppDataPath + "\\" + Application.ProductName;
+            // Under the name Form1's own code asks for (its assembly's product), not the test host's.
+            string ini = Application.UserAppDataPath + "\\" + typeof(Form1).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
             if (!File.Exists(ini))
                 File.WriteAllText(ini, "");
             Window = new Form1(new string[0]);
