@@ -52,7 +52,7 @@ namespace Galtebex.ControlPointLibrary
                     // Loads the embedded resource with this name from the GoogleEarth type's
                     // assembly, so every entry in iconFileNames must exist there as a resource.
                     Bitmap bmp = new Bitmap(typeof(GoogleEarth), s);
-                    bmp.Save(iconFileName, ImageFormat.Png);
+                    bmp.Save(iconFileName.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                     bmp.Dispose();
                 }
             }

@@ -77,7 +77,7 @@ namespace Galtebex.DopKML
             writer.WriteStartDocument();
             writer.WriteStartElement("kml");
 
-            writer.WriteAttributeString("xlmns", "http://www.opengis.net/kml/2.2");
+            writer.WriteAttributeString("xmlns", "http://www.opengis.net/kml/2.2");
 
             return true;
         }

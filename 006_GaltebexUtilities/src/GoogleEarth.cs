@@ -54,6 +54,7 @@ namespace Galtebex.Utilities {
 			googleIni.Section = "GOOGLE_EARTH";
 			// retrieve and set enabled value
 			googleEarthEnabled = googleIni.GetBoolVal("GOOGLEENABLED", false);
+			googleEarthFileFolder = googleIni.GetStrVal("GOOGLEFOLDER", googleEarthFileFolder);
 		}
 
 		public static bool GoogleEarthEnabled {
@@ -84,7 +85,7 @@ namespace Galtebex.Utilities {
 
 		/// <summary>
 		/// The getter also caches the full path in googleEarthLinkFilename, which StartGoogleEarth
-		/// passes as the file to open. The link path is therefore only set after this property has
+		/// passes to the viewer as its argument. The link path is therefore only set after this property has
 		/// been read at least once.
 		/// </summary>
 		public static string GoogleEarthLinkFilename {
@@ -148,14 +149,9 @@ namespace Galtebex.Utilities {
 		}
 
 		public static void StartGoogleEarth(Control syncObject) {
-			IniFile googleIni = OptionsDialog.CurrentIniFile;
-			googleIni.Section = "GOOGLE_EARTH";
-			googleEarthFileFolder = googleIni.GetStrVal("GOOGLEFOLDER", Microsoft.VisualBasic.FileIO.SpecialDirectories.MyDocuments + @"\" +
-				Application.CompanyName + @"\" + Application.ProductName + @"\GoogleEarth");
 			if (googleEarthEnabled && GoogleEarthInstalled) {
 				googleEarthProcess = new Process();
-				googleEarthProcess.StartInfo = new ProcessStartInfo(googleExecutablePath);
-				googleEarthProcess.StartInfo.FileName = googleEarthLinkFilename;
+				googleEarthProcess.StartInfo = new ProcessStartInfo(googleExecutablePath, "\"" + googleEarthLinkFilename + "\"");
 				// With SynchronizingObject set, the Exited handler runs on the UI thread of
 				// syncObject.
 				googleEarthProcess.SynchronizingObject = syncObject;

@@ -800,21 +800,22 @@ namespace Galtebex.ControlPoint
         private void saveFileDialog2_FileOk(object sender, CancelEventArgs e)
         {
             Bitmap b = GetScreenImage();
+            string fileName = saveFileDialog2.FileName.Replace('\\', Path.DirectorySeparatorChar);
             // the file format depends on the extension
             string ext = Path.GetExtension(saveFileDialog2.FileName).ToLowerInvariant();
             // Only .jpg, .bmp and .gif are written; any other extension writes no image, although
             // the folder is still saved below.
             if (ext == ".jpg")
             {
-                b.Save(saveFileDialog2.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                b.Save(fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
             }
             else if (ext == ".bmp")
             {
-                b.Save(saveFileDialog2.FileName, System.Drawing.Imaging.ImageFormat.Bmp);
+                b.Save(fileName, System.Drawing.Imaging.ImageFormat.Bmp);
             }
             else if (ext == ".gif")
             {
-                b.Save(saveFileDialog2.FileName, System.Drawing.Imaging.ImageFormat.Gif);
+                b.Save(fileName, System.Drawing.Imaging.ImageFormat.Gif);
             }
             // write the output path to Options
             string path = Path.GetDirectoryName(saveFileDialog2.FileName);

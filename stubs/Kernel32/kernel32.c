@@ -3,16 +3,29 @@
  * WritePrivateProfileString. Mono has no kernel32, so GaltebexUtilities.dll.config maps
  * Kernel32.dll to this library (libKernel32.so), built by 006_GaltebexUtilities' project.
  * Windows' rules: section and key names match whatever their case, values are trimmed,
- * a missing key gives the default, and a write replaces the key in place or appends it. */
+ * a missing key gives the default, and a write replaces the key in place or appends it;
+ * a file name may separate its folders with '\\' or '/'. */
 #include <ctype.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
 
+/* Opens fn with its '\\' turned into '/'. */
+static FILE *open_file(const char *fn, const char *mode)
+{
+    char *name = strdup(fn), *p;
+    FILE *f;
+    for (p = name; *p; p++)
+        if (*p == '\\') *p = '/';
+    f = fopen(name, mode);
+    free(name);
+    return f;
+}
+
 static char *read_file(const char *fn)
 {
-    FILE *f = fopen(fn, "rb");
+    FILE *f = open_file(fn, "rb");
     char *buf;
     long n;
     if (!f) return NULL;
@@ -116,7 +129,7 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
     size_t len;
     if (!text) text = calloc(1, 1);
     len = strlen(text);
-    f = fopen(fn, "wb");
+    f = open_file(fn, "wb");
     if (!f) { free(text); return 0; }
     if (find_key(text, section, key, &ks, &ke, &vs)) {
         fwrite(text, 1, ks - text, f);

@@ -36,19 +36,20 @@ namespace ControlPoint.Tests
                 doc.AddLine("Bearing A", "none", 10.5, 50.25, 11.5, 51.25, "lineA");
                 doc.GenerateKmlFile();
 
+                XNamespace ns = "http://www.opengis.net/kml/2.2";
                 XDocument kml = XDocument.Load(file);
-                var marks = kml.Descendants("Placemark").ToList();
+                var marks = kml.Descendants(ns + "Placemark").ToList();
                 Assert.Equal(2, marks.Count);
-                string[] coords = marks.Select(m => m.Descendants("coordinates").Single().Value.Trim()).ToArray();
+                string[] coords = marks.Select(m => m.Descendants(ns + "coordinates").Single().Value.Trim()).ToArray();
                 Assert.Contains("10.5,50.25,0", coords);
                 Assert.Contains("10.5,50.25,0 11.5,51.25,0", coords);
 
                 doc.ChangeIconLocation("siteA", 12.75, 52.5);
                 doc.GeneratedUpdateKmlFile();
                 XDocument update = XDocument.Load(doc.UpdateFilename);
-                XElement changed = update.Descendants("Placemark").Single();
+                XElement changed = update.Descendants(ns + "Placemark").Single();
                 Assert.Equal("siteA", (string)changed.Attribute("targetID"));
-                Assert.Equal("12.75,52.5,0", changed.Descendants("coordinates").Single().Value.Trim());
+                Assert.Equal("12.75,52.5,0", changed.Descendants(ns + "coordinates").Single().Value.Trim());
             }
             Directory.Delete(dir, true);
         }
