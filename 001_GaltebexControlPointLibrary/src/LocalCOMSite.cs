@@ -86,8 +86,8 @@ namespace Galtebex.ControlPointLibrary
         /// <param name="portName">Name of the port.</param>
         private void MakeSerialPort(string portName)
         {
-            // Any name without "COM" falls back to COM1.
-            if (portName.Contains("COM"))
+            // Any name that is neither a Windows "COM" nor a Mono "/dev/tty" port falls back to COM1.
+            if (portName.Contains("COM") || portName.StartsWith("/dev/tty"))
             {
                 this.COMPort = new DopComSerial(portName, 2400, Parity.None, 8, StopBits.One);
                 // Only a port that opened without an error string is claimed from the shared
@@ -98,7 +98,7 @@ namespace Galtebex.ControlPointLibrary
                     this.COMPort.ComPort.Handshake = Handshake.None;
                     // Overrides the 2000 ms default set in the base constructor.
                     this.CommandResponseTimeOut = 500;
-                    this.COMPort.ComPort.DataReceived += this.COMPortDataHandler;
+                    this.COMPort.DataReceived += this.COMPortDataHandler;
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace Galtebex.ControlPointLibrary
                 OptionsDialog.RemoveCOMPort(COMPort.PortName);
                 this.COMPort.ComPort.Handshake = Handshake.None;
                 this.CommandResponseTimeOut = 500;
-                this.COMPort.ComPort.DataReceived += this.COMPortDataHandler;
+                this.COMPort.DataReceived += this.COMPortDataHandler;
             }
             else
             {

@@ -35,7 +35,7 @@ namespace Galtebex.ControlPointLibrary
 
             COMPort.ComPort.Handshake = Handshake.None;
 
-			COMPort.ComPort.DataReceived += new SerialDataReceivedEventHandler(COMPort_DataReceived);
+			COMPort.DataReceived += new SerialDataReceivedEventHandler(COMPort_DataReceived);
 		}
 
 		/// <summary>

@@ -269,12 +269,12 @@ namespace Galtebex.Utilities
         
 
         /// <summary>
-        /// Returns a freed port to the list. Null, duplicates and names without "COM", such as
+        /// Returns a freed port to the list. Null, duplicates and names without "COM" or "/dev/tty", such as
         /// "NONE", are ignored.
         /// </summary>
         public static void AddCOMPort(string cPort)
         {
-            if ((cPort != null) && (availableCOMPorts.IndexOf(cPort) == -1) && cPort.Contains("COM"))
+            if ((cPort != null) && (availableCOMPorts.IndexOf(cPort) == -1) && (cPort.Contains("COM") || cPort.StartsWith("/dev/tty")))
             {
                 availableCOMPorts.Add(cPort);
             }

@@ -604,9 +604,9 @@ namespace Galtebex.Utilities
          comPortBox.Items.AddRange(AvailableCOMPorts);
          if (rmEnabledBox.Checked)  // must contain a modem com port
          {
-            // A value containing "COM" means a modem port is already assigned. It is added back to
+            // A value containing "COM" or "/dev/tty" means a modem port is already assigned. It is added back to
             // the list because it is no longer in the available pool.
-            if (radioModemCOMPort.Contains("COM"))
+            if (radioModemCOMPort.Contains("COM") || radioModemCOMPort.StartsWith("/dev/tty"))
             {
                comPortBox.Items.Add(radioModemCOMPort);
                comPortBox.SelectedItem = radioModemCOMPort;
@@ -620,7 +620,7 @@ namespace Galtebex.Utilities
          else
          {
             // With no assigned port and no free port, the radio modem cannot be enabled.
-            if (!radioModemCOMPort.Contains("COM") && AvailableCOMPorts.Length == 0)
+            if (!(radioModemCOMPort.Contains("COM") || radioModemCOMPort.StartsWith("/dev/tty")) && AvailableCOMPorts.Length == 0)
             {
                rmEnabledBox.Enabled = false;
             }

@@ -453,7 +453,7 @@ namespace Galtebex.Utilities
 
             // The saved port is added separately because it may already be claimed and so missing
             // from availableCOMPorts.
-            if (radioModemCOMPort.Contains("COM"))
+            if (radioModemCOMPort.Contains("COM") || radioModemCOMPort.StartsWith("/dev/tty"))
             {
                 comPortBox.Items.Add(radioModemCOMPort);
             }

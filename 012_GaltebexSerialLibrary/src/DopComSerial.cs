@@ -3,6 +3,7 @@ using System.IO.Ports;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 
 namespace Galtebex.SerialLibrary
 {
@@ -15,6 +16,8 @@ namespace Galtebex.SerialLibrary
         public String errorString;
         private StringBuilder rcvString;
         private SerialPort comPort;
+        private SerialDataReceivedEventHandler received;
+        private Thread reader;
         
         
         public SerialPort ComPort
@@ -33,6 +36,62 @@ namespace Galtebex.SerialLibrary
             }
             catch(Exception e) {
                 errorString = e.Message;
+            }
+        }
+
+        /// <summary>
+        /// The port's received-data event. Mono never raises SerialPort.DataReceived, so there a
+        /// reader thread watches BytesToRead and calls the handlers with SerialData.Chars whenever
+        /// more bytes wait than the handlers left unread.
+        /// </summary>
+        public event SerialDataReceivedEventHandler DataReceived
+        {
+            add
+            {
+                if (Type.GetType("Mono.Runtime") == null) { comPort.DataReceived += value; return; }
+                received += value;
+                if (reader == null)
+                {
+                    reader = new Thread(ReadLoop);
+                    reader.IsBackground = true;
+                    reader.Start();
+                }
+            }
+            remove
+            {
+                comPort.DataReceived -= value;
+                received -= value;
+            }
+        }
+
+        private void ReadLoop()
+        {
+            SerialDataReceivedEventArgs chars = (SerialDataReceivedEventArgs)Activator.CreateInstance(
+                typeof(SerialDataReceivedEventArgs), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+                null, new object[] { SerialData.Chars }, null);
+            int left = 0;
+            while (true)
+            {
+                try
+                {
+                    int waiting = comPort.IsOpen ? comPort.BytesToRead : 0;
+                    SerialDataReceivedEventHandler handlers = received;
+                    if (waiting > left && handlers != null)
+                    {
+                        handlers(comPort, chars);
+                        waiting = comPort.IsOpen ? comPort.BytesToRead : 0;
+                    }
+                    else
+                    {
+                        Thread.Sleep(10);
+                    }
+                    left = waiting;
+                }
+                catch (Exception)
+                {
+                    left = 0;
+                    Thread.Sleep(10);
+                }
             }
         }
 

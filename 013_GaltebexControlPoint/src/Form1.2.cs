@@ -675,14 +675,14 @@ namespace Galtebex.ControlPoint
                     {
                         // While the polling worker is running, the port is swapped under a lock on
                         // serialPort1. This stops the worker from using a closed or half-renamed
-                        // port. A port name without "COM" cancels the worker instead of reopening.
+                        // port. A port name without "COM" or "/dev/tty" cancels the worker instead of reopening.
                         if (pollingWorker.IsBusy)
                         {
                             lock (serialPort1)
                             {
                                 serialPort1.Close();
 
-                                if (serialPort1.PortName.Contains("COM"))
+                                if (serialPort1.PortName.Contains("COM") || serialPort1.PortName.StartsWith("/dev/tty"))
                                 {
                                     // The old COM port goes back into the options list of free
                                     // ports, and the new one is taken out. This keeps one port
@@ -690,7 +690,7 @@ namespace Galtebex.ControlPoint
                                     OptionsDialog.AddCOMPort(serialPort1.PortName);
                                 }
                                 serialPort1.PortName = value;
-                                if (serialPort1.PortName.Contains("COM"))
+                                if (serialPort1.PortName.Contains("COM") || serialPort1.PortName.StartsWith("/dev/tty"))
                                 {
                                     serialPort1.Open();
                                     OptionsDialog.RemoveCOMPort(serialPort1.PortName);
@@ -710,7 +710,7 @@ namespace Galtebex.ControlPoint
                                 serialPort1.Close();
                             }
 
-                            if (serialPort1.PortName.Contains("COM"))
+                            if (serialPort1.PortName.Contains("COM") || serialPort1.PortName.StartsWith("/dev/tty"))
                             {
                                 OptionsDialog.AddCOMPort(serialPort1.PortName);
                             }

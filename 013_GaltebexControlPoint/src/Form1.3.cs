@@ -194,7 +194,7 @@ namespace Galtebex.ControlPoint
         public bool OpenPollCOMPort()
         {
             //poll port
-            if ((serialPort1.IsOpen == false) && (serialPort1.PortName.Contains("COM")) && !pollingWorker.IsBusy)
+            if ((serialPort1.IsOpen == false) && (serialPort1.PortName.Contains("COM") || serialPort1.PortName.StartsWith("/dev/tty")) && !pollingWorker.IsBusy)
             {
                 try
                 {

@@ -1036,13 +1036,13 @@ namespace Galtebex.ControlPoint
                 comPortBox.Items.Clear();
                 comPortBox.Items.AddRange (Galtebex.Utilities.OptionsDialog.AvailableCOMPorts);
                 // The polled port is not kept on the site. It is asked for through
-                // GetSitePolledPort and only taken when it contains "COM". Without a subscriber,
+                // GetSitePolledPort and only taken when it contains "COM" or "/dev/tty". Without a subscriber,
                 // nothing is selected.
                 if (GetSitePolledPort != null)
                 {
                     SiteDialogPolledPortEventArgs e = new SiteDialogPolledPortEventArgs("");
                     GetSitePolledPort(this, e);
-                    if (e.polledPort.Contains("COM"))
+                    if (e.polledPort.Contains("COM") || e.polledPort.StartsWith("/dev/tty"))
                     {
                         comPortBox.Items.Add(e.polledPort);
                         comPortBox.SelectedItem = e.polledPort;

@@ -31,7 +31,7 @@ namespace Galtebex.ControlPoint
 				COMPort = new DopComSerial(OptionsDialog.SlaveCOMPort, 38400, Parity.None,
 					8, StopBits.One);
 				COMPort.ComPort.Handshake = Handshake.None;
-				COMPort.ComPort.DataReceived += new SerialDataReceivedEventHandler(COMPort_DataReceived);
+				COMPort.DataReceived += new SerialDataReceivedEventHandler(COMPort_DataReceived);
 				COMPort.ComPort.Open();
 				ConnectionMade();
 				SendAllSiteData();

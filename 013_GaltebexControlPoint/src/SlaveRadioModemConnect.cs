@@ -53,7 +53,7 @@ namespace Galtebex.ControlPoint
         {
             comPort = new DopComSerial(comPortName, 9600, Parity.None, 8, StopBits.One);
             comPort.ComPort.Handshake = Handshake.None;
-            comPort.ComPort.DataReceived += new SerialDataReceivedEventHandler(comPort_DataReceived);
+            comPort.DataReceived += new SerialDataReceivedEventHandler(comPort_DataReceived);
             // Defaults until the first sync frame overwrites them with the values it carries.
             this.slotTime = 300;
             this.syncInterval = 5000;
