@@ -42,7 +42,8 @@ namespace Galtebex.SerialLibrary
         /// <summary>
         /// The port's received-data event. Mono never raises SerialPort.DataReceived, so there a
         /// reader thread watches BytesToRead and calls the handlers with SerialData.Chars whenever
-        /// more bytes wait than the handlers left unread.
+        /// more bytes wait than the handlers left unread, or the input buffer is full (a pty holds
+        /// 4095 bytes), since no more can then arrive although the handlers may not have seen them.
         /// </summary>
         public event SerialDataReceivedEventHandler DataReceived
         {
@@ -76,7 +77,7 @@ namespace Galtebex.SerialLibrary
                 {
                     int waiting = comPort.IsOpen ? comPort.BytesToRead : 0;
                     SerialDataReceivedEventHandler handlers = received;
-                    if (waiting > left && handlers != null)
+                    if ((waiting > left || waiting >= 4095) && handlers != null)
                     {
                         handlers(comPort, chars);
                         waiting = comPort.IsOpen ? comPort.BytesToRead : 0;
