@@ -6,6 +6,7 @@
  * a missing key gives the default, and a write replaces the key in place or appends it;
  * a file name may separate its folders with '\\' or '/'. */
 #include <ctype.h>
+#include <limits.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -32,7 +33,8 @@ static char *read_file(const char *fn)
     fseek(f, 0, SEEK_END);
     n = ftell(f);
     fseek(f, 0, SEEK_SET);
-    buf = malloc(n + 1);
+    /* A folder opens too, and gives no size that can be read: taken as no file. */
+    if (n < 0 || n == LONG_MAX || !(buf = malloc(n + 1))) { fclose(f); return NULL; }
     n = (long)fread(buf, 1, n, f);
     buf[n] = 0;
     fclose(f);
