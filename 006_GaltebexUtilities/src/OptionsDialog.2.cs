@@ -257,7 +257,7 @@ namespace Galtebex.Utilities
 
         /// <summary>
         /// Adds a name without duplicates. Unlike AddCOMPort, this accepts any name, not only ones
-        /// containing "COM".
+        /// containing "COM" or "/dev/tty".
         /// </summary>
         public static void AddToComPortList(string comportName)
         {

@@ -66,6 +66,7 @@ namespace Galtebex.SerialLibrary
 
         private void ReadLoop()
         {
+            // The event's arguments have no public constructor.
             SerialDataReceivedEventArgs chars = (SerialDataReceivedEventArgs)Activator.CreateInstance(
                 typeof(SerialDataReceivedEventArgs), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
                 null, new object[] { SerialData.Chars }, null);
