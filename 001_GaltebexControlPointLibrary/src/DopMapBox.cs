@@ -1077,7 +1077,11 @@ namespace Galtebex.ControlPointLibrary
 
 				// The bounds are read and the stream is closed before the image is opened, so the
 				// bounds are in place before the transform is computed from the new image size.
-				this.Image = Image.FromFile(mapName);
+				// A 32-bit copy: Mono's libgdiplus draws 24-bit pictures (BMP, JPEG, RGB PNG) blank.
+				using (Image picture = Image.FromFile(mapName))
+				{
+					this.Image = new Bitmap(picture);
+				}
 				// Mono's PictureBox does not take the image's size in AutoSize mode by itself.
 				this.Size = this.Image.Size;
 				CalcTransformParams();
@@ -1212,6 +1216,15 @@ namespace Galtebex.ControlPointLibrary
 		/// </summary>
 		/// <param name="sender">Object generating the event - a Site.</param>
 		/// <param name="e">Event arguments - contains a ref to bearing.</param>
+		/// <summary>
+		/// A region not yet computed (a bearing not yet painted) invalidates the whole control, as
+		/// on Windows; Mono's Control.Invalidate(Region) throws for null.
+		/// </summary>
+		private new void Invalidate(Region region)
+		{
+			if (region == null) base.Invalidate(); else base.Invalidate(region);
+		}
+
 		private void OnBearingChanged(Object sender, BearingEvtArgs e)
 		{
 			Site newSite = (Site)sender;
@@ -1367,13 +1380,13 @@ namespace Galtebex.ControlPointLibrary
 			{
 				try
 				{
-					// An unset region throws ArgumentException; that bearing is skipped but still
+					// A disposed region throws ArgumentException; that bearing is skipped but still
 					// marked as not displayed.
 					this.Invalidate(bearing.Display.dispRegion);
 				}
 				catch (ArgumentException)
 				{
-					// The display region has not been set, so there is nothing to invalidate.
+					// The display region is gone, so there is nothing to invalidate.
 				}
 				// Not used after this, don't add another call here, just let paint reset.
 				bearing.Displayed = false;

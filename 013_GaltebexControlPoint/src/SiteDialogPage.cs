@@ -640,6 +640,7 @@ namespace Galtebex.ControlPoint
                 }
                 // Only the latitude changes; the longitude is taken from the current location.
                 site.location = new GeographicalLocation(d, site.location.longitude.Value);
+                if (site.IsMoving) PlaceAtTypedPosition();
                 // The flag keeps MGRSTextBox_TextChanged from parsing this text back and refilling
                 // the lat/long boxes.
                 inhibitMGRSTextChange = true;
@@ -658,10 +659,25 @@ namespace Galtebex.ControlPoint
                     d = -d;
                 }
                 site.location = new GeographicalLocation(site.location.latitude.Value, d);
+                if (site.IsMoving) PlaceAtTypedPosition();
                 inhibitMGRSTextChange = true;
                 MGRSTextBox.Text = site.location.ToString(GeographicalLocation.LocationFormat.MGRS);
                 inhibitMGRSTextChange = false;
             }
+        }
+
+        /// <summary>
+        /// A new site follows the mouse on the map until it is dropped there. A typed position
+        /// places it instead: it follows no more and stands where the lat/long boxes show, so
+        /// they are not refilled from the point the mouse gave.
+        /// </summary>
+        private void PlaceAtTypedPosition()
+        {
+            site.SiteMoveEnded -= MoveEndedEventHandler;
+            site.IsMoving = false;
+            site.SiteMoveEnded += MoveEndedEventHandler;
+            latLocChange(this, EventArgs.Empty);
+            longLocChange(this, EventArgs.Empty);
         }
 
         private void MGRSTextBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
@@ -1181,12 +1197,12 @@ namespace Galtebex.ControlPoint
         {
             if (this.ipRadioButton.Checked)
             {
-                if (type.DirectionFinderType == SiteType.DFType.DDF6001)
+                if (site is LocalEthernetSite)
                 {
                     (site as LocalEthernetSite).ServerIPAddress = IPAddressText.Text;
                     (site as LocalEthernetSite).URLEnabled = false;
                 }
-                else
+                else if (site is MPTSite)
                 {
                     (site as MPTSite).IpAddress = IPAddressText.Text;
                     (site as MPTSite).URLEnabled = false;
@@ -1195,11 +1211,11 @@ namespace Galtebex.ControlPoint
         }
         private void IPPort_Validated(object sender, EventArgs e)
         {
-            if (type.DirectionFinderType == SiteType.DFType.DDF6001)
+            if (site is LocalEthernetSite)
             {
                 (site as LocalEthernetSite).ServerPort = IPPort.Value;
             }
-            else
+            else if (site is MPTSite)
             {
                 (site as MPTSite).IpPort = IPPort.Value;
             }
@@ -1231,12 +1247,14 @@ namespace Galtebex.ControlPoint
         }
         private void phoneText_Validated(object sender, EventArgs e)
         {
-            (site as LocalModemSite).PhoneNumber = phoneText.Text;
+            if (site is LocalModemSite)
+                (site as LocalModemSite).PhoneNumber = phoneText.Text;
         }
 
         private void modemSetup_Validated(object sender, EventArgs e)
         {
-            (site as LocalModemSite).ProgramOriginateStr = modemSetup.Text;
+            if (site is LocalModemSite)
+                (site as LocalModemSite).ProgramOriginateStr = modemSetup.Text;
         }
         #endregion // phone
 
@@ -1304,12 +1322,12 @@ namespace Galtebex.ControlPoint
         {
             if (urlRadioButton.Checked)
             {
-                if (type.DirectionFinderType == SiteType.DFType.DDF6001)
+                if (site is LocalEthernetSite)
                 {
                     (site as LocalEthernetSite).URL = urlTextBox.Text;
                     (site as LocalEthernetSite).URLEnabled = true;
                 }
-                else
+                else if (site is MPTSite)
                 {
                     (site as MPTSite).URL = urlTextBox.Text;
                     (site as MPTSite).URLEnabled = true;
