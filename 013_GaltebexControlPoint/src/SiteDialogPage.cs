@@ -682,7 +682,9 @@ namespace Galtebex.ControlPoint
 
         private void MGRSTextBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (!inhibitMGRSTextChange)
+            // Mono validates every child on close, also a hidden box (MGRS not shown, or another
+            // site's page), which would round the site's typed position to the text's metre.
+            if (!inhibitMGRSTextChange && MGRSTextBox.Visible)
             {
                 double lat;
                 double lon;

@@ -111,6 +111,8 @@ namespace ControlPoint.Tests
             form.Close();
             Application.ThreadException -= onFault;
             Assert.Null(fault);
+            // Nor does the hidden MGRS box round the position to its metre.
+            Assert.Equal(40.75, site.location.latitude.Value);
             site.Dispose();
         }
 
