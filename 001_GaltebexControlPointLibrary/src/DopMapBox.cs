@@ -1216,15 +1216,6 @@ namespace Galtebex.ControlPointLibrary
 		/// </summary>
 		/// <param name="sender">Object generating the event - a Site.</param>
 		/// <param name="e">Event arguments - contains a ref to bearing.</param>
-		/// <summary>
-		/// A region not yet computed (a bearing not yet painted) invalidates the whole control, as
-		/// on Windows; Mono's Control.Invalidate(Region) throws for null.
-		/// </summary>
-		private new void Invalidate(Region region)
-		{
-			if (region == null) base.Invalidate(); else base.Invalidate(region);
-		}
-
 		private void OnBearingChanged(Object sender, BearingEvtArgs e)
 		{
 			Site newSite = (Site)sender;
@@ -1235,6 +1226,15 @@ namespace Galtebex.ControlPointLibrary
 			CalculateBearingRegion(e.bearing);
 
 			this.Invalidate(e.bearing.Display.dispRegion);
+		}
+
+		/// <summary>
+		/// A region not yet computed (a bearing not yet painted) invalidates the whole control, as
+		/// on Windows; Mono's Control.Invalidate(Region) throws for null.
+		/// </summary>
+		private new void Invalidate(Region region)
+		{
+			if (region == null) base.Invalidate(); else base.Invalidate(region);
 		}
 
 		void UpdateSiteDisplay(Object sender, EventArgs e)
