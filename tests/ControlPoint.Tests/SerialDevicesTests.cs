@@ -247,5 +247,28 @@ namespace ControlPoint.Tests
                 rmPort.SetValue(null, oldPort);
             }
         }
+
+        [Fact]
+        public void ReaderGoesOnWhenTheBufferFilledWhileItsHandlerWasHeld()
+        {
+            DopComSerial com = new DopComSerial(Port, 9600, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.One);
+            int calls = 0;
+            long got = 0;
+            com.DataReceived += delegate
+            {
+                byte[] buf = new byte[com.ComPort.BytesToRead];
+                got += com.ComPort.Read(buf, 0, buf.Length);
+                // Held, as LocalCOMSite's handler is while the window it invokes shows a dialog.
+                if (++calls == 1)
+                    Thread.Sleep(1500);
+            };
+            com.ComPort.Open();
+            new Thread(() => Write(new byte[10000])) { IsBackground = true }.Start();
+            for (int i = 0; i < 50 && got < 10000; i++)
+                Thread.Sleep(100);
+            com.ComPort.Close();
+
+            Assert.Equal(10000, got);
+        }
     }
 }
