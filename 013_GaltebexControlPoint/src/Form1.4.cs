@@ -244,6 +244,10 @@ namespace Galtebex.ControlPoint
                 // other extension keeps whichever control is already installed.
                 if ((tsmi.Name.Contains(".mxd")) || (tsmi.Name.Contains(".MXD")))
                 {
+                    // Without the ArcGIS licence there is no map control: .mxd maps are left out,
+                    // as in the file dialogs.
+                    if (!OptionsDialog.EsriLicenseInstalled)
+                        return;
                     InstallMapControlInPanel();
                 }
 

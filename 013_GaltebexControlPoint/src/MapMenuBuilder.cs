@@ -932,13 +932,13 @@ namespace Galtebex.ControlPoint
                     int catIndex = mapFileName.IndexOf(';');
                     string catName = mapFileName.Remove(0, catIndex + 1);
                     mapFileName = mapFileName.Remove(catIndex, mapFileName.Length - catIndex);
-                    if (File.Exists(mapFileName))
+                    if (MapFileOffered(mapFileName))
                     {
                         AddMapToCategoryMenu(mapMenu, catName, mapFileName);
                     }
 
                 }
-                else if (File.Exists(mapFileName))
+                else if (MapFileOffered(mapFileName))
                     MakeMapMenuItem(mapMenu, mapFileName);
 
                 // The folder comes from the first entry read, which is the highest-numbered one,
@@ -972,6 +972,15 @@ namespace Galtebex.ControlPoint
             }
             return mapMenu;
         }
+        /// <summary>
+        /// A listed map file must exist; an .mxd map is left out without the ArcGIS licence, as in
+        /// the file dialog.
+        /// </summary>
+        private static bool MapFileOffered(string mapFileName)
+        {
+            return File.Exists(mapFileName) && (OptionsDialog.EsriLicenseInstalled || !mapFileName.EndsWith(".mxd", StringComparison.OrdinalIgnoreCase));
+        }
+
         private static void AddMapToCategoryMenu(ToolStripMenuItem mapMenu, string catName, string mapFileName)
         {
             ToolStripMenuItem catMenu = null;
