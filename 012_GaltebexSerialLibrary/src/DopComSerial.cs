@@ -42,8 +42,8 @@ namespace Galtebex.SerialLibrary
         /// <summary>
         /// The port's received-data event. Mono never raises SerialPort.DataReceived, so there a
         /// reader thread watches BytesToRead and calls the handlers with SerialData.Chars whenever
-        /// more bytes wait than the handlers left unread, or the input buffer is full (a pty holds
-        /// 4095 bytes), since no more can then arrive although the handlers may not have seen them.
+        /// more bytes wait than the handlers left unread, and again while bytes stay unread for 100 ms
+        /// (they may have come while the handlers ran, after they read; a full buffer takes no more).
         /// </summary>
         public event SerialDataReceivedEventHandler DataReceived
         {
@@ -71,15 +71,16 @@ namespace Galtebex.SerialLibrary
             SerialDataReceivedEventArgs chars = (SerialDataReceivedEventArgs)Activator.CreateInstance(
                 typeof(SerialDataReceivedEventArgs), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
                 null, new object[] { SerialData.Chars }, null);
-            int left = 0;
+            int left = 0, idle = 0;
             while (true)
             {
                 try
                 {
                     int waiting = comPort.IsOpen ? comPort.BytesToRead : 0;
                     SerialDataReceivedEventHandler handlers = received;
-                    if ((waiting > left || waiting >= 4095) && handlers != null)
+                    if ((waiting > left || (waiting > 0 && ++idle >= 10)) && handlers != null)
                     {
+                        idle = 0;
                         handlers(comPort, chars);
                         waiting = comPort.IsOpen ? comPort.BytesToRead : 0;
                     }
