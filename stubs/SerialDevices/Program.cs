@@ -245,7 +245,8 @@ namespace SerialDevices
             {
                 // Each step the vehicle is turned to the next of eight headings; the compass's
                 // reading there differs from it by its noise. After the eighth, the noise score
-                // (RMS error in tenths of a degree) and the magnetic environment (1 good to 3 bad).
+                // (9 best: an RMS error of 2^(8-score) degrees) and the magnetic environment (0 to
+                // 9, 9 best) from that error.
                 if (calStep < 0)
                 {
                     calStep = 0;
@@ -259,8 +260,9 @@ namespace SerialDevices
                 }
                 else
                 {
-                    int score = (int)Math.Min(99, Math.Round(Math.Sqrt(calNoise / 8) * 10));
-                    SendFramed(port, string.Format(CI, "Noise score:{0:00},{1}\r", score, 1 + score / 34));
+                    double rms = Math.Sqrt(calNoise / 8);
+                    int score = (int)Math.Max(0, Math.Min(9, Math.Round(8 - Math.Log(rms, 2))));
+                    SendFramed(port, string.Format(CI, "Noise score:{0:00},{1}\r", score, (int)Math.Max(0, Math.Min(9, 9 - Math.Round(rms)))));
                     calStep = -1;
                 }
             }
