@@ -276,6 +276,7 @@ namespace DFUnit
             byte[] frame;
             while ((frame = ep.Mpt ? NextMptFrame(acc) : NextCivFrame(acc)) != null)
             {
+                Console.WriteLine("{0} {1}: {2}", ep.Kind, ep.At, Hex(frame));
                 foreach (Unit u in ep.Units)
                 {
                     byte[] answer;
@@ -283,7 +284,7 @@ namespace DFUnit
                         answer = ep.Mpt ? MptCommand(u, frame) : CivCommand(u, frame);
                     if (answer != null)
                     {
-                        Console.WriteLine("DF {0}: {1} -> {2}", u.DfAddr, Hex(frame), Hex(answer));
+                        Console.WriteLine("  DF {0} answers {1}", u.DfAddr, Hex(answer));
                         reply(answer);
                     }
                 }

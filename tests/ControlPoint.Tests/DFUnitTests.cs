@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Galtebex.ControlPointLibrary;
+using Galtebex.GeoConversion;
+using Galtebex.SerialLibrary;
+using Galtebex.Utilities;
+using Xunit;
+
+namespace ControlPoint.Tests
+{
+    /// <summary>
+    /// The program's sites against the DF unit stand-in (stubs/DFUnit), which stands at the sites'
+    /// positions and reports the true bearing to a transmitter at 45.2 N, 75.6 W.
+    /// </summary>
+    [Collection("OptionsDialog")]
+    public class DFUnitTests : IDisposable
+    {
+        private const string Tx = "--tx 45.2,-75.6 ";
+        // The sites' links log through the display server's queue, which exists once a server is built.
+        private static readonly DataDisplayServer displayServer = new DataDisplayServer();
+        private readonly QueueContext ui = new QueueContext();
+        private readonly SynchronizationContext previous = SynchronizationContext.Current;
+        private Process unit;
+
+        public DFUnitTests()
+        {
+            SynchronizationContext.SetSynchronizationContext(ui);
+            OptionsDialog.LoadOptions();
+            OptionsDialog.NetworkFrequency = 146.52;
+        }
+
+        public void Dispose()
+        {
+            OptionsDialog.DataCollectionRunning = false;
+            SynchronizationContext.SetSynchronizationContext(previous);
+            if (unit != null)
+                unit.Kill();
+        }
+
+        /// <summary>Starts the stand-in and waits until it serves.</summary>
+        private void StartUnit(string args)
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DFUnit.exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono", exe + " " + Tx + args);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            unit = Process.Start(start);
+            unit.StandardOutput.ReadLine();
+            unit.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>A TCP site at 45 N, 75.8 W with an ICOM receiver, connected to the stand-in.</summary>
+        private LocalTCPSite ConnectedTcpSite()
+        {
+            int port = FreePort();
+            StartUnit("tcp:45.0,-75.8:at=127.0.0.1:" + port);
+            LocalTCPSite site = new LocalTCPSite();
+            site.ServerPort = port;
+            site.location = new GeographicalLocation(45.0, -75.8);
+            site.SetReceiver(Receiver.RXTYPE.ICOM);
+            site.Enabled = true;
+            Pump(() => site.Status == Site.SiteStatus.CONNECTED && site.rx.confirmed);
+            return site;
+        }
+
+        [Fact]
+        public void TcpSiteRunsWithTheBearingTheGeometryGives()
+        {
+            LocalTCPSite site = ConnectedTcpSite();
+            OptionsDialog.DataCollectionRunning = true;
+            site.StartBearingDataCollection();
+            Pump(() => site.bearing != null);
+            Assert.Equal(45, site.bearing.Value);
+            Assert.Equal(7, site.bearing.SMeterReading);
+
+            // Stop turns the unit's output off: no bearing comes after it.
+            site.EndBearingDataCollection();
+            site.RemoveBearings();
+            DateTime end = DateTime.Now.AddSeconds(2.5);
+            Pump(() => DateTime.Now > end);
+            Assert.Null(site.bearing);
+            site.Dispose();
+        }
+
+        [Fact]
+        public void DFSettingsReachTheUnitAndAreReadBack()
+        {
+            LocalTCPSite site = ConnectedTcpSite();
+            bool panel = false, parameters = false;
+            site.DFPanelUpdateReceived += delegate { panel = true; };
+            site.DFParameterUpdateReceived += delegate { parameters = true; };
+            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG10);
+            site.SetDFAttenuator(true);
+            site.SetDirectionFinderMode(DirectionFinder.Mode.PULSE);
+            site.df.dfSettings = new DirectionFinder.DFSettings();
+
+            site.SendDFCommand((uint)DirectionFinder.DFCommands.AZRANGE);
+            site.SendDFCommand((uint)DirectionFinder.DFCommands.REQPARAM);
+            Pump(() => panel && parameters);
+            Assert.Equal(DirectionFinder.Averages.AVG10, site.df.dfSettings.averages);
+            Assert.Equal(DirectionFinder.SweepRate.SWP1200, site.df.dfSettings.sweepRate);
+            Assert.True(site.df.dfSettings.attenuatorOn);
+            Assert.Equal(DirectionFinder.Mode.PULSE, site.df.dfSettings.mode);
+            site.Dispose();
+        }
+
+        [Fact]
+        public void ControlSiteReadsTheFrequencyItsReceiverWasSetTo()
+        {
+            LocalTCPSite site = ConnectedTcpSite();
+            site.IsControlSite = true;
+            site.SetRXFrequency(151.625);
+            site.rx.Frequency = 0;
+            bool read = false;
+            site.ControlSiteFrequencyReceived += delegate { read = true; };
+            site.SendRXGetFrequencyCmd();
+            Pump(() => read);
+            Assert.Equal(151.625, site.rx.Frequency);
+            site.Dispose();
+        }
+
+        private void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                Action work;
+                if (ui.Work.TryTake(out work, 10))
+                    work();
+            }
+        }
+
+        /// <summary>Stands for the program's UI thread, where the sockets report.</summary>
+        private class QueueContext : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Work.Add(() => d(state));
+            }
+        }
+    }
+}
