@@ -136,7 +136,7 @@ namespace Galtebex.ControlPointLibrary
             switch (e.SerialData.accBuf[0])
             {
                 case 0x00:
-                    string message = Encoding.ASCII.GetString(e.SerialData.accBuf, (int)2, serialData.index - 1);
+                    string message = Encoding.ASCII.GetString(e.SerialData.accBuf, (int)2, serialData.index - 2);
                     string[] components = message.Split(new char[] { ',' });
                     double bearing;
 
@@ -166,7 +166,7 @@ namespace Galtebex.ControlPointLibrary
                     break;
                 case 0x26:
                     {
-                        string nmeaMessage = Encoding.ASCII.GetString(e.SerialData.accBuf, 3, serialData.index - 1);
+                        string nmeaMessage = Encoding.ASCII.GetString(e.SerialData.accBuf, 3, serialData.index - 3);
                         string[] messageBlocks = nmeaMessage.Split(new char[] { ',' });
 
                         switch (messageBlocks[0])

@@ -359,7 +359,7 @@ namespace Galtebex.ControlPointLibrary
             // header is "degrees,quality", for example "123.5,100".
             if (e.SerialData.accBuf[0] == 0)
             {
-                String data = System.Text.Encoding.ASCII.GetString(e.SerialData.accBuf, 2, serialData.index - 1);
+                String data = System.Text.Encoding.ASCII.GetString(e.SerialData.accBuf, 2, serialData.index - 2);
 
                 string[] strings = data.Split(',');
                 // double.Parse and int.Parse throw on a malformed field, and a reply without a

@@ -25,12 +25,10 @@ namespace ControlPoint.Tests
         // The sites' links log through the display server's queue, which exists once a server is built.
         private static readonly DataDisplayServer displayServer = new DataDisplayServer();
         private readonly QueueContext ui = new QueueContext();
-        private readonly SynchronizationContext previous = SynchronizationContext.Current;
         private Process unit;
 
         public DFUnitTests()
         {
-            SynchronizationContext.SetSynchronizationContext(ui);
             OptionsDialog.LoadOptions();
             OptionsDialog.NetworkFrequency = 146.52;
         }
@@ -38,7 +36,6 @@ namespace ControlPoint.Tests
         public void Dispose()
         {
             OptionsDialog.DataCollectionRunning = false;
-            SynchronizationContext.SetSynchronizationContext(previous);
             if (unit != null)
                 unit.Kill();
         }
@@ -81,57 +78,133 @@ namespace ControlPoint.Tests
         [Fact]
         public void TcpSiteRunsWithTheBearingTheGeometryGives()
         {
-            LocalTCPSite site = ConnectedTcpSite();
-            OptionsDialog.DataCollectionRunning = true;
-            site.StartBearingDataCollection();
-            Pump(() => site.bearing != null);
-            Assert.Equal(45, site.bearing.Value);
-            Assert.Equal(7, site.bearing.SMeterReading);
+            InUi(delegate
+            {
+                LocalTCPSite site = ConnectedTcpSite();
+                OptionsDialog.DataCollectionRunning = true;
+                site.StartBearingDataCollection();
+                Pump(() => site.bearing != null);
+                Assert.Equal(45, site.bearing.Value);
+                Assert.Equal(7, site.bearing.SMeterReading);
 
-            // Stop turns the unit's output off: no bearing comes after it.
-            site.EndBearingDataCollection();
-            site.RemoveBearings();
-            DateTime end = DateTime.Now.AddSeconds(2.5);
-            Pump(() => DateTime.Now > end);
-            Assert.Null(site.bearing);
-            site.Dispose();
+                // Stop turns the unit's output off: no bearing comes after it.
+                site.EndBearingDataCollection();
+                site.RemoveBearings();
+                DateTime end = DateTime.Now.AddSeconds(2.5);
+                Pump(() => DateTime.Now > end);
+                Assert.Null(site.bearing);
+                site.Dispose();
+            });
+        }
+
+        [Fact]
+        public void UdpSiteRunsWithTheBearingTheGeometryGives()
+        {
+            InUi(delegate
+            {
+                UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+                int port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+                probe.Close();
+                StartUnit("udp:45.1,-75.3:at=127.0.0.1:" + port + ":df=2:rx=34");
+                LocalUDPSite site = new LocalUDPSite();
+                site.ServerIPAddress = "127.0.0.1";
+                site.ServerPort = port;
+                site.df.dfAddress = 2;
+                site.ReceiverAddress = 34;
+                site.location = new GeographicalLocation(45.1, -75.3);
+                site.SetReceiver(Receiver.RXTYPE.ICOM);
+                site.Enabled = true;
+                Pump(() => site.Status == Site.SiteStatus.CONNECTED && site.rx.confirmed);
+                OptionsDialog.DataCollectionRunning = true;
+                site.StartBearingDataCollection();
+                Pump(() => site.bearing != null);
+                Assert.Equal(288, site.bearing.Value);
+                site.Enabled = false;
+                site.Dispose();
+            });
+        }
+
+        [Fact]
+        public void MptSiteRunsWithTheBearingAndSMeterTheUnitSends()
+        {
+            InUi(delegate
+            {
+                int port = FreePort();
+                StartUnit("mpt:45.0,-75.8:at=127.0.0.1:" + port);
+                MPTSite site = new MPTSite();
+                site.IpPort = port;
+                site.location = new GeographicalLocation(45.0, -75.8);
+                site.SetReceiver(Receiver.RXTYPE.PCR1500);
+                bool parameters = false;
+                site.DFParameterUpdateReceived += delegate { parameters = true; };
+                site.Enabled = true;
+                Pump(() => parameters);
+                OptionsDialog.DataCollectionRunning = true;
+                site.StartBearingDataCollection();
+                Pump(() => site.bearing != null);
+                Assert.Equal(45, site.bearing.Value);
+                Assert.Equal(7, site.bearing.SMeterReading);
+                site.Enabled = false;
+                site.Dispose();
+            });
         }
 
         [Fact]
         public void DFSettingsReachTheUnitAndAreReadBack()
         {
-            LocalTCPSite site = ConnectedTcpSite();
-            bool panel = false, parameters = false;
-            site.DFPanelUpdateReceived += delegate { panel = true; };
-            site.DFParameterUpdateReceived += delegate { parameters = true; };
-            site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG10);
-            site.SetDFAttenuator(true);
-            site.SetDirectionFinderMode(DirectionFinder.Mode.PULSE);
-            site.df.dfSettings = new DirectionFinder.DFSettings();
+            InUi(delegate
+            {
+                LocalTCPSite site = ConnectedTcpSite();
+                bool panel = false, parameters = false;
+                site.DFPanelUpdateReceived += delegate { panel = true; };
+                site.DFParameterUpdateReceived += delegate { parameters = true; };
+                site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG10);
+                site.SetDFAttenuator(true);
+                site.SetDirectionFinderMode(DirectionFinder.Mode.PULSE);
+                site.df.dfSettings = new DirectionFinder.DFSettings();
 
-            site.SendDFCommand((uint)DirectionFinder.DFCommands.AZRANGE);
-            site.SendDFCommand((uint)DirectionFinder.DFCommands.REQPARAM);
-            Pump(() => panel && parameters);
-            Assert.Equal(DirectionFinder.Averages.AVG10, site.df.dfSettings.averages);
-            Assert.Equal(DirectionFinder.SweepRate.SWP1200, site.df.dfSettings.sweepRate);
-            Assert.True(site.df.dfSettings.attenuatorOn);
-            Assert.Equal(DirectionFinder.Mode.PULSE, site.df.dfSettings.mode);
-            site.Dispose();
+                site.SendDFCommand((uint)DirectionFinder.DFCommands.AZRANGE);
+                site.SendDFCommand((uint)DirectionFinder.DFCommands.REQPARAM);
+                Pump(() => panel && parameters);
+                Assert.Equal(DirectionFinder.Averages.AVG10, site.df.dfSettings.averages);
+                Assert.Equal(DirectionFinder.SweepRate.SWP1200, site.df.dfSettings.sweepRate);
+                Assert.True(site.df.dfSettings.attenuatorOn);
+                Assert.Equal(DirectionFinder.Mode.PULSE, site.df.dfSettings.mode);
+                site.Dispose();
+            });
         }
 
         [Fact]
         public void ControlSiteReadsTheFrequencyItsReceiverWasSetTo()
         {
-            LocalTCPSite site = ConnectedTcpSite();
-            site.IsControlSite = true;
-            site.SetRXFrequency(151.625);
-            site.rx.Frequency = 0;
-            bool read = false;
-            site.ControlSiteFrequencyReceived += delegate { read = true; };
-            site.SendRXGetFrequencyCmd();
-            Pump(() => read);
-            Assert.Equal(151.625, site.rx.Frequency);
-            site.Dispose();
+            InUi(delegate
+            {
+                LocalTCPSite site = ConnectedTcpSite();
+                site.IsControlSite = true;
+                site.SetRXFrequency(151.625);
+                site.rx.Frequency = 0;
+                bool read = false;
+                site.ControlSiteFrequencyReceived += delegate { read = true; };
+                site.SendRXGetFrequencyCmd();
+                Pump(() => read);
+                Assert.Equal(151.625, site.rx.Frequency);
+                site.Dispose();
+            });
+        }
+
+        /// <summary>Runs body with the sockets reporting to this thread, as to the program's UI thread.</summary>
+        private void InUi(Action body)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(ui);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
         }
 
         private void Pump(Func<bool> done)
