@@ -106,7 +106,9 @@ namespace Galtebex.ControlPointLibrary
                     try
                     {
                         Array.Resize(ref rcvBuffer, rcvBuffer.Length - 3);
-                        Encryptor.Decrypt(rcvBuffer);
+                        // The plain text is shorter than the cipher text; the buffer keeps the
+                        // three places of the CRC and ETX after it, as an unencrypted one does.
+                        Array.Resize(ref rcvBuffer, Encryptor.Decrypt(rcvBuffer) + 3);
                     }
                     catch (Exception)
                     {

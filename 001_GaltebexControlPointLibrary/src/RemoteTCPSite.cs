@@ -161,10 +161,9 @@ namespace Galtebex.ControlPointLibrary
                             if (rcvStatus == RemoteMessage.RcvStatus.COMPLETE)
                             {
                                 // The message is decoded through ProgressChanged on the thread
-                                // that created the worker, so the worker must not start the next
-                                // frame first; rcvdMessage is shared and a new frame can replace
-                                // it before the decode runs.
-                                bw.ReportProgress(0);           // decode, otherwise error or incomplete
+                                // that created the worker; it goes with the report, as the next
+                                // frame may replace rcvdMessage before the decode runs.
+                                bw.ReportProgress(0, rcvdMessage);           // decode, otherwise error or incomplete
                                 state = 0;
                             }
                             else if (rcvStatus == RemoteMessage.RcvStatus.ERROR)
@@ -189,7 +188,7 @@ namespace Galtebex.ControlPointLibrary
         /// <param name="e"></param>
         void remoteIPbw_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            rcvdMessage.DecodeMessage();
+            ((RemoteMessage)e.UserState).DecodeMessage();
         }
 
         public override void Dispose()

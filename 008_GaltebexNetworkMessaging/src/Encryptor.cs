@@ -225,7 +225,8 @@ namespace Galtebex.NetworkMessaging
             return ret;
         }
 
-        public static void Decrypt(byte[] dataToDecrypt)
+        /// <summary>Decrypts in place; returns the length of the plain text at its start.</summary>
+        public static int Decrypt(byte[] dataToDecrypt)
         {
             byte[] temp = new byte[dataToDecrypt.Length];
             System.Array.Copy(dataToDecrypt, temp, temp.Length);
@@ -235,10 +236,11 @@ namespace Galtebex.NetworkMessaging
             MemoryStream memoryStream = new MemoryStream(temp);
             CryptoStream decryptStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
 
-            decryptStream.Read(dataToDecrypt, 0, dataToDecrypt.Length);
+            int length = decryptStream.Read(dataToDecrypt, 0, dataToDecrypt.Length);
 
             memoryStream.Dispose();
             decryptStream.Dispose();
+            return length;
         }
 
         protected static ICryptoTransform GetDecryptor()

@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using Galtebex.GPSTime;
+using Galtebex.Utilities;
 
 namespace Galtebex.TextMessaging
 {
@@ -35,6 +37,18 @@ namespace Galtebex.TextMessaging
         public void AddTextToReceivedText(string text)
         {
             receivedTextBox.AppendText(text + Environment.NewLine);
+            Log("Received", text);
+        }
+
+        /// <summary>
+        /// Writes a message to the text message log when logging and text logging are on; the
+        /// window's title names the other end.
+        /// </summary>
+        private void Log(string type, string text)
+        {
+            if (OptionsDialog.LoggingEnabled && OptionsDialog.TextMessageLoggingEnabled)
+                DataLogger.WriteTextMessageLogFile(DateTime.Today.ToString("d") + "\t" +
+                    DataLogger.MakeTimeStringForLog(GPSTimeSynchronizer.Now.TimeOfDay) + "\t" + type + "\t" + Text + "\t" + text);
         }
 
         private void sendButton_Click(object sender, EventArgs e)
@@ -42,6 +56,7 @@ namespace Galtebex.TextMessaging
             if (SendText != null)
             {
                 SendText(this, new EventArgs());
+                Log("Sent", TextToSend);
             }
             sendTextBox.Clear();
         }

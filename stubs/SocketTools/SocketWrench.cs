@@ -576,7 +576,9 @@ namespace SocketTools
                             Thread.Sleep(20);
                         Raise(delegate { if (OnRead != null) OnRead(this, EventArgs.Empty); });
                     }
-                    else
+                    // Nothing waits: the peer has closed, or the socket's owner has read the data
+                    // itself. A peek waits until one of the two is certain.
+                    else if (s.Receive(new byte[1], SocketFlags.Peek) == 0)
                     {
                         // The peer has closed: reads now give 0 until Disconnect closes this end.
                         Status = SocketStatus.NotConnected;

@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Galtebex.ControlPointLibrary;
+using Galtebex.GeoConversion;
+using Galtebex.GPSTime;
+using Galtebex.NetworkMessaging;
+using Galtebex.SerialLibrary;
+using Galtebex.Utilities;
+using SocketTools;
+using Xunit;
+
+namespace ControlPoint.Tests
+{
+    /// <summary>
+    /// A slave's TCP link to the master: the master's listening socket hands the connection to a
+    /// RemoteTCPSite as Form1 does, and the slave's frames are built by the slave's own messages.
+    /// </summary>
+    [Collection("OptionsDialog")]
+    public class RemoteSlaveTests : IDisposable
+    {
+        // The site's socket logs through the display server's queue, as in the program.
+        static readonly DataDisplayServer displayServer = new DataDisplayServer();
+        readonly SynchronizationContext before = SynchronizationContext.Current;
+        SocketWrench listener;
+        readonly string dir = UtilitiesTests.NewMission();
+        RemoteTCPSite site;
+        TcpClient slave;
+
+        public RemoteSlaveTests()
+        {
+            OptionsDialog.LoadOptions();
+            Encryptor.EncryptionKey = "";
+        }
+
+        public void Dispose()
+        {
+            if (site != null)
+                site.Dispose();
+            if (slave != null)
+                slave.Close();
+            if (listener != null)
+                listener.Dispose();
+            SynchronizationContext.SetSynchronizationContext(before);
+            Encryptor.EncryptionKey = "";
+            OptionsDialog.DataCollectionRunning = false;
+            OptionsDialog.LoggingEnabled = false;
+        }
+
+        static void Pump(Func<bool> done)
+        {
+            for (int n = 0; n < 500 && !done(); n++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        void Connect()
+        {
+            // The worker's decodes and the socket's events come back through this thread's loop.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            listener = new SocketWrench();
+            listener.OnAccept += (s, e) => site = new RemoteTCPSite(null, e.Handle);
+            Assert.True(listener.Listen("127.0.0.1", 0), listener.LastErrorString);
+            slave = new TcpClient("127.0.0.1", listener.LocalPort);
+            Pump(() => site != null);
+            Assert.NotNull(site);
+        }
+
+        static byte[] SiteData()
+        {
+            OptionsDialog.DataCollectionRunning = true;
+            LocalSite alpha = new LocalSite();
+            alpha.SetReceiver(Receiver.RXTYPE.OTHER);
+            alpha.Name = "Alpha";
+            alpha.location = new GeographicalLocation(45.5, -122.5);
+            Bearing b = new Bearing();
+            b.Value = 270;
+            b.SMeterReading = 5;
+            b.time = GPSTimeSynchronizer.Now;
+            alpha.bearing = b;
+            return new RemoteSlaveDataMessage().BuildTransmitMessage(alpha, OptionsDialog.NetworkFrequency);
+        }
+
+        void Send(params byte[][] frames)
+        {
+            byte[] all = frames.SelectMany(f => f).ToArray();
+            slave.GetStream().Write(all, 0, all.Length);
+        }
+
+        [Fact]
+        public void AcceptedSocketReadByItsOwnerStaysWritable()
+        {
+            // Taken as RemoteTCPSite takes it: non-blocking, read by its owner, not in OnRead.
+            SynchronizationContext.SetSynchronizationContext(null);
+            listener = new SocketWrench();
+            listener.Blocking = true;
+            Assert.True(listener.Listen("127.0.0.1", 0), listener.LastErrorString);
+            slave = new TcpClient("127.0.0.1", listener.LocalPort);
+            SocketWrench accepted = new SocketWrench();
+            Assert.True(accepted.Accept(listener.Handle), accepted.LastErrorString);
+            // The socket's watch looks up the listeners between seeing the socket readable and
+            // counting what waits; held here, the owner reads in between.
+            object listeners = typeof(SocketWrench).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (listeners)
+            {
+                slave.GetStream().WriteByte(2);
+                Thread.Sleep(100);
+                Assert.Equal(1, accepted.Read(new byte[8]));
+            }
+            Thread.Sleep(100);
+
+            Assert.True(accepted.IsWritable);
+            accepted.Dispose();
+        }
+
+        [Fact]
+        public void SiteDataAndTextSentBackToBackAreBothDecoded()
+        {
+            Connect();
+            // What the slave sends on connecting.
+            Send(SiteData(), new RemoteFixedTextMessage().BuildTransmitMessage("Slave1", ""));
+            Pump(() => site.Status == Site.SiteStatus.CONNECTED && site.Name == "Alpha");
+
+            Assert.Equal("Alpha", site.Name);
+            Assert.Equal(45.5, site.location.latitude.Value, 4);
+            Assert.Equal(Site.SiteStatus.CONNECTED, site.Status);
+        }
+
+        [Fact]
+        public void EncryptedFrequencyRequestCarriesTheSiteNameSent()
+        {
+            Encryptor.EncryptionKey = "0123456789ABCDEF";
+            LocalSite alpha = new LocalSite();
+            alpha.Name = "Alpha";
+            byte[] frame = new RemoteSlaveFrequencyChangeRequestMessage().BuildTransmitMessage(alpha, 155.34);
+            RemoteUDPSite master = new RemoteUDPSite(null, null, "127.0.0.1", 0);
+            double asked = 0;
+            master.RemoteRequestsFreqChange += (s, d) => asked = d.frequency;
+
+            master.ProcessReceivedBytes(frame);
+
+            Assert.Equal("Alpha", master.Name);
+            Assert.Equal(155.34, asked, 6);
+        }
+
+        [Fact]
+        public void TextReceivedAndSentIsLogged()
+        {
+            IniFile ini = OptionsDialog.CurrentIniFile;
+            ini.Section = "OPTIONS";
+            ini.SetVal("LOGFILEEN", true);
+            ini.SetVal("LOGFILEFOLDER", Path.Combine(dir, "Log"));
+            OptionsDialog.LoadOptions();
+            Encryptor.EncryptionKey = "";
+            Connect();
+            Send(new RemoteFixedTextMessage().BuildTransmitMessage("Slave1", "bearing steady"));
+            Pump(() => site.Status == Site.SiteStatus.CONNECTED);
+            site.TextMessageForm.Show();
+            UtilitiesTests.Find<TextBox>(site.TextMessageForm, "sendTextBox").Text = "hold 155.34";
+            UtilitiesTests.Find<Button>(site.TextMessageForm, "sendButton").PerformClick();
+            site.TextMessageForm.Hide();
+            DataLogger.CloseTextMessageLogFile();
+
+            string[] log = File.ReadAllLines(Directory.GetFiles(Path.Combine(dir, "Log"), "*.alg", SearchOption.AllDirectories).Single());
+            Assert.Equal("Date\tTime\tType\tTo/From\tMessage", log[0]);
+            Assert.EndsWith("\tReceived\t" + site.Name + "\tbearing steady", log[1]);
+            Assert.EndsWith("\tSent\t" + site.Name + "\thold 155.34", log[2]);
+        }
+    }
+}
