@@ -280,6 +280,7 @@ namespace Galtebex.ControlPoint
                r.Decoded += new EventHandler(ncsMobileDone_Decoded);
                break;
             case RemoteMessage.RemoteMessageID.NCSToSlaveTextMessage:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveTextMessageEncrypted:
                r = new NCSToSlaveTextMessage();
                r.Decoded += new EventHandler(ncsText_Decoded);
                break;

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Galtebex.ControlPoint;
 using Galtebex.ControlPointLibrary;
 using Galtebex.GeoConversion;
 using Galtebex.GPSTime;
@@ -147,6 +148,24 @@ namespace ControlPoint.Tests
 
             Assert.Equal("Alpha", master.Name);
             Assert.Equal(155.34, asked, 6);
+        }
+
+        /// <summary>The slave's side of the link, fed as its transports feed it.</summary>
+        class Slave : SlaveDirectConnect
+        {
+            public Slave() : base(new SiteList<LocalSite>()) { }
+            public void Receive(byte[] buf) { ProcessSerialData(buf); }
+        }
+
+        [Fact]
+        public void SlaveShowsEncryptedTextFromTheMaster()
+        {
+            Encryptor.EncryptionKey = "0123456789ABCDEF";
+            Slave link = new Slave();
+            link.Receive(new NCSToSlaveTextMessage().BuildTransmitMessage("NCS", "hold 155.34"));
+            link.TextMessageForm.Hide();
+
+            Assert.Equal("hold 155.34" + Environment.NewLine, UtilitiesTests.Find<TextBox>(link.TextMessageForm, "receivedTextBox").Text);
         }
 
         [Fact]
