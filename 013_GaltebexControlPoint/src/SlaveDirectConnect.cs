@@ -302,6 +302,12 @@ namespace Galtebex.ControlPoint
       /// </summary>
       private void ncsText_Decoded(object sender, EventArgs e)
       {
+         // The serial links decode on their reader's thread; the window belongs to the UI thread.
+         if (textMessageForm.InvokeRequired)
+         {
+            textMessageForm.BeginInvoke(new EventHandler(ncsText_Decoded), sender, e);
+            return;
+         }
          NCSToSlaveTextMessage ncs = sender as NCSToSlaveTextMessage;
          if(!textMessageForm.Visible)
          {

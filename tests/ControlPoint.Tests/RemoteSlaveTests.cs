@@ -169,6 +169,21 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void SlaveShowsTextDecodedOnTheSerialReadersThread()
+        {
+            Slave link = new Slave();
+            TextBox received = UtilitiesTests.Find<TextBox>(link.TextMessageForm, "receivedTextBox");
+            Thread reader = new Thread(() => link.Receive(new NCSToSlaveTextMessage().BuildTransmitMessage("NCS", "hold")));
+            reader.IsBackground = true;
+            reader.Start();
+            Assert.True(reader.Join(5000));
+            Pump(() => received.Text.Length > 0);
+            link.TextMessageForm.Hide();
+
+            Assert.Equal("hold" + Environment.NewLine, received.Text);
+        }
+
+        [Fact]
         public void TextReceivedAndSentIsLogged()
         {
             IniFile ini = OptionsDialog.CurrentIniFile;
