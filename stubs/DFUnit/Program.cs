@@ -240,9 +240,11 @@ namespace DFUnit
         {
             // The other end of a pty pair: raw bytes, no echo.
             Process.Start("stty", "-F " + ep.At + " raw -echo").WaitForExit();
-            FileStream line = new FileStream(ep.At, FileMode.Open, FileAccess.ReadWrite);
-            Action<byte[]> sink = data => { lock (line) { line.Write(data, 0, data.Length); line.Flush(); } };
-            Background(delegate { Serve(ep, line, sink); });
+            // One stream each way: a stream that both reads and writes sends what it read again.
+            FileStream input = new FileStream(ep.At, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            FileStream output = new FileStream(ep.At, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+            Action<byte[]> sink = data => { lock (output) { output.Write(data, 0, data.Length); output.Flush(); } };
+            Background(delegate { Serve(ep, input, sink); });
         }
 
         static void Serve(Endpoint ep, Stream stream, Action<byte[]> sink)
