@@ -510,9 +510,9 @@ namespace Galtebex.ControlPointLibrary
 			uint adr = this.df.dfAddress;  //Have to do this dance to make sure the command is sent
 			this.df.dfAddress = (uint)DirectionFinder.DFCommands.BADADDR;  //to the right DF. (as in not a broadcast)
 			// The address command goes out under BADADDR so it is not sent to the DF's old
-			// address; the DF is then given ADDR1 plus its own address. df.dfAddress keeps BADADDR
-			// after this.
+			// address; the DF is then given ADDR1 plus its own address, which the site uses again.
 			this.SendDFCommand((uint)DirectionFinder.DFCommands.ADDR1 + adr);
+			this.df.dfAddress = adr;
 
 			// The default reset clears the receiver type on the DF, so it is sent again, and auto
 			// output is only re-enabled for a connected site.

@@ -158,6 +158,9 @@ namespace ControlPoint.Tests
                 bool panel = false, parameters = false;
                 site.DFPanelUpdateReceived += delegate { panel = true; };
                 site.DFParameterUpdateReceived += delegate { parameters = true; };
+                // After Defaults the unit answers at its address again, and so does the site.
+                site.SetDFToDefault();
+                Assert.Equal(1u, site.df.dfAddress);
                 site.SetDirectionFinderAverages(DirectionFinder.Averages.AVG10);
                 site.SetDFAttenuator(true);
                 site.SetDirectionFinderMode(DirectionFinder.Mode.PULSE);
