@@ -15,6 +15,8 @@ namespace Galtebex.ControlPoint
             UpdownControl.Font = new System.Drawing.Font("Tahoma", 8.25f);
             UpdownControl.UpDownAlign = LeftRightAlignment.Left;
             UpdownControl.TextAlign = HorizontalAlignment.Right;
+            // Keeps the box its control's width; Mono's tool strip would shrink it to the arrows.
+            UpdownControl.MinimumSize = UpdownControl.Size;
         }
 
         public NumericUpDown UpdownControl
