@@ -89,13 +89,6 @@ namespace ControlPoint.Tests
             try
             {
                 site.Enabled = true;
-                // The connection is reported from the socket's own thread: wait for it, so that it
-                // does not race the removal below.
-                for (int i = 0; i < 250 && site.Status != Site.SiteStatus.CONNECTED; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
                 site.SetReceiver(Receiver.RXTYPE.AOR5000);
                 ToolStrip toolStrip = (ToolStrip)window.Controls["toolStrip1"];
                 ToolStripDropDownButton rxMemory = (ToolStripDropDownButton)toolStrip.Items["rxMemoryDropDownButton"];
