@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -47,24 +48,41 @@ namespace ControlPoint.Tests
             if (listener != null)
                 listener.Dispose();
             SynchronizationContext.SetSynchronizationContext(before);
+            WindowsFormsSynchronizationContext.AutoInstall = true;
             Encryptor.EncryptionKey = "";
             OptionsDialog.DataCollectionRunning = false;
             OptionsDialog.LoggingEnabled = false;
         }
 
-        static void Pump(Func<bool> done)
+        /// <summary>
+        /// Stands for the program's UI thread, as in NetworkMonitoringTests: Mono's forms context
+        /// hands its posts to the first thread that made a control, which may be another test's.
+        /// </summary>
+        class QueueContext : SynchronizationContext
         {
+            public readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+            public override void Post(SendOrPostCallback d, object state) { Work.Add(() => d(state)); }
+        }
+
+        readonly QueueContext ui = new QueueContext();
+
+        void Pump(Func<bool> done)
+        {
+            Action work;
             for (int n = 0; n < 500 && !done(); n++)
             {
                 Application.DoEvents();
-                Thread.Sleep(10);
+                if (ui.Work.TryTake(out work, 10))
+                    work();
             }
         }
 
         void Connect()
         {
-            // The worker's decodes and the socket's events come back through this thread's loop.
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // The worker's decodes and the socket's events come back through Pump; forms made
+            // meanwhile leave this context in place.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(ui);
             listener = new SocketWrench();
             listener.OnAccept += (s, e) => site = new RemoteTCPSite(null, e.Handle);
             Assert.True(listener.Listen("127.0.0.1", 0), listener.LastErrorString);
@@ -163,9 +181,10 @@ namespace ControlPoint.Tests
             Encryptor.EncryptionKey = "0123456789ABCDEF";
             Slave link = new Slave();
             link.Receive(new NCSToSlaveTextMessage().BuildTransmitMessage("NCS", "hold 155.34"));
-            link.TextMessageForm.Hide();
+            string shown = UtilitiesTests.Find<TextBox>(link.TextMessageForm, "receivedTextBox").Text;
+            link.TextMessageForm.Dispose();
 
-            Assert.Equal("hold 155.34" + Environment.NewLine, UtilitiesTests.Find<TextBox>(link.TextMessageForm, "receivedTextBox").Text);
+            Assert.Equal("hold 155.34" + Environment.NewLine, shown);
         }
 
         [Fact]
@@ -178,9 +197,10 @@ namespace ControlPoint.Tests
             reader.Start();
             Assert.True(reader.Join(5000));
             Pump(() => received.Text.Length > 0);
-            link.TextMessageForm.Hide();
+            string shown = received.Text;
+            link.TextMessageForm.Dispose();
 
-            Assert.Equal("hold" + Environment.NewLine, received.Text);
+            Assert.Equal("hold" + Environment.NewLine, shown);
         }
 
         [Fact]
