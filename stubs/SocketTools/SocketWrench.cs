@@ -577,8 +577,8 @@ namespace SocketTools
                         Raise(delegate { if (OnRead != null) OnRead(this, EventArgs.Empty); });
                     }
                     // Nothing waits: the peer has closed, or the socket's owner has read the data
-                    // itself. A peek waits until one of the two is certain.
-                    else if (s.Receive(new byte[1], SocketFlags.Peek) == 0)
+                    // itself.
+                    else if (PeerClosed(s))
                     {
                         // The peer has closed: reads now give 0 until Disconnect closes this end.
                         Status = SocketStatus.NotConnected;
@@ -606,6 +606,18 @@ namespace SocketTools
                 {
                 }
             }
+        }
+
+        /// <summary>
+        /// A peek that does not wait: no byte after a close, none waiting when the owner has read them.
+        /// </summary>
+        private static bool PeerClosed(Socket s)
+        {
+            SocketError error;
+            s.Blocking = false;
+            int n = s.Receive(new byte[1], 0, 1, SocketFlags.Peek, out error);
+            s.Blocking = true;
+            return n == 0 && error == SocketError.Success;
         }
 
         /// <summary>

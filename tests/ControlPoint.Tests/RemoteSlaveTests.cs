@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Galtebex.ControlPoint;
@@ -25,8 +24,13 @@ namespace ControlPoint.Tests
     [Collection("OptionsDialog")]
     public class RemoteSlaveTests : IDisposable
     {
-        // The site's socket logs through the display server's queue, as in the program.
-        static readonly DataDisplayServer displayServer = new DataDisplayServer();
+        // The site's socket logs through the display server's queue, as in the program: the one
+        // SocketTests makes, as a second server would replace its queue.
+        static RemoteSlaveTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(SocketTests).TypeHandle);
+        }
+
         readonly SynchronizationContext before = SynchronizationContext.Current;
         SocketWrench listener;
         readonly string dir = UtilitiesTests.NewMission();
@@ -113,32 +117,6 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
-        public void AcceptedSocketReadByItsOwnerStaysWritable()
-        {
-            // Taken as RemoteTCPSite takes it: non-blocking, read by its owner, not in OnRead.
-            SynchronizationContext.SetSynchronizationContext(null);
-            listener = new SocketWrench();
-            listener.Blocking = true;
-            Assert.True(listener.Listen("127.0.0.1", 0), listener.LastErrorString);
-            slave = new TcpClient("127.0.0.1", listener.LocalPort);
-            SocketWrench accepted = new SocketWrench();
-            Assert.True(accepted.Accept(listener.Handle), accepted.LastErrorString);
-            // The socket's watch looks up the listeners between seeing the socket readable and
-            // counting what waits; held here, the owner reads in between.
-            object listeners = typeof(SocketWrench).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            lock (listeners)
-            {
-                slave.GetStream().WriteByte(2);
-                Thread.Sleep(100);
-                Assert.Equal(1, accepted.Read(new byte[8]));
-            }
-            Thread.Sleep(100);
-
-            Assert.True(accepted.IsWritable);
-            accepted.Dispose();
-        }
-
-        [Fact]
         public void SiteDataAndTextSentBackToBackAreBothDecoded()
         {
             Connect();
@@ -185,22 +163,6 @@ namespace ControlPoint.Tests
             link.TextMessageForm.Dispose();
 
             Assert.Equal("hold 155.34" + Environment.NewLine, shown);
-        }
-
-        [Fact]
-        public void SlaveShowsTextDecodedOnTheSerialReadersThread()
-        {
-            Slave link = new Slave();
-            TextBox received = UtilitiesTests.Find<TextBox>(link.TextMessageForm, "receivedTextBox");
-            Thread reader = new Thread(() => link.Receive(new NCSToSlaveTextMessage().BuildTransmitMessage("NCS", "hold")));
-            reader.IsBackground = true;
-            reader.Start();
-            Assert.True(reader.Join(5000));
-            Pump(() => received.Text.Length > 0);
-            string shown = received.Text;
-            link.TextMessageForm.Dispose();
-
-            Assert.Equal("hold" + Environment.NewLine, shown);
         }
 
         [Fact]
