@@ -81,11 +81,8 @@ namespace ControlPoint.Tests
         [Fact]
         public void SiteWithAMemoryBankReceiverJoinsTheControlSiteMenu()
         {
-            // A DF unit to connect to: with none there, the enable ends in the modal TCP Error dialog.
-            TcpListener dfUnit = new TcpListener(IPAddress.Loopback, 0);
-            dfUnit.Start();
-            LocalTCPSite site = (LocalTCPSite)window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "Scanner");
-            site.ServerPort = ((IPEndPoint)dfUnit.LocalEndpoint).Port;
+            // A site on a serial line: enabling it starts no connection whose events could race the test.
+            LocalSite site = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.LOCALCOM), "Scanner");
             try
             {
                 site.Enabled = true;
@@ -98,7 +95,6 @@ namespace ControlPoint.Tests
             finally
             {
                 window.RemoveLocalSite(site);
-                dfUnit.Stop();
             }
         }
 
