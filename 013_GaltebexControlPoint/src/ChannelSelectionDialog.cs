@@ -93,8 +93,9 @@ namespace Galtebex.ControlPoint
 
         private void channelGridView_RowsRemoved(object sender, DataGridViewRowsRemovedEventArgs e)
         {
-            // This reverses the widening when rows fit again.
-            if (e.RowIndex * channelGridView.RowTemplate.Height < channelGridView.Height)
+            // This reverses the widening when rows fit again. Mono also removes the new-row
+            // placeholder while the grid is created, which leaves no row at that index.
+            if (e.RowIndex < channelGridView.Rows.Count && e.RowIndex * channelGridView.RowTemplate.Height < channelGridView.Height)
             {
                 System.Drawing.Size sz = channelGridView.Rows[e.RowIndex].Cells[0].Size;
                 if (sz.Width + channelGridView.Rows[e.RowIndex].Cells[1].Size.Width + channelGridView.Rows[e.RowIndex].Cells[2].Size.Width + 5 < channelGridView.Width)
