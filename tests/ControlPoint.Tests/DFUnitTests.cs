@@ -24,7 +24,7 @@ namespace ControlPoint.Tests
         private const string Tx = "--tx 45.2,-75.6 ";
         // The sites' links log through the display server's queue, which exists once a server is built.
         private static readonly DataDisplayServer displayServer = new DataDisplayServer();
-        private readonly NetworkMonitoringTests.QueueContext ui = new NetworkMonitoringTests.QueueContext();
+        private readonly QueueContext ui = new QueueContext();
         private Process unit;
 
         public DFUnitTests()
@@ -212,7 +212,26 @@ namespace ControlPoint.Tests
 
         private void Pump(Func<bool> done)
         {
-            NetworkMonitoringTests.Pump(ui, done);
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                Action work;
+                if (ui.Work.TryTake(out work, 10))
+                    work();
+            }
+        }
+
+        /// <summary>Stands for the program's UI thread, where the sockets report.</summary>
+        private class QueueContext : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Work.Add(() => d(state));
+            }
         }
     }
 }

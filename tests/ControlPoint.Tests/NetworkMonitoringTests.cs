@@ -79,7 +79,7 @@ namespace ControlPoint.Tests
         /// first thread that made a control in the process, which under a parallel test run
         /// may be another test's.
         /// </summary>
-        internal class QueueContext : SynchronizationContext
+        private class QueueContext : SynchronizationContext
         {
             public readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
 
@@ -89,7 +89,7 @@ namespace ControlPoint.Tests
             }
         }
 
-        internal static void Pump(QueueContext ui, Func<bool> done)
+        private static void Pump(QueueContext ui, Func<bool> done)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             while (!done())
