@@ -334,7 +334,7 @@ namespace Galtebex.ControlPoint
             //Decode NCS message
             int decodeIndex = msg.msgBuf[0] + 7;
             //Get site Numbers
-            int numOfSites = msg.msgBuf[decodeIndex++];
+            int numOfSites = msg.msgBuf[decodeIndex];
             List<NCStoSlaveData> ncsToSlaveSites = new List<NCStoSlaveData>();
             List<DateTime> updateTimes = new List<DateTime>();
             if (numOfSites > 0)
@@ -414,7 +414,7 @@ namespace Galtebex.ControlPoint
                             }
                             else
                             {
-                                b.bearingTime = updateTime + TimeSpan.FromMilliseconds(updatetime + Utilities.OptionsDialog.SystemSyncTime);
+                                b.bearingTime = updateTime + TimeSpan.FromMilliseconds(updatetime * Utilities.OptionsDialog.SystemSyncTime);
                             }
                             // Times are collected without duplicates and sorted before the event,
                             // giving the listener an ordered set of update instants.
@@ -436,8 +436,7 @@ namespace Galtebex.ControlPoint
                 for (; numOfMSites > 0; numOfMSites--)
                 {
                     // Each mobile entry is the slave ID, 3 bytes latitude, 3 bytes longitude, 2
-                    // bytes heading, 2 bytes bearing word, and then one age byte, but only when a
-                    // bearing is present.
+                    // bytes heading, 2 bytes bearing word, and then one age byte.
                     Int32 SlaveID = msg.msgBuf[++decodeIndex];
                     Int32 Mdata32 = msg.msgBuf[++decodeIndex];
                     Int32 Mdata32_1 = Mdata32 | (msg.msgBuf[++decodeIndex] << 8);
@@ -482,7 +481,7 @@ namespace Galtebex.ControlPoint
 
                     UInt16 data = msg.msgBuf[++decodeIndex];
                     Int32 data16_1 = data | (msg.msgBuf[++decodeIndex] << 8);
-                    // 0xFFFF means this mobile has no bearing, and no age byte follows it.
+                    // 0xFFFF means this mobile has no bearing; a third 0xFF stands in its age byte.
                     if (data16_1 != 0xFFFF)
                     {
                         BearingUpdate b = new BearingUpdate();
@@ -493,6 +492,8 @@ namespace Galtebex.ControlPoint
                         ncsSite.Bearing = b;
                         updateTimes.Add(b.bearingTime);
                     }
+                    else
+                        ++decodeIndex;
                 }
             }
             // The event is raised only when there is a listener and at least one network or mobile

@@ -417,7 +417,7 @@ namespace SerialDevices
         static void Mobile()
         {
             byte myId = (byte)Num("id", 7);
-            string[] version = (args.ContainsKey("version") ? args["version"] : "1.0").Split('.');
+            string[] version = (args.ContainsKey("version") ? args["version"] : "1.1").Split('.');
             List<byte> frame = new List<byte>();
             ReadBytes(b =>
             {

@@ -17,7 +17,7 @@ namespace ControlPoint.Tests
     {
         // The version the remote software must have: the defaults of DopRemoteMajorVersion and
         // DopRemoteMinorVersion.
-        const int Major = 1, Minor = 0;
+        const int Major = 1, Minor = 1;
 
         SiteList<RadioModemSite> sites = new SiteList<RadioModemSite>();
         RemotePollController c;

@@ -7,7 +7,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Galtebex.ControlPointLibrary;
+using Galtebex.ControlPoint;
 using Galtebex.CRC;
+using Galtebex.GeoConversion;
 using Galtebex.GPSTime;
 using Galtebex.NetworkMessaging;
 using Galtebex.PCR1500;
@@ -195,18 +197,17 @@ namespace ControlPoint.Tests
             }
         }
 
-        [Fact]
-        public void MobileOnTheRadioModemRegistersAfterTheSync()
+        // The control station's radio-modem poller on this end of the pair, as Form1 makes it.
+        static void WithPoller(Action<RemotePollController, SiteList<RadioModemSite>> job, string port)
         {
             CRCCalculator.InitialzeCRC();
             // The queue of the data display server the program makes at its start, which logs what is written.
             FieldInfo queue = typeof(DataDisplayServer).GetField("displayMessageQueue", BindingFlags.NonPublic | BindingFlags.Static);
             if (queue.GetValue(null) == null)
                 queue.SetValue(null, new Queue<string>());
-            Encryptor.EncryptionKey = "";
             FieldInfo rmPort = typeof(OptionsDialog).GetField("radioModemCOMPort", BindingFlags.NonPublic | BindingFlags.Static);
             object oldPort = rmPort.GetValue(null);
-            rmPort.SetValue(null, Port);
+            rmPort.SetValue(null, port);
             SynchronizationContext before = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             SiteList<RadioModemSite> sites = new SiteList<RadioModemSite>();
@@ -214,20 +215,38 @@ namespace ControlPoint.Tests
             try
             {
                 Assert.True(c.EnableRemotePolling(sites));
+                job(c, sites);
+            }
+            finally
+            {
+                c.StopPollandCollect(true);
+                foreach (RadioModemSite site in sites)
+                    site.Dispose();
+                SynchronizationContext.SetSynchronizationContext(before);
+                rmPort.SetValue(null, oldPort);
+            }
+        }
+
+        [Fact]
+        public void MobileOnTheRadioModemRegistersAfterTheSync()
+        {
+            Encryptor.EncryptionKey = "";
+            WithPoller((c, sites) =>
+            {
                 c.PollAndCollect(new SiteList<LocalSite>());
                 byte[] sync = new byte[4];
                 for (int n = 0; n < 4; )
                     n += device.Read(sync, n, 4 - n);
                 Assert.Equal(new byte[] { 2, 5, 1 }, new[] { sync[0], sync[1], sync[2] });
 
-                // Mobile 9 at 40.5 N 75.25 W heading 90, software version 1.0.
+                // Mobile 9 at 40.5 N 75.25 W heading 90, software version 1.1.
                 List<byte> f = new List<byte> { 2, 6, 16, 11, 9, 90, 0 };
                 foreach (double deg in new[] { 40.5, -75.25 })
                 {
                     int v = (int)(Math.Abs(deg) * 46603.0) | (deg < 0 ? 0x800000 : 0);
                     f.AddRange(new[] { (byte)v, (byte)(v >> 8), (byte)(v >> 16) });
                 }
-                f.AddRange(new byte[] { 1, 0 });
+                f.AddRange(new byte[] { 1, 1 });
                 uint crc = CRCCalculator.CalcCRC(f.ToArray(), 4, (uint)f.Count - 1);
                 f.AddRange(new[] { (byte)crc, (byte)(crc >> 8), (byte)3 });
                 Write(f.ToArray());
@@ -237,14 +256,46 @@ namespace ControlPoint.Tests
                 Assert.Equal(9, sites[0].RemoteID);
                 Assert.Equal(90, sites[0].Heading);
                 Assert.Equal(-75.25, sites[0].location.longitude.Value, 4);
+            }, Port);
+        }
+
+        [Fact]
+        public void SlaveOnTheRadioModemReadsTheFixedSitesAndRegisters()
+        {
+            // The options' default key on both sides, as in a new mission.
+            LocalTCPSite fixedSite = new LocalTCPSite(), slaveSite = new LocalTCPSite();
+            fixedSite.location = new GeographicalLocation(45.0, -75.8);
+            slaveSite.location = new GeographicalLocation(45.1, -75.3);
+            slaveSite.SlaveId = 5;
+            SiteList<LocalSite> slaveSites = new SiteList<LocalSite>();
+            slaveSites.Add(slaveSite);
+            device.Dispose();
+            SlaveRadioModemConnect slave = new SlaveRadioModemConnect(dir + "/b", slaveSites, null, null);
+            GeographicalLocation received = null;
+            slave.SlaveNCSReceived += (o, e) => received = e.fixedSiteList[0].Location;
+            Assert.True(slave.Connect());
+            try
+            {
+                WithPoller((c, sites) =>
+                {
+                    SiteList<LocalSite> fixedSites = new SiteList<LocalSite>();
+                    fixedSites.Add(fixedSite);
+                    // A sync, and another while the slave's registration has not come in its slot.
+                    for (int i = 0; i < 3 && sites.Count == 0; i++)
+                    {
+                        c.PollAndCollect(fixedSites);
+                        Pump(() => !c.RemotePollWorker.IsBusy);
+                    }
+                    Assert.Equal(45.0, received.latitude.Value, 4);
+                    Assert.Equal(-75.8, received.longitude.Value, 4);
+                    Assert.Equal(1, sites.Count);
+                    Assert.Equal(5, sites[0].RemoteID);
+                    Assert.Equal(-75.3, sites[0].location.longitude.Value, 4);
+                }, Port);
             }
             finally
             {
-                c.StopPollandCollect(true);
-                foreach (RadioModemSite site in sites)
-                    site.Dispose();
-                SynchronizationContext.SetSynchronizationContext(before);
-                rmPort.SetValue(null, oldPort);
+                slave.Disconnect();
             }
         }
 

@@ -30,7 +30,7 @@ namespace Galtebex.RemoteControlLibrary.Properties
         /// Minor version of the remote software a registering mobile must run.
         /// </summary>
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.DefaultSettingValueAttribute("1")]
         public int DopRemoteMinorVersion
         {
             get { return ((int)(this["DopRemoteMinorVersion"])); }
