@@ -11,6 +11,7 @@
 //   pcr1500  txfreq=MHZ level=0-255
 //   gps      at=LAT,LON offset=SECONDS nofix=1
 //   mobile   id=N version=MAJOR.MINOR at=LAT,LON course=DEG speed=KMH tx=LAT,LON
+//   modem    line=PTY  (a phone modem; PTY is this end of the telephone line, a second pty pair)
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -34,7 +35,7 @@ namespace SerialDevices
         {
             if (argv.Length < 2)
             {
-                Console.WriteLine("usage: SerialDevices.exe ddf6002|pcr1500|gps|mobile PORT [name=value ...]");
+                Console.WriteLine("usage: SerialDevices.exe ddf6002|pcr1500|gps|mobile|modem PORT [name=value ...]");
                 return 1;
             }
             for (int i = 2; i < argv.Length; i++)
@@ -56,6 +57,7 @@ namespace SerialDevices
                 case "pcr1500": Pcr1500(); break;
                 case "gps": Gps(); break;
                 case "mobile": Mobile(); break;
+                case "modem": Modem(); break;
                 default: Console.WriteLine("unknown mode " + argv[0]); return 1;
             }
             return 0;
@@ -461,6 +463,83 @@ namespace SerialDevices
                 SendMessage(17, body);
             });
             Thread.Sleep(Timeout.Infinite);
+        }
+
+        #endregion
+
+        #region Phone modem
+
+        static volatile bool online;
+
+        // A Hayes-style modem. In command mode each AT line is answered OK and ATD<number> with
+        // CONNECT: the call is up at once. On line, bytes pass both ways unchanged until "+++"
+        // after a second of silence; back in command mode, ATH ends the call. The far side's
+        // bytes are passed only on line.
+        static void Modem()
+        {
+            string linePath = args["line"];
+            Process.Start("stty", "-F " + linePath + " raw -echo").WaitForExit();
+            Stream lineIn = new FileStream(linePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            Stream lineOut = new FileStream(linePath, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+            StringBuilder command = new StringBuilder();
+            DateTime last = DateTime.MinValue;
+            int plus = 0;
+            ReadBytes(b =>
+            {
+                bool quiet = (DateTime.UtcNow - last).TotalSeconds >= 1;
+                last = DateTime.UtcNow;
+                if (online)
+                {
+                    if (b == '+' && (plus > 0 || quiet))
+                    {
+                        if (++plus == 3)
+                        {
+                            online = false;
+                            plus = 0;
+                            Console.WriteLine("+++: command mode");
+                        }
+                    }
+                    else
+                    {
+                        byte[] data = new byte[plus + 1];
+                        for (int i = 0; i < plus; i++)
+                            data[i] = (byte)'+';
+                        data[plus] = b;
+                        plus = 0;
+                        lineOut.Write(data, 0, data.Length);
+                        lineOut.Flush();
+                    }
+                }
+                else if (b == '\r')
+                {
+                    string line = command.ToString().Trim().ToUpperInvariant();
+                    command.Length = 0;
+                    if (!line.StartsWith("AT"))
+                        return;
+                    Console.WriteLine(line);
+                    if (line.StartsWith("ATD"))
+                    {
+                        Console.WriteLine("dialled " + line.Substring(line.StartsWith("ATDT") ? 4 : 3) + ": connected");
+                        Send("\r\nCONNECT\r\n");
+                        online = true;
+                        return;
+                    }
+                    if (line.StartsWith("ATH"))
+                        Console.WriteLine("hung up");
+                    Send("\r\nOK\r\n");
+                }
+                else if (b != '\n')
+                    command.Append((char)b);
+            });
+            byte[] buf = new byte[256];
+            int n;
+            while ((n = lineIn.Read(buf, 0, buf.Length)) > 0)
+                if (online)
+                    lock (output)
+                    {
+                        output.Write(buf, 0, n);
+                        output.Flush();
+                    }
         }
 
         #endregion

@@ -123,6 +123,44 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void SiteOnAPhoneModemDialsBeforeItsLinkAndHangsUpAfter()
+        {
+            Form parent = new Form();
+            LocalModemSite site = new LocalModemSite(parent);
+            site.Port = Port;
+            site.PhoneNumber = "555-0100";
+            site.ProgramOriginateStr = "ATZ";
+            StringBuilder heard = new StringBuilder();
+            Thread modem = new Thread(() =>
+            {
+                byte[] buf = new byte[64];
+                for (int n; (n = Read(buf)) > 0; )
+                {
+                    string s = Encoding.ASCII.GetString(buf, 0, n);
+                    lock (heard)
+                        heard.Append(s);
+                    if (s.Contains("\r"))
+                        Write(Encoding.ASCII.GetBytes(s.Contains("ATD") ? "\r\nCONNECT 2400\r\n" : "\r\nOK\r\n"));
+                }
+            });
+            modem.IsBackground = true;
+            modem.Start();
+            try
+            {
+                Assert.True(site.Connect());
+                Assert.Equal(Site.SiteStatus.CONNECTED, site.Status);
+                site.Disconnect(true);
+                Pump(() => heard.ToString().EndsWith("ATH\r"));
+                Assert.Equal("ATZ\rATDT555-0100\r+++ATH\r", heard.ToString());
+            }
+            finally
+            {
+                site.Dispose();
+                parent.Dispose();
+            }
+        }
+
+        [Fact]
         public void PCR1500IsSetUpTunedAndReportsItsSMeter()
         {
             // The port the receiver was last found on, and the volume, from the PCR1500's settings.
