@@ -28,10 +28,11 @@ namespace Galtebex.ControlPoint
             {
                 for(int i = 0; i < fn.Length; i++)
                 {
-                    // Any argument containing '/' with at least two characters counts as a switch;
-                    // only its second character is read, so "/R" sets run-after-initialize and any
-                    // other switch clears it again, and the last switch given wins.
-                    if(fn[i].IndexOf('/') >= 0 && fn[i].Length > 1)
+                    // Any argument containing '/' with at least two characters that names no
+                    // existing file counts as a switch; only its second character is read, so "/R"
+                    // sets run-after-initialize and any other switch clears it again, and the last
+                    // switch given wins.
+                    if(fn[i].IndexOf('/') >= 0 && fn[i].Length > 1 && !File.Exists(fn[i]))
                     {  //ie a switch
                         runAfterInitialize = fn[i][1] == 'R';
                     }
@@ -511,7 +512,7 @@ namespace Galtebex.ControlPoint
             if (OptionsDialog.MissionFileName.Length > 0)
             {
                 string missionTempFileName = Path.GetFileName(OptionsDialog.MissionFileName);
-                missionTempFileName = Path.GetDirectoryName(OptionsDialog.MissionFileName) + @"\~" + Path.ChangeExtension(missionTempFileName, ".tmp");
+                missionTempFileName = Path.GetDirectoryName(Path.GetFullPath(OptionsDialog.MissionFileName)) + @"\~" + Path.ChangeExtension(missionTempFileName, ".tmp");
                 OptionsDialog.CurrentIniFile.MakeACopyOfFile(missionTempFileName);
                 OptionsDialog.MissionFileName = missionTempFileName;
             }

@@ -63,6 +63,26 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void WorkingCopyOfAMissionNamedFromItsFolderStandsBesideIt()
+        {
+            string dir = UtilitiesTests.NewMission(), cwd = Environment.CurrentDirectory, mission = OptionsDialog.MissionFileName;
+            File.WriteAllText(Path.Combine(dir, "x.dop"), "[OPTIONS]\r\n");
+            try
+            {
+                Environment.CurrentDirectory = dir;
+                OptionsDialog.MissionFileName = "x.dop";
+                typeof(Form1).GetMethod("MakeTempMissionsFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+                Assert.True(File.Exists(Path.Combine(dir, "~x.tmp")));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                OptionsDialog.MissionFileName = mission;
+                OptionsDialog.MissionFileChanged = false;
+            }
+        }
+
+        [Fact]
         public void NewSiteIsMadeOfTheKindItsTypeNames()
         {
             LocalSite tcpSite = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "DF TCP");
