@@ -240,7 +240,7 @@ namespace Galtebex.ControlPoint
             FreqDisplay.Enabled = false;
             tuneReceiverToolStripMenuItem.Enabled = false;
 
-            if (controlSite.rx.RxType == Receiver.RXTYPE.AOR5000)
+            if (controlSite.rx.RxType == Receiver.RXTYPE.ICOM)
             {
                 // The bank is selected before the scan command is sent, and the pause gives the
                 // receiver time to switch banks. Sending both back to back could start the scan on

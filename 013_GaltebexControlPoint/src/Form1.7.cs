@@ -189,7 +189,9 @@ namespace Galtebex.ControlPoint
         /// </summary>
         private void ClearOutAllTheOldStuff()
         {
-            // Remove maps added to the Map menu from the previous mission
+            // Remove maps added to the Map menu from the previous mission (the shared Map Builder
+            // item is kept)
+            mapsToolStripMenuItem.DropDownItems.Remove(mapBuilderToolStipMenuItem);
             while (mapsToolStripMenuItem.DropDownItems.Count > 0)
             {
                 // Always taking item 0 avoids modifying the collection while enumerating it; the
@@ -437,7 +439,8 @@ namespace Galtebex.ControlPoint
                 MapMenuBuilder mmb = new MapMenuBuilder(mapsToolStripMenuItem);
                 if (mmb.ShowDialog() == DialogResult.OK)
                 {
-                    // delete and rebuild the existing map menu
+                    // delete and rebuild the existing map menu, keeping the shared Map Builder item
+                    mapsToolStripMenuItem.DropDownItems.Remove(mapBuilderToolStipMenuItem);
                     mapsToolStripMenuItem.Dispose();
                     mapsToolStripMenuItem = mmb.MakeMapMenu();
 
@@ -456,6 +459,9 @@ namespace Galtebex.ControlPoint
                     // Add-ons are appended after saving so the separator and Map Builder item are
                     // not written into the mission file.
                     AddMapMenuAddOns();
+                    // Under Mono a moved item gets its parent only at layout, and the clicked Map Builder
+                    // item still finishes its mouse-up.
+                    mapsToolStripMenuItem.DropDown.PerformLayout();
 
                     OptionsDialog.MissionFileChanged = true;
                 }

@@ -989,7 +989,7 @@ namespace Galtebex.ControlPoint
 
             public MemoryDataColumn()
             {
-                memoryChannels = new BindingSource();
+                memoryChannels = new BindingSource(new BindingList<MemoryChannel>(), null);
                 status = ColumnStatus.CURRENT;
                 position = -1;
             }

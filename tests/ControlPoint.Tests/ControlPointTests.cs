@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -95,6 +96,47 @@ namespace ControlPoint.Tests
             finally
             {
                 window.RemoveLocalSite(site);
+            }
+        }
+
+        [Fact]
+        public void MapBuilderOpensAgainAfterOkAndAfterAnotherMission()
+        {
+            int opened = 0;
+            Timer ok = new Timer();
+            ok.Interval = 50;
+            ok.Tick += delegate
+            {
+                foreach (MapMenuBuilder builder in Application.OpenForms.OfType<MapMenuBuilder>().ToList())
+                {
+                    opened++;
+                    builder.DialogResult = DialogResult.OK;
+                }
+            };
+            Func<ToolStripItem> mapBuilder = () => ((ToolStripMenuItem)window.MainMenuStrip.Items.Cast<ToolStripItem>()
+                .Single(i => i.Text == "Maps")).DropDownItems.Cast<ToolStripItem>().Last();
+            ok.Start();
+            try
+            {
+                mapBuilder().PerformClick();
+                mapBuilder().PerformClick();
+                Assert.Equal(2, opened);
+
+                string mission = Path.Combine(UtilitiesTests.NewMission(), "Other.dop");
+                File.WriteAllText(mission, "[SITES]\r\nNUMSITE=0\r\n");
+                OpenFileDialog open = (OpenFileDialog)typeof(Form1)
+                    .GetField("openMissionFileDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+                open.FileName = mission;
+                typeof(Form1).GetMethod("openMissonFileDialog_FileOk", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(window, new object[] { open, new CancelEventArgs() });
+                Assert.False(mapBuilder().IsDisposed);
+                mapBuilder().PerformClick();
+                Assert.Equal(3, opened);
+            }
+            finally
+            {
+                ok.Dispose();
+                OptionsDialog.MissionFileChanged = false;
             }
         }
 

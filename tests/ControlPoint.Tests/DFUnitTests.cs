@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Galtebex.ControlPoint;
 using Galtebex.ControlPointLibrary;
 using Galtebex.GeoConversion;
 using Galtebex.SerialLibrary;
@@ -193,6 +197,82 @@ namespace ControlPoint.Tests
                 Assert.Equal(151.625, site.rx.Frequency);
                 site.Dispose();
             });
+        }
+
+        [Fact]
+        public void UploadedMemoriesShowInTheGridAtOnce()
+        {
+            InUi(delegate
+            {
+                int port = FreePort();
+                StartUnit("tcp:45.0,-75.8:at=127.0.0.1:" + port);
+                LocalTCPSite site = new LocalTCPSite();
+                site.ServerPort = port;
+                site.SetReceiver(Receiver.RXTYPE.AOR5000);
+                site.Enabled = true;
+                Pump(() => site.Status == Site.SiteStatus.CONNECTED);
+                bool stored = false;
+                SerialRXSetMemoryCommand store = site.rx.SetMemoryCommand(0, 0, "NETA", 151.625);
+                store.CommandReceived += delegate { stored = true; };
+                site.SendRXCommand(store);
+                Pump(() => stored);
+                using (RXChannelMemoryForm form = new RXChannelMemoryForm(site))
+                {
+                    form.Show();
+                    DataGridView grid = (DataGridView)form.Controls.Find("memoryDataGridView", true)[0];
+                    ((Button)form.Controls.Find("upLoadButton", true)[0]).PerformClick();
+                    Pump(() => grid.Rows.Count == site.rx.ChannelsPerBank);
+                    Assert.Equal(151.625, grid[0, 0].Value);
+                    Assert.Equal("NETA", grid[1, 0].Value);
+                }
+                site.Dispose();
+            });
+        }
+
+        /// <summary>The test holds the receiver's end of the link and reads what the program sends it.</summary>
+        [Fact]
+        public void ScanBankSetsTheBankFirstOnlyOnTheIcom()
+        {
+            using (MainWindowFixture main = new MainWindowFixture())
+            {
+                Action<string, object> call = (name, arg) => typeof(Form1)
+                    .GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main.Window, new[] { arg });
+                TcpListener receiver = new TcpListener(IPAddress.Loopback, 0);
+                receiver.Start();
+                InUi(delegate
+                {
+                    LocalTCPSite site = new LocalTCPSite();
+                    site.ServerPort = ((IPEndPoint)receiver.LocalEndpoint).Port;
+                    site.SetReceiver(Receiver.RXTYPE.ICOM);
+                    site.Enabled = true;
+                    Pump(() => receiver.Pending());
+                    Socket link = receiver.AcceptSocket();
+                    Pump(() => site.Status == Site.SiteStatus.CONNECTED);
+                    List<byte> sent = new List<byte>();
+                    Func<string, int> at = frame =>
+                    {
+                        byte[] buffer = new byte[link.Available];
+                        if (buffer.Length > 0)
+                            sent.AddRange(buffer.Take(link.Receive(buffer)));
+                        return BitConverter.ToString(sent.ToArray()).IndexOf(frame);
+                    };
+                    call("SetControlSite", site);
+
+                    // The ICOM's start command carries no bank: bank 2 is selected before it.
+                    call("StartScanning", 2u);
+                    Pump(() => at("FE-FE-4A-E0-0E-22-FD") >= 0);
+                    Assert.InRange(at("FE-FE-4A-E0-08-A0-02-FD"), 0, at("FE-FE-4A-E0-0E-22-FD"));
+
+                    // The AOR's carries its bank (MS1), and it has no bank select.
+                    site.SetReceiver(Receiver.RXTYPE.AOR5000);
+                    call("StartScanning", 1u);
+                    Pump(() => at("FE-FE-4A-E0-4D-53-31-0D-0A-FD") >= 0);
+                    call("SetControlSite", null);
+                    site.Dispose();
+                    link.Close();
+                });
+                receiver.Stop();
+            }
         }
 
         /// <summary>Runs body with the sockets reporting to this thread, as to the program's UI thread.</summary>
