@@ -580,8 +580,11 @@ namespace SocketTools
                     // itself.
                     else if (PeerClosed(s))
                     {
-                        // The peer has closed: reads now give 0 until Disconnect closes this end.
+                        // The peer has closed: reads now give 0 until Disconnect closes this end, and
+                        // the error tells of it, as to the callers' loops that run until an error.
                         Status = SocketStatus.NotConnected;
+                        LastError = ErrorCode.WSAECONNABORTED;
+                        LastErrorString = "The connection was closed by the peer";
                         Raise(delegate { if (OnDisconnect != null) OnDisconnect(this, EventArgs.Empty); });
                         return;
                     }
