@@ -554,7 +554,7 @@ namespace DFUnit
                 case 14: return text("MPT stand-in hardware 1.0");
                 case 15: return text("MPT stand-in software 1.0");
                 case 16: return text("DF\r");
-                case 17:
+                case 0x17:
                     // A receiver command passed through to the receiver at address 74: a whole CI-V
                     // frame for an ICOM, the text alone for an AOR.
                     if (data.Length > 0 && data[0] == 0xFE)
