@@ -8,7 +8,8 @@
 //   KIND: tcp (a TCP server), udp, com (a serial line; several units on one line make a polled
 //         bus), mpt (the MPT unit over TCP), mobile (the MPT mobile over TCP)
 //   keys: at=HOST:PORT or at=/dev/pts/N (default 127.0.0.1:2101), df=N (DF address, 1),
-//         rx=N (receiver address, 74), s=N (S-meter 0..9, 7), course=DEG, speed=KM/H (mobile)
+//         rx=N (receiver address, 74), s=N (S-meter 0..9, 7), course=DEG, speed=KM/H (mobile),
+//         jitter=DEG (up to so much noise on each reported bearing, 0)
 // Units of one kind at the same "at" share it, told apart by their addresses.
 using System;
 using System.Collections.Generic;
@@ -25,7 +26,7 @@ namespace DFUnit
 {
     class Unit
     {
-        public double Lat, Lon, Course, Speed;
+        public double Lat, Lon, Course, Speed, Jitter;
         public int DfAddr = 1, RxAddr = 74, SMeter = 7;
         // DDF6001: averages, sweep and mode as the command offsets give them
         public int Averages = 1, Sweep = 3, Mode, CalBearing, Band, RxType;
@@ -62,6 +63,7 @@ namespace DFUnit
     {
         static double txLat, txLon;
         static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+        static readonly Random random = new Random(19);
 
         static int Main(string[] args)
         {
@@ -94,6 +96,7 @@ namespace DFUnit
                         case "s": u.SMeter = int.Parse(kv[1]); break;
                         case "course": u.Course = double.Parse(kv[1], inv); break;
                         case "speed": u.Speed = double.Parse(kv[1], inv); break;
+                        case "jitter": u.Jitter = double.Parse(kv[1], inv); break;
                         default: return Usage();
                     }
                 }
@@ -132,7 +135,7 @@ namespace DFUnit
 
         static int Usage()
         {
-            Console.Error.WriteLine("usage: DFUnit.exe --tx LAT,LON KIND:LAT,LON[:at=HOST:PORT|at=/dev/pts/N][:df=N][:rx=N][:s=N][:course=DEG][:speed=KMH]...\n" +
+            Console.Error.WriteLine("usage: DFUnit.exe --tx LAT,LON KIND:LAT,LON[:at=HOST:PORT|at=/dev/pts/N][:df=N][:rx=N][:s=N][:course=DEG][:speed=KMH][:jitter=DEG]...\n" +
                 "KIND: tcp, udp, com, mpt, mobile");
             return 2;
         }
@@ -147,6 +150,15 @@ namespace DFUnit
         {
             double b = Math.Atan2(txLon - u.Lon, txLat - u.Lat) * 180 / Math.PI;
             return (b + 360) % 360;
+        }
+
+        /// <summary>
+        /// The bearing a unit reports: the true one with up to its jitter of noise.
+        /// </summary>
+        static double ReportedBearing(Unit u)
+        {
+            lock (random)
+                return (TrueBearing(u) + (random.NextDouble() * 2 - 1) * u.Jitter + 360) % 360;
         }
 
         static void Tick(Endpoint ep, Unit u)
@@ -171,7 +183,7 @@ namespace DFUnit
             }
             if (ep.Mpt && u.MptMode > 0)
             {
-                double b = (TrueBearing(u) - (ep.Kind == "mobile" ? u.Course : 0) + 360) % 360;
+                double b = (ReportedBearing(u) - (ep.Kind == "mobile" ? u.Course : 0) + 360) % 360;
                 ep.Send(Mpt(0, Encoding.ASCII.GetBytes(string.Format(inv, "{0:0.0},{1}", b, u.SMeter * 16))));
             }
             else if (!ep.Mpt && u.AutoOut)
@@ -334,7 +346,7 @@ namespace DFUnit
 
         static byte[] BearingFrame(Unit u)
         {
-            int b = (int)Math.Round(TrueBearing(u)) % 360;
+            int b = (int)Math.Round(ReportedBearing(u)) % 360;
             // A DF whose sweep is stopped is blanked: its bearing is not valid.
             return Frame(u.DfAddr, 0x11, Bcd(b / 100), Bcd(b % 100), (byte)u.SMeter, (byte)(u.Sweep == 0 ? 0 : 1));
         }
