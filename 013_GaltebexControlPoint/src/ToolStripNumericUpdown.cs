@@ -48,6 +48,15 @@ namespace Galtebex.ControlPoint
             updownControl.KeyDown += new KeyEventHandler(OnKeyDown);
             updownControl.KeyUp += new KeyEventHandler(OnKeyUp);
             updownControl.MouseUp += new MouseEventHandler(OnMouseUp);
+            // Mono raises KeyUp on the inner text box only, and no MouseUp for the arrows: a value
+            // changed while a mouse button is down is passed on as the MouseUp.
+            foreach (Control c in updownControl.Controls)
+                c.KeyUp += new KeyEventHandler(OnKeyUp);
+            updownControl.ValueChanged += delegate
+            {
+                if (Control.MouseButtons != MouseButtons.None)
+                    OnMouseUp(updownControl, new MouseEventArgs(Control.MouseButtons, 1, 0, 0, 0));
+            };
         }
 
         protected override void OnUnsubscribeControlEvents(Control control)

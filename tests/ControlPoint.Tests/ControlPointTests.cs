@@ -84,6 +84,28 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void UpKeyInTheFrequencyBoxRetunesAndTheProgramsOwnValueDoesNot()
+        {
+            ToolStripNumericUpdown box = (ToolStripNumericUpdown)typeof(Form1).GetField("FreqDisplay", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            double before = OptionsDialog.NetworkFrequency;
+            try
+            {
+                box.Value = (decimal)before + 0.0125M;
+                Assert.Equal(before, OptionsDialog.NetworkFrequency);
+                // Where the key comes under Mono: the box's text box.
+                Control edit = box.UpdownControl.Controls.OfType<TextBox>().Single();
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(edit, new object[] { new KeyEventArgs(Keys.Up) });
+                Assert.Equal(before + 0.0125, OptionsDialog.NetworkFrequency, 6);
+            }
+            finally
+            {
+                box.Value = (decimal)before;
+                OptionsDialog.NetworkFrequency = before;
+                OptionsDialog.MissionFileChanged = false;
+            }
+        }
+
+        [Fact]
         public void NewSiteIsMadeOfTheKindItsTypeNames()
         {
             LocalSite tcpSite = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "DF TCP");
