@@ -291,6 +291,7 @@ namespace Galtebex.ControlPoint
                 // Disposal here is paired with CreateNetworkMonitorServer after a mission is
                 // opened.
                 networkMonitor.Dispose();  // This gets recreated later
+                networkMonitor = null;
             }
 
             map.NewMap("");

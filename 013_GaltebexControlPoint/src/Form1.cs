@@ -434,20 +434,26 @@ namespace Galtebex.ControlPoint
         }
 
 
+        private int networkMonitorPort;
+
         /// <summary>
-        /// When monitoring is disabled, any monitor that already exists is disposed, but the field
-        /// keeps its reference.
+        /// A monitor already listening on the port asked for is kept with its clients: another one
+        /// could not take the port. Otherwise any monitor that exists is disposed first.
         /// </summary>
         private void CreateNetworkMonitorServer()
         {
+            if (OptionsDialog.NetworkMonitoringEnabled && networkMonitor != null && networkMonitorPort == OptionsDialog.NetworkIPPort)
+                return;
+            if (networkMonitor != null)
+                networkMonitor.Dispose();
+            networkMonitor = null;
             if (OptionsDialog.NetworkMonitoringEnabled)
             {
+                networkMonitorPort = OptionsDialog.NetworkIPPort;
                 networkMonitor = new Galtebex.NetworkMonitoring.DFNetworkMonitor(OptionsDialog.NetworkIPPort);
                 networkMonitor.NetworkMonitorConnected += new Galtebex.NetworkMonitoring.DFNetworkMonitor.NetworkMonitorEventHandler(networkMonitor_NetworkMonitorConnected);
                 networkMonitor.NetworkMonitorDisconnected += new Galtebex.NetworkMonitoring.DFNetworkMonitor.NetworkMonitorEventHandler(networkMonitor_NetworkMonitorDisconnected);
             }
-            else if (networkMonitor!=null)
-                networkMonitor.Dispose();
         }
 
         private void networkMonitor_NetworkMonitorDisconnected(object sender, Galtebex.NetworkMonitoring.NetworkMonitorEventArgs e)

@@ -106,6 +106,29 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void NetworkMonitorListeningIsKeptWhenTheOptionsApplyAgain()
+        {
+            FieldInfo enabled = typeof(OptionsDialog).GetField("networkMonitoringEnabled", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo monitor = typeof(Form1).GetField("networkMonitor", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo apply = typeof(Form1).GetMethod("CreateNetworkMonitorServer", BindingFlags.NonPublic | BindingFlags.Instance);
+            enabled.SetValue(null, true);
+            try
+            {
+                apply.Invoke(window, null);
+                object listening = monitor.GetValue(window);
+                // A second monitor could not take the port: "IP port 2103 is currently being used".
+                apply.Invoke(window, null);
+                Assert.Same(listening, monitor.GetValue(window));
+            }
+            finally
+            {
+                enabled.SetValue(null, false);
+                apply.Invoke(window, null);
+            }
+            Assert.Null(monitor.GetValue(window));
+        }
+
+        [Fact]
         public void NewSiteIsMadeOfTheKindItsTypeNames()
         {
             LocalSite tcpSite = window.MakeANewSite(new SiteType(SiteType.DFType.DDF6001, SiteType.ComType.TCP), "DF TCP");
