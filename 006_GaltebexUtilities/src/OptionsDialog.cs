@@ -488,7 +488,10 @@ namespace Galtebex.Utilities
                 else
                     slaveName = slaveNameBox.Text;
 
-                Encryptor.EncryptionKey = keyBox.Text;
+                // The key box is emptied when the dialog loads; only the unlocked Encryption page
+                // sets the key.
+                if (groupBox5.Enabled)
+                    Encryptor.EncryptionKey = keyBox.Text;
                 // The password box is masked after the key has been taken.
                 passwordBox.Text = "****";
 

@@ -58,6 +58,39 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void EncryptionKeyIsSetByTheUnlockedEncryptionPageOnly()
+        {
+            NewMission();
+            OptionsDialog.LoadOptions();
+            string key = Encryptor.EncryptionKey;
+            try
+            {
+                using (OptionsDialog dialog = new OptionsDialog())
+                {
+                    dialog.Show();
+                    Find<Button>(dialog, "OkBtn").PerformClick();
+                }
+                Assert.Equal(key, Encryptor.EncryptionKey);
+
+                using (OptionsDialog dialog = new OptionsDialog())
+                {
+                    dialog.Show();
+                    TextBox password = Find<TextBox>(dialog, "passwordBox");
+                    password.Text = Encryptor.Password;
+                    dialog.GetType().GetMethod("passwordBox_KeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(dialog, new object[] { password, new KeyEventArgs(Keys.Return) });
+                    Find<TextBox>(dialog, "keyBox").Text = "7bytkey";
+                    Find<Button>(dialog, "OkBtn").PerformClick();
+                }
+                Assert.Equal("7bytkey", Encryptor.EncryptionKey);
+            }
+            finally
+            {
+                Encryptor.EncryptionKey = key;
+            }
+        }
+
+        [Fact]
         public void IniSectionsAndKeysMatchWhateverTheirCase()
         {
             string fn = Path.Combine(NewMission(), "case.ini");
