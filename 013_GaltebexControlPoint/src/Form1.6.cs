@@ -801,6 +801,13 @@ namespace Galtebex.ControlPoint
         {
             Bitmap b = GetScreenImage();
             string fileName = saveFileDialog2.FileName.Replace('\\', Path.DirectorySeparatorChar);
+            // Mono's dialog lets a missing folder through; Windows' refuses it, as here.
+            if (saveFileDialog2.CheckPathExists && !Directory.Exists(Path.GetDirectoryName(fileName)))
+            {
+                MessageBox.Show(fileName + "\nPath does not exist. Check the path and try again.", saveFileDialog2.Title);
+                e.Cancel = true;
+                return;
+            }
             // the file format depends on the extension
             string ext = Path.GetExtension(saveFileDialog2.FileName).ToLowerInvariant();
             // Only .jpg, .bmp and .gif are written; any other extension writes no image, although
