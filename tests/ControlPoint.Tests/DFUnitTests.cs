@@ -66,14 +66,14 @@ namespace ControlPoint.Tests
         }
 
         /// <summary>A TCP site at 45 N, 75.8 W with an ICOM receiver, connected to the stand-in.</summary>
-        private LocalTCPSite ConnectedTcpSite()
+        private LocalTCPSite ConnectedTcpSite(Receiver.RXTYPE rx = Receiver.RXTYPE.ICOM)
         {
             int port = FreePort();
             StartUnit("tcp:45.0,-75.8:at=127.0.0.1:" + port);
             LocalTCPSite site = new LocalTCPSite();
             site.ServerPort = port;
             site.location = new GeographicalLocation(45.0, -75.8);
-            site.SetReceiver(Receiver.RXTYPE.ICOM);
+            site.SetReceiver(rx);
             site.Enabled = true;
             Pump(() => site.Status == Site.SiteStatus.CONNECTED && site.rx.confirmed);
             return site;
@@ -204,13 +204,7 @@ namespace ControlPoint.Tests
         {
             InUi(delegate
             {
-                int port = FreePort();
-                StartUnit("tcp:45.0,-75.8:at=127.0.0.1:" + port);
-                LocalTCPSite site = new LocalTCPSite();
-                site.ServerPort = port;
-                site.SetReceiver(Receiver.RXTYPE.AOR5000);
-                site.Enabled = true;
-                Pump(() => site.Status == Site.SiteStatus.CONNECTED);
+                LocalTCPSite site = ConnectedTcpSite(Receiver.RXTYPE.AOR5000);
                 bool stored = false;
                 SerialRXSetMemoryCommand store = site.rx.SetMemoryCommand(0, 0, "NETA", 151.625);
                 store.CommandReceived += delegate { stored = true; };
