@@ -18,7 +18,7 @@ namespace Galtebex.ControlPointLibrary
         /// <summary>
         /// Build the Message to transmit to remote modem
         /// </summary>
-        /// <param name="mobileID">remote mobile ID</param>
+        /// <param name="mobileID">remote mobile ID, or -1 for all mobiles (sent as 0)</param>
         /// <param name="msg">message to transmit</param>
         /// <returns>transmittable message</returns>
         public byte[] BuildTransmitMessssage(int mobileID, String msg)
@@ -31,7 +31,7 @@ namespace Galtebex.ControlPointLibrary
             else
                 msgBuffer[2] = (byte)RemoteMessageID.NCSToMobileTextMessage;
             msgBuffer[3] = (byte)(msg.Length + 2);
-            msgBuffer[4] = (byte)(mobileID);
+            msgBuffer[4] = (byte)(mobileID == -1 ? 0 : mobileID);
             msgBuffer[5] = (byte)(msg.Length);
             // add the message text
             int ptr = 0;

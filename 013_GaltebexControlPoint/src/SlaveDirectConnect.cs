@@ -260,18 +260,22 @@ namespace Galtebex.ControlPoint
                r.Decoded += new EventHandler(remoteFreqSetMsg_Decoded);
                break;
             case RemoteMessage.RemoteMessageID.NCSToSlaveFixedSiteDataMessage:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveFixedSiteDataMessageEncrypted:
                r = new NCSToSlaveFixedSiteDataMsg();
                r.Decoded += new EventHandler(ncsFixedSiteMsg_Decoded);
                break;
             case RemoteMessage.RemoteMessageID.NCSToSlaveFixedSiteDataMessageWithBearingTime:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveFixedSiteDataMessageWithBearingTimeEncrypted:
                r = new NCSToSlaveFixedSiteDataWithBearingTimeMsg();
                r.Decoded += new EventHandler(ncsFixedSiteMsg_Decoded);
                break;
             case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteDataMessage:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteDataMessageEncrypted:
                r = new NCSToSlaveMobileDataMsg();
                r.Decoded += new EventHandler(ncsMobileSiteMsg_Decoded);
                break;
             case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteSync:
+            case RemoteMessage.RemoteMessageID.NCSToSlaveMobileSiteSyncEncryted:
                r = new NCSToSlaveSyncMsg();
                r.Decoded += new EventHandler(ncsMobleSyncMsg_Decoded);
                break;
@@ -285,6 +289,7 @@ namespace Galtebex.ControlPoint
                r.Decoded += new EventHandler(ncsText_Decoded);
                break;
             case RemoteMessage.RemoteMessageID.NCSToMobileTextMessage:
+            case RemoteMessage.RemoteMessageID.NCSToMobileTextMessageEncrypted:
                r = new NCSToSlaveTextMessage();
                r.Decoded += new EventHandler(ncsText_Decoded);
                break;

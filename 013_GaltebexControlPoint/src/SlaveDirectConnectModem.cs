@@ -6,6 +6,7 @@ namespace Galtebex.ControlPoint
    using System.Threading;
    using System.Windows.Forms;
    using Galtebex.ControlPointLibrary;
+   using Galtebex.SerialLibrary;
    using Galtebex.Utilities;
 
    /// <summary>
@@ -29,6 +30,8 @@ namespace Galtebex.ControlPoint
          {
             MessageBox.Show("Unable to reach the control station at " + OptionsDialog.SlavePhoneNumber, "Modem Error",
                MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            // An unopened port, so Stop ends the link as for a COM slave whose port did not open.
+            COMPort = new DopComSerial(OptionsDialog.SlaveCOMPort, 38400, Parity.None, 8, StopBits.One);
             return false;
          }
          return base.Connect();

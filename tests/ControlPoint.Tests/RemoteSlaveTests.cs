@@ -166,6 +166,54 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void SlaveTakesTheMastersEncryptedFixedSiteData()
+        {
+            Encryptor.EncryptionKey = "0123456789ABCDEF";
+            LocalSite bravo = new LocalSite();
+            bravo.SetReceiver(Receiver.RXTYPE.OTHER);
+            bravo.Name = "Bravo";
+            bravo.location = new GeographicalLocation(45.25, -75.5);
+            Slave link = new Slave();
+            NCSToSlaveFixedSiteDataMsg got = null;
+            link.NCSFixedSiteDataReceived += (s, e) => got = (NCSToSlaveFixedSiteDataMsg)s;
+            link.Receive(new NCSToSlaveFixedSiteDataMsg().BuildTransmitMessage(bravo, 151.25));
+            link.TextMessageForm.Dispose();
+
+            Assert.Equal("Bravo", got.siteName);
+            Assert.Equal(45.25, got.location.latitude.Value, 4);
+            Assert.Equal(-75.5, got.location.longitude.Value, 4);
+        }
+
+        [Fact]
+        public void StopAfterAFailedDialEndsTheSlaveLink()
+        {
+            // A new mission's slave port is NONE, so the dial fails. The warning is answered from
+            // inside its modal loop.
+            string shown = null;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Modal)
+                    {
+                        shown = f.Text;
+                        f.Close();
+                        break;
+                    }
+            };
+            answer.Start();
+            SlaveConnect link = (SlaveConnect)Activator.CreateInstance(
+                typeof(SlaveConnect).Assembly.GetType("Galtebex.ControlPoint.SlaveDirectConnectModem"), new SiteList<LocalSite>());
+            bool connected = link.Connect();
+            answer.Dispose();
+            link.Disconnect();
+            link.Dispose();
+
+            Assert.False(connected);
+            Assert.Equal("Modem Error", shown);
+        }
+
+        [Fact]
         public void TextReceivedAndSentIsLogged()
         {
             IniFile ini = OptionsDialog.CurrentIniFile;

@@ -338,6 +338,38 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void AllMobilesTextReachesASlaveOnTheRadioModem()
+        {
+            LocalTCPSite slaveSite = new LocalTCPSite();
+            slaveSite.SlaveId = 5;
+            SiteList<LocalSite> slaveSites = new SiteList<LocalSite>();
+            slaveSites.Add(slaveSite);
+            device.Dispose();
+            SlaveRadioModemConnect slave = new SlaveRadioModemConnect(dir + "/b", slaveSites, null, null);
+            Assert.True(slave.Connect());
+            try
+            {
+                WithPoller((c, sites) =>
+                {
+                    Form form = (Form)typeof(RemotePollController).GetField("mobileTextForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+                    UtilitiesTests.Find<TextBox>(form, "sendTextBox").Text = "hold 151.25";
+                    c.ShowMobileText();
+                    UtilitiesTests.Find<Button>(form, "allMobilesButton").PerformClick();
+                    form.Hide();
+                    c.SendMobileTextMessage();
+                    TextBox received = UtilitiesTests.Find<TextBox>(slave.TextMessageForm, "receivedTextBox");
+                    Pump(() => received.Text.Length > 0);
+
+                    Assert.Equal("hold 151.25" + Environment.NewLine, received.Text);
+                }, Port);
+            }
+            finally
+            {
+                slave.Disconnect();
+            }
+        }
+
+        [Fact]
         public void ReaderGoesOnWhenTheBufferFilledWhileItsHandlerWasHeld()
         {
             DopComSerial com = new DopComSerial(Port, 9600, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.One);
