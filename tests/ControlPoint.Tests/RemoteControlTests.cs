@@ -123,22 +123,10 @@ namespace ControlPoint.Tests
         {
             string shown = null;
             // Answers the incompatibility message box from inside its own modal loop.
-            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.Modal)
-                    {
-                        shown = f.Text;
-                        f.Close();
-                        break;
-                    }
-            };
-            answer.Start();
+            using (UtilitiesTests.AnswerModal(t => shown = t))
+                Receive(Frame(16, Registration(8, 90, 40.5, -75.25, Major, Minor + 1)));
 
-            Receive(Frame(16, Registration(8, 90, 40.5, -75.25, Major, Minor + 1)));
 
-            answer.Stop();
             Assert.NotNull(shown);
             Assert.Equal(0, sites.Count);
         }

@@ -190,22 +190,11 @@ namespace ControlPoint.Tests
             // A new mission's slave port is NONE, so the dial fails. The warning is answered from
             // inside its modal loop.
             string shown = null;
-            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
-            answer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.Modal)
-                    {
-                        shown = f.Text;
-                        f.Close();
-                        break;
-                    }
-            };
-            answer.Start();
+            bool connected;
             SlaveConnect link = (SlaveConnect)Activator.CreateInstance(
                 typeof(SlaveConnect).Assembly.GetType("Galtebex.ControlPoint.SlaveDirectConnectModem"), new SiteList<LocalSite>());
-            bool connected = link.Connect();
-            answer.Dispose();
+            using (UtilitiesTests.AnswerModal(t => shown = t))
+                connected = link.Connect();
             link.Disconnect();
             link.Dispose();
 

@@ -297,6 +297,18 @@ namespace ControlPoint.Tests
             }, Port);
         }
 
+        // A radio-modem slave on the other end of the pair, its one site with slave ID 5.
+        SlaveRadioModemConnect RadioModemSlave(LocalTCPSite slaveSite)
+        {
+            slaveSite.SlaveId = 5;
+            SiteList<LocalSite> slaveSites = new SiteList<LocalSite>();
+            slaveSites.Add(slaveSite);
+            device.Dispose();
+            SlaveRadioModemConnect slave = new SlaveRadioModemConnect(dir + "/b", slaveSites, null, null);
+            Assert.True(slave.Connect());
+            return slave;
+        }
+
         [Fact]
         public void SlaveOnTheRadioModemReadsTheFixedSitesAndRegisters()
         {
@@ -304,14 +316,9 @@ namespace ControlPoint.Tests
             LocalTCPSite fixedSite = new LocalTCPSite(), slaveSite = new LocalTCPSite();
             fixedSite.location = new GeographicalLocation(45.0, -75.8);
             slaveSite.location = new GeographicalLocation(45.1, -75.3);
-            slaveSite.SlaveId = 5;
-            SiteList<LocalSite> slaveSites = new SiteList<LocalSite>();
-            slaveSites.Add(slaveSite);
-            device.Dispose();
-            SlaveRadioModemConnect slave = new SlaveRadioModemConnect(dir + "/b", slaveSites, null, null);
+            SlaveRadioModemConnect slave = RadioModemSlave(slaveSite);
             GeographicalLocation received = null;
             slave.SlaveNCSReceived += (o, e) => received = e.fixedSiteList[0].Location;
-            Assert.True(slave.Connect());
             try
             {
                 WithPoller((c, sites) =>
@@ -340,13 +347,7 @@ namespace ControlPoint.Tests
         [Fact]
         public void AllMobilesTextReachesASlaveOnTheRadioModem()
         {
-            LocalTCPSite slaveSite = new LocalTCPSite();
-            slaveSite.SlaveId = 5;
-            SiteList<LocalSite> slaveSites = new SiteList<LocalSite>();
-            slaveSites.Add(slaveSite);
-            device.Dispose();
-            SlaveRadioModemConnect slave = new SlaveRadioModemConnect(dir + "/b", slaveSites, null, null);
-            Assert.True(slave.Connect());
+            SlaveRadioModemConnect slave = RadioModemSlave(new LocalTCPSite());
             try
             {
                 WithPoller((c, sites) =>

@@ -22,6 +22,27 @@ namespace ControlPoint.Tests
             return dir;
         }
 
+        /// <summary>
+        /// Closes the first modal window (a message box) from inside its own modal loop and hands on
+        /// its title; disposing the timer stops it.
+        /// </summary>
+        internal static Timer AnswerModal(Action<string> shown)
+        {
+            Timer answer = new Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Modal)
+                    {
+                        shown(f.Text);
+                        f.Close();
+                        break;
+                    }
+            };
+            answer.Start();
+            return answer;
+        }
+
         /// <summary>A designer control of a form, also one on a tab page the form has taken out.</summary>
         internal static T Find<T>(Control form, string name) where T : Control
         {
