@@ -21,7 +21,11 @@ namespace Galtebex.ControlPoint
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Form1(args));
+            Form1 form = new Form1(args);
+            // Under Mono a form whose handle Application.Run makes records its thread only after Load, so a port's
+            // Invoke during Load (the first-start wizard) ran on the port's thread; the handle made here gives it the UI thread.
+            IntPtr handle = form.Handle;
+            Application.Run(form);
         }
     }
 }
