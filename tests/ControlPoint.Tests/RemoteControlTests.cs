@@ -126,7 +126,6 @@ namespace ControlPoint.Tests
             using (UtilitiesTests.AnswerModal(t => shown = t))
                 Receive(Frame(16, Registration(8, 90, 40.5, -75.25, Major, Minor + 1)));
 
-
             Assert.NotNull(shown);
             Assert.Equal(0, sites.Count);
         }
