@@ -72,12 +72,12 @@ namespace Galtebex.ControlPointLibrary
          return double2bcd((double)i, nBytes);
       }
       /// <summary>
-      /// Sizes the array from log10: 12345 has a log of about 4.09, which gives 3 bytes. A value of
-      /// zero or below gives a log of -infinity or NaN, so the byte count is not usable.
+      /// Sizes the array from log10: 12345 has a log of about 4.09, which gives 3 bytes. Zero takes
+      /// one byte. A value below zero gives a log of NaN, so the byte count is not usable.
       /// </summary>
       public static byte[] double2bcd(double d)
       {
-         double upper = Math.Log10(d);
+         double upper = (d == 0) ? 0 : Math.Log10(d);
          int nBytes = ((int)(upper / 2.0) + 1);
 
          return double2bcd(d, nBytes);
