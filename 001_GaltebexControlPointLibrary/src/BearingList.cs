@@ -80,15 +80,19 @@ namespace Galtebex.ControlPointLibrary
             else
             {
                 // The bearing is inserted before the first entry it is newer than; if it is not
-                // newer than any, no insert happens.
+                // newer than any, it is appended as the oldest.
+                bool inserted = false;
                 for (int i = 0; i < Bearings.Count; i++)
                 {
                     if (b.time > Bearings[i].time)
                     {
                         Bearings.Insert(i, b);
+                        inserted = true;
                         break;
                     }
                 }
+                if (!inserted)
+                    Bearings.Add(b);
             }
             // The cap allows up to maxCount + 1 entries, and only the single oldest is dropped and
             // disposed.
