@@ -1292,7 +1292,7 @@ namespace Galtebex.ControlPointLibrary
             {
                 ActiveMobileSite.SetDFCalBearing((int)Math.Round(DFCalBear, MidpointRounding.AwayFromZero));
             }
-            else
+            else if (ActiveMobileMPTSite != null)
             {
                 ActiveMobileMPTSite.SetDFCalBearing((int)Math.Round(DFCalBear, MidpointRounding.AwayFromZero));
             }
