@@ -1780,7 +1780,7 @@ namespace Galtebex.ControlPointLibrary
 					Rectangle r = GetSiteRectangle(aSite);
 					// Without the modifier, the first selected site in the list is deselected and
 					// the loop stops, so that click does not also select a site.
-					if (ModifierKeys != Keys.ShiftKey && aSite.selected == true)
+					if ((ModifierKeys & Keys.Shift) != Keys.Shift && aSite.selected == true)
 					{
 						aSite.selected = false;
 						this.Invalidate(r);
