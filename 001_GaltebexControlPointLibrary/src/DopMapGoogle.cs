@@ -386,9 +386,9 @@ namespace Galtebex.ControlPointLibrary
             int number = 0;
             foreach (Bearing b in bList)
             {
-                // Placemark ids join the batch and line numbers with no separator, so batch 1 line
-                // 12 and batch 11 line 2 both give "Bearing112".
-                DisplayBearingLine("Bearing" + (i + 1).ToString() + (++number).ToString(), b.Display, shadr);
+                // Placemark ids join the batch and line numbers with a separator, so batch 1 line
+                // 12 gives "Bearing1_12" and batch 11 line 2 gives "Bearing11_2".
+                DisplayBearingLine("Bearing" + (i + 1).ToString() + "_" + (++number).ToString(), b.Display, shadr);
             }
         }
 
