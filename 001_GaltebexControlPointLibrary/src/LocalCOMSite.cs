@@ -248,8 +248,12 @@ namespace Galtebex.ControlPointLibrary
         {
             if (this.COMPort != null)
             {
-                // Waits for the close thread to finish; if the port never closes this loop never
-                // ends.
+                // Closes the port unless Disconnect's close thread already is, then waits for it.
+                if (this.Status != SiteStatus.CLOSING)
+                {
+                    this.CloseCOMPort();
+                }
+
                 while (this.COMPort.ComPort.IsOpen)
                 {
                     System.Threading.Thread.Sleep(100);
@@ -292,6 +296,11 @@ namespace Galtebex.ControlPointLibrary
                         lock (threadXferBuffer)
                         {
                             tmpTransferCounter = COMPort.Read(threadXferBuffer, 0, tmpTransferCounter);
+                        }
+
+                        if (tmpTransferCounter < threadXferBuffer.Length)
+                        {
+                            Array.Resize(ref threadXferBuffer, tmpTransferCounter);
                         }
                     }
                 }
