@@ -246,6 +246,7 @@ namespace Galtebex.ControlPointLibrary
 					{
 						data.tries = 0;
 						data.noErrorAlert = true;
+						DroppedConnectionTimer.Start();
 					}
 				}
             }
