@@ -103,13 +103,13 @@ namespace Galtebex.ControlPointLibrary
             {
                 dataLength = data[++iterator];
                 dataLength |= (data[++iterator] << 8);
-                if (data.Length < 5 || iterator + dataLength >= data.Length)
+                if (data.Length < 5 || iterator + dataLength + 3 >= data.Length)
                     return null;
-                // The copy starts at the length's high byte, so the returned array begins there
-                // rather than after the length field.
+                // The copy starts after the length field, so the returned array begins with the
+                // command bytes.
                 dataArray = new byte[dataLength];
 
-                System.Array.Copy(data, iterator, dataArray, 0, dataLength);
+                System.Array.Copy(data, iterator + 1, dataArray, 0, dataLength);
 
                 byte[] crcBytes = new byte[dataLength + 2];
                 uint crc = CRC.CRCCalculator.CalcCRC(data, 1, (uint)(data.Length - 5));
@@ -119,13 +119,12 @@ namespace Galtebex.ControlPointLibrary
                 System.Array.Copy(dataArray, 0, crcBytes, 2, dataArray.Length);
                 crc = CRC.CRCCalculator.CalcCRC(crcBytes, 0, (uint) (crcBytes.Length-1));
 
-                iterator = iterator + dataLength - 2;
-                // Both the mismatch branch and the fall-through return dataArray, so a bad CRC or
-                // missing ETX does not cause null.
+                iterator = iterator + dataLength + 1;
+                // A bad CRC or missing ETX causes null.
                 if (((crc & 0xFF) != data[iterator]) || (((crc >> 8) & 0xFF) != data[iterator + 1]) ||
                     ((data[iterator + 2]) != 0x03))
                 {
-                    return dataArray;
+                    return null;
                 }
             }
 
