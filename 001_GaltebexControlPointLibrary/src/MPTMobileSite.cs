@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System.IO.Ports;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
@@ -140,7 +141,7 @@ namespace Galtebex.ControlPointLibrary
                     string[] components = message.Split(new char[] { ',' });
                     double bearing;
 
-                    bearing = double.Parse(components[0]);
+                    bearing = double.Parse(components[0], CultureInfo.InvariantCulture);
 
                     if (bearing < 360)
                     {
@@ -181,7 +182,7 @@ namespace Galtebex.ControlPointLibrary
                                     ldIndex = messageBlocks[2].IndexOf('.');
                                     degrees = messageBlocks[2].Remove(ldIndex - 2);
                                     minutes = messageBlocks[2].Remove(0, 2);
-                                    lat = double.Parse(degrees) + double.Parse(minutes) / 60;
+                                    lat = double.Parse(degrees, CultureInfo.InvariantCulture) + double.Parse(minutes, CultureInfo.InvariantCulture) / 60;
 
                                     if (messageBlocks[3] == "S")
                                         lat = -lat;
@@ -189,13 +190,13 @@ namespace Galtebex.ControlPointLibrary
                                     ldIndex = messageBlocks[4].IndexOf('.');
                                     degrees = messageBlocks[4].Remove(ldIndex - 2);
                                     minutes = messageBlocks[4].Remove(0, 3);
-                                    lon = double.Parse(degrees) + double.Parse(minutes) / 60;
+                                    lon = double.Parse(degrees, CultureInfo.InvariantCulture) + double.Parse(minutes, CultureInfo.InvariantCulture) / 60;
 
                                     if (messageBlocks[5] == "W")
                                         lon = -lon;
 
                                     location = new GeographicalLocation(lat, lon);
-                                    altitude = double.Parse(messageBlocks[9]);
+                                    altitude = double.Parse(messageBlocks[9], CultureInfo.InvariantCulture);
 
                                     if (mobileDataDisplay != null)
                                         mobileDataDisplay.GeoLocation = location;
@@ -208,8 +209,8 @@ namespace Galtebex.ControlPointLibrary
                             case "GPVTG":
                                 try
                                 {
-                                    gpsHeading = double.Parse(messageBlocks[1]);
-                                    speed = double.Parse(messageBlocks[7]);
+                                    gpsHeading = double.Parse(messageBlocks[1], CultureInfo.InvariantCulture);
+                                    speed = double.Parse(messageBlocks[7], CultureInfo.InvariantCulture);
                                     if (mobileDataDisplay != null)
                                     {
                                         mobileDataDisplay.GPSHeading = gpsHeading;
@@ -229,7 +230,7 @@ namespace Galtebex.ControlPointLibrary
                                 try
                                 {
                                     compassPort = e.SerialData.accBuf[2];
-                                    compassHeading = double.Parse(messageBlocks[1]);
+                                    compassHeading = double.Parse(messageBlocks[1], CultureInfo.InvariantCulture);
                                     double declination = 180 / Math.PI * LocalActiveMobileSite.CalcDeclination(altitude, location.latitude.Value,
                                                             location.longitude.Value,
                                                             Application.StartupPath + @"\WMM.COF");
