@@ -126,14 +126,14 @@ namespace Galtebex.ControlPointLibrary
 
 
         /// <summary>
-        /// Commands from a disabled site are dropped. The lock guards the queue shared with other
-        /// users and needs cmdQue set, which the parameterless constructor does not do.
+        /// Commands from a disabled site, or from one built without a queue (the parameterless
+        /// constructor), are dropped. The lock guards the queue shared with other users.
         /// </summary>
         protected override void SendCommand(SerialCommand cmd)
         {
-            if (enabled)
+            // enqueue cmd if queue exists
+            if (enabled && cmdQue != null)
             {
-                // enqueue cmd if queue exists
                 lock (cmdQue)
                 {
                     cmdQue.Enqueue(cmd);
