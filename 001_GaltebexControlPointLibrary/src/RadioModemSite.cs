@@ -92,6 +92,7 @@ namespace Galtebex.ControlPointLibrary
             {
                 // A heading over 360 marks a fixed remote with error 2; anything else counts as a
                 // mobile with error 5.
+                bool headingChanged = false;
                 if (value > 360)
                 {
                     Name = "Remote " + RemoteID.ToString();
@@ -100,17 +101,15 @@ namespace Galtebex.ControlPointLibrary
                 else
                 {
                     Name = "Mobile " + RemoteID.ToString();
-                    // The event fires before base.Heading is updated, so handlers still read the
-                    // old heading.
-                    if (value != heading)
-                    {
-                        if (SiteHeadingChanged != null)
-                            SiteHeadingChanged(this, new EventArgs());
-                    }
+                    // The event fires after base.Heading is updated, so handlers read the
+                    // new heading.
+                    headingChanged = value != heading;
                     stdDev = 5;
                 }
 
                 base.Heading = value;
+                if (headingChanged && SiteHeadingChanged != null)
+                    SiteHeadingChanged(this, new EventArgs());
             }
         }
 
