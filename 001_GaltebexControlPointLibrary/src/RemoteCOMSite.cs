@@ -22,6 +22,11 @@ namespace Galtebex.ControlPointLibrary
 		/// </summary>
 		private int rcvState;
 
+		/// <summary>
+		/// Message being assembled on the serial thread; handed to the UI thread only once complete.
+		/// </summary>
+		private RemoteMessage parsingMessage;
+
 		public RemoteCOMSite(Form parent):base(parent)
 		{
 			MakeSerialPort();
@@ -82,9 +87,9 @@ namespace Galtebex.ControlPointLibrary
 
 							case 2:
 								// look inside message to see what type of message this is
-								rcvdMessage = MakeRemoteMessage(b);
+								parsingMessage = MakeRemoteMessage(b);
 								// An unknown type drops the frame and resumes hunting for 0x02.
-								if(rcvdMessage != null)
+								if(parsingMessage != null)
 								{
 									rcvState = 3;
 								}
@@ -96,17 +101,23 @@ namespace Galtebex.ControlPointLibrary
 
 							case 3:
 								// next byte is length of remote message, create a receive buffer of the suitable size
-								rcvdMessage.MakeReceiveBuffer(b);
+								parsingMessage.MakeReceiveBuffer(b);
 								rcvState = 4;
 								break;
 
 							case 4:
 								// add bytes to the remote message buffer
-								RemoteMessage.RcvStatus rcvStatus = rcvdMessage.AddByteToRcvBuffer(b);
+								RemoteMessage.RcvStatus rcvStatus = parsingMessage.AddByteToRcvBuffer(b);
 								if(rcvStatus == RemoteMessage.RcvStatus.COMPLETE)
 								{
 									// we got a good remote message
-									parent.BeginInvoke(new EventHandler(RemoteMessageReceived));
+									RemoteMessage completed = parsingMessage;
+									parsingMessage = null;
+									parent.BeginInvoke(new MethodInvoker(delegate
+									{
+										rcvdMessage = completed;
+										RemoteMessageReceived(parent, EventArgs.Empty);
+									}));
 									rcvState = 0;
 								}
 								else if(rcvStatus == RemoteMessage.RcvStatus.ERROR)
