@@ -29,9 +29,8 @@ namespace Galtebex.ControlPointLibrary
             this.Name = "Saved Location " + (mSite.ColorIndex + 1).ToString();
             enabled = true;
             stdDev = mSite.StdDev;
-            // A bearing of exactly 0 is not copied along with negative ones, so a north bearing is
-            // lost.
-            if (mSite.bearingValue.bearing > 0)
+            // A negative bearing means none and is not copied; a north bearing of 0 is kept.
+            if (mSite.bearingValue.bearing >= 0)
             {
                 bearingValue = mSite.bearingValue;
             }
@@ -49,7 +48,7 @@ namespace Galtebex.ControlPointLibrary
             Name = "Saved Location " + (mSite.ColorIndex + 1).ToString();
             enabled = true;
             stdDev = mSite.StdDev;
-            if (mSite.bearingValue.bearing > 0)
+            if (mSite.bearingValue.bearing >= 0)
             {
                 bearingValue = mSite.bearingValue;
             }
