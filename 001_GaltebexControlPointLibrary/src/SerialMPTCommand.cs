@@ -149,9 +149,8 @@ namespace Galtebex.ControlPointLibrary
         {
             if (base.Decode(buffer))
             {
-                // The text starts at index 1, so the high byte of the command number is included
-                // in the string.
-                retString = Encoding.ASCII.GetString(buffer, 1, buffer.Length - 1);
+                // The text starts at index 2, after the 2-byte command number.
+                retString = Encoding.ASCII.GetString(buffer, 2, buffer.Length - 2);
                 return true;
             }
             return false;
@@ -439,12 +438,11 @@ namespace Galtebex.ControlPointLibrary
                 if ( r.Contains("Noise score") )
                 {
                     int offset = r.IndexOf(':');
-                    // Four characters after the first colon are read as "noise,environment";
-                    // shorter text throws.
-                    string s = r.Substring(offset + 1, 4);
+                    // The text after the first colon is read as "noise,environment".
+                    string s = r.Substring(offset + 1).Trim();
                     string[] results = s.Split(',');
-                    noiseScore = results[0];
-                    magEnvironment = results[1];
+                    noiseScore = results[0].Trim();
+                    magEnvironment = results.Length > 1 ? results[1].Trim() : "";
                     nextPos =  "Done";
                     return true;
                 }
