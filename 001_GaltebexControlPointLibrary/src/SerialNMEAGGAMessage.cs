@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using Galtebex.GeoConversion;
 using Galtebex.GPSTime;
 
@@ -77,7 +78,7 @@ namespace Galtebex.ControlPointLibrary
         {
             if (msgFields[9].Length > 0)
             {
-                altitude = Convert.ToDouble(msgFields[9]);
+                altitude = Convert.ToDouble(msgFields[9], CultureInfo.InvariantCulture);
                 return true;
             }
             else
@@ -137,7 +138,7 @@ namespace Galtebex.ControlPointLibrary
 
                 // convert the minutes
                 string sMinutes = msgFields[2].Substring(2);
-                degree += (Convert.ToDouble(sMinutes)) / 60;
+                degree += (Convert.ToDouble(sMinutes, CultureInfo.InvariantCulture)) / 60;
 
                 // convert the N/S
                 Latitude.LatDir dir;
@@ -170,7 +171,7 @@ namespace Galtebex.ControlPointLibrary
 
                 // convert the minutes
                 string sMinutes = msgFields[4].Substring(3);
-                degree += (Convert.ToDouble(sMinutes)) / 60;
+                degree += (Convert.ToDouble(sMinutes, CultureInfo.InvariantCulture)) / 60;
 
                 // convert the E/W
                 Longitude.LongDir dir;
