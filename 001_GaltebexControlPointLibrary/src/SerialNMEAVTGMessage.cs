@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Galtebex.ControlPointLibrary
 {
@@ -42,21 +43,21 @@ namespace Galtebex.ControlPointLibrary
                     // earlier values have already changed.
                     if (msgFields[1].Length > 0)
                     {
-                        trueHeading = Convert.ToDouble(msgFields[1]);
+                        trueHeading = Convert.ToDouble(msgFields[1], CultureInfo.InvariantCulture);
                     }
                     else
                         return (false);
 
                     if (msgFields[3].Length > 0)
                     {
-                        magneticHeading = Convert.ToDouble(msgFields[3]);
+                        magneticHeading = Convert.ToDouble(msgFields[3], CultureInfo.InvariantCulture);
                     }
                     else
                         return(false);
 
                     if (msgFields[7].Length > 0)
                     {
-                        speed = Convert.ToDouble(msgFields[7]);
+                        speed = Convert.ToDouble(msgFields[7], CultureInfo.InvariantCulture);
                     }
                     else
                         return (false);
