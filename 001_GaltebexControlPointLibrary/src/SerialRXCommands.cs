@@ -623,7 +623,7 @@ namespace Galtebex.ControlPointLibrary
          {
             // Builds the channel id as 3 digits, for example "MX205". Frequency is in MHz with up
             // to 6 decimals. The trailing RX asks the unit to return to VFO receive.
-            cmdStr = "MX" + (100 * bank + channelNumber).ToString("d3") + " RF" + frequency.ToString("###0.0#####") + " AU0 MD0 BW3";
+            cmdStr = "MX" + (100 * bank + channelNumber).ToString("d3") + " RF" + frequency.ToString("###0.0#####", System.Globalization.CultureInfo.InvariantCulture) + " AU0 MD0 BW3";
             if ((channelName != null) && (channelName != string.Empty))
                cmdStr += " TM" + channelName;
             cmdStr += "\r\nRX\r\n";
@@ -723,7 +723,7 @@ namespace Galtebex.ControlPointLibrary
          string cmdStr = string.Empty;
          if (frequency > 0)
          {
-            cmdStr = "MX" + (100 * bank + channelNumber).ToString("d3") + " RF" + frequency.ToString("###0.0#####") + " AU0 MD0 BW3";
+            cmdStr = "MX" + (100 * bank + channelNumber).ToString("d3") + " RF" + frequency.ToString("###0.0#####", System.Globalization.CultureInfo.InvariantCulture) + " AU0 MD0 BW3";
             if ((channelName != null) && (channelName != string.Empty))
                cmdStr += " TM" + channelName;
             cmdStr += "\r\n";
