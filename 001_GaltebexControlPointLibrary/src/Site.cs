@@ -287,10 +287,11 @@ namespace Galtebex.ControlPointLibrary
 				double nwMinFreq = OptionsDialog.NetworkFrequency - 0.000005;
 				double nwMaxFreq = OptionsDialog.NetworkFrequency + 0.000005;
 
-				// A bearing is stored only when the site is enabled, collection is running, the
-				// frequency matches and the value is in [0, 360). Storing it sets the status to
-				// CONNECTED.
+				// Outside playback mode, a bearing is stored only when the site is enabled,
+				// collection is running, the frequency matches and the value is in [0, 360).
+				// Storing it sets the status to CONNECTED.
 				if ( this.enabled
+					&& !Playback.InPlaybackMode
 					&& OptionsDialog.DataCollectionRunning
 					&& Frequency < nwMaxFreq
 					&& Frequency > nwMinFreq
@@ -320,8 +321,7 @@ namespace Galtebex.ControlPointLibrary
 						LogPlaybackData ( value );
 					}
 				}
-				// In playback mode a bearing can pass both this block and the one above, and would
-				// then be added and announced twice.
+				// In playback mode only this block stores the bearing; the one above is skipped.
 				if ( this.enabled && Playback.InPlaybackMode )
 				{
 					// Even if the current frequency doesn't match the network
