@@ -262,7 +262,7 @@ namespace Galtebex.CRC
                     InitCalc(0x4C11DB7, 0xFFFFFFFF, 0x00000000, 1, 32);
                     break;
                 case Crst.XModemCrc:
-                    InitCalc(0x8408, 0x0000, 0x0000, 1, 16);
+                    InitCalc(0x1021, 0x0000, 0x0000, 0, 16);
                     break;
                 case Crst.ZModemCrc16:
                     InitCalc(0x1021, 0x0000, 0x0000, 0, 16);
