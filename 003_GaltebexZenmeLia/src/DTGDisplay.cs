@@ -107,6 +107,8 @@ namespace Galtebex.ZenmeLia
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Raised through the synchronization context current when RunWorkerAsync was called.
+            if (IsDisposed)
+                return;
             DateTime dt = GPSTimeSynchronizer.Now-bias;
             // With both flags false, Text keeps its last value.
             if (showDate && showTime)
