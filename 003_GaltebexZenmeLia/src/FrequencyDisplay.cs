@@ -567,23 +567,28 @@ namespace Galtebex.ZenmeLia
                 this.frequencyDisplayText.Value = value;
                 // Update the selected channel if it's in the menu
                 int itemOffset = 0;
+                int menuOffset = 0;
                 if (this.channelList != null)
                 {
-                    // The offset into channelList is used as the index into channelMenu.Items, so
-                    // this relies on both holding the same channels in the same order.
+                    // Only enabled channels have menu items, so menuOffset counts enabled channels
+                    // and is used as the index into channelMenu.Items.
                     foreach (Channel channel in this.channelList)
                     {
                         // Matching uses exact double equality, so only a value equal to the stored
                         // Channel.Frequency selects a channel.
-                        if (channel.Frequency == value)
+                        if (channel.Enabled && channel.Frequency == value)
                         {
                             // The field is set directly; neither SelectedChannelChanged nor
                             // FrequencyChanged is raised from this setter.
                             this.selectedChannel = channel;
-                            UpdateChannelDisplay((System.Windows.Forms.ToolStripMenuItem)channelMenu.Items[itemOffset]);
+                            UpdateChannelDisplay((System.Windows.Forms.ToolStripMenuItem)channelMenu.Items[menuOffset]);
                             break;
                         }
                         ++itemOffset;
+                        if (channel.Enabled)
+                        {
+                            ++menuOffset;
+                        }
                     }
                     // No match leaves itemOffset at Count, and the selection, label and check
                     // marks are cleared. A null channelList skips matching and leaves them as they
@@ -1057,8 +1062,8 @@ namespace Galtebex.ZenmeLia
         /// The channel arrow buttons only move the check mark and label. The checked channel is
         /// committed here: PerformClick runs channelMenuItem_Click, which sets the frequency and
         /// raises SelectedChannelChanged once per press rather than once per step. The Enabled test
-        /// keeps a MouseLeave that follows a release from committing a second time. Index 0 and the
-        /// no-check value Count are not committed here.
+        /// keeps a MouseLeave that follows a release from committing a second time. The no-check
+        /// value Count is not committed here.
         /// </summary>
         private void channelButton_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
@@ -1067,7 +1072,7 @@ namespace Galtebex.ZenmeLia
                 this.channelTimer.Interval = incrementTimerHoldInterval;
                 this.channelTimer.Stop();
                 int itemOffset = GetCheckedChannelIndex();
-                if (itemOffset > 0 && itemOffset < this.channelMenu.Items.Count)
+                if (itemOffset >= 0 && itemOffset < this.channelMenu.Items.Count)
                 {
                     System.Windows.Forms.ToolStripMenuItem menuItem =
                         (System.Windows.Forms.ToolStripMenuItem)this.channelMenu.Items[itemOffset];
