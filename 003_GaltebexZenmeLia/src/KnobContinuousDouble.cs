@@ -93,14 +93,14 @@ namespace Galtebex.ZenmeLia
                 // not four.
                 if ((value > base.Value) && (this.doubleValue < maxValue))
                 {
-                    doubleValue = doubleValue + increment;
+                    doubleValue = System.Math.Min(doubleValue + increment, maxValue);
                     // base.Value moves only when a step was taken, so once DoubleValue reaches a
                     // bound, further turns that way are ignored.
                     base.Value = value;
                 }
                 else if ((value < base.Value) && (this.doubleValue > minValue))
                 {
-                    doubleValue = doubleValue - increment;
+                    doubleValue = System.Math.Max(doubleValue - increment, minValue);
                     base.Value = value;
                 }
             }
