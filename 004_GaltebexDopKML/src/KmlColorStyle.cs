@@ -97,8 +97,7 @@ namespace Galtebex.DopKML
 	internal class KmlLineStyle : KmlColorStyle
 	{
 		/// <summary>
-		/// Default width is 1.0; it is written through float.ToString, which follows the current
-		/// culture.
+		/// Default width is 1.0; it is written with the invariant culture.
 		/// </summary>
 		private float width;
 
@@ -138,7 +137,7 @@ namespace Galtebex.DopKML
             // The colour elements must come inside LineStyle and before width, so base is called
             // between the start tag and width.
             base.WriteKmlString(w);
-            w.WriteElementString("width", width.ToString());
+            w.WriteElementString("width", width.ToString(System.Globalization.CultureInfo.InvariantCulture));
             w.WriteEndElement();		// LineStyle
             w.WriteEndElement();		// Style
 
@@ -302,16 +301,16 @@ namespace Galtebex.DopKML
             w.WriteStartElement("IconStyle");
             // Colour goes inside IconStyle, before heading, scale, Icon and hotspot.
             base.WriteKmlString(w);
-            w.WriteElementString("heading", heading.ToString());
-            w.WriteElementString("scale", scale.ToString());
+            w.WriteElementString("heading", heading.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteElementString("scale", scale.ToString(System.Globalization.CultureInfo.InvariantCulture));
             w.WriteStartElement("Icon");
             w.WriteElementString("href", uri);
             w.WriteEndElement();
-            w.WriteStartElement("hotspot");
-            // Hotspot values use culture-dependent float formatting; unit names are written
-            // exactly as the enum names.
-            w.WriteAttributeString("x", hotSpot.X.ToString());
-            w.WriteAttributeString("y", hotSpot.Y.ToString());
+            w.WriteStartElement("hotSpot");
+            // Hotspot values use the invariant culture; unit names are written exactly as the
+            // enum names.
+            w.WriteAttributeString("x", hotSpot.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteAttributeString("y", hotSpot.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
             w.WriteAttributeString("xunits", hotSpotUnitsX.ToString());
             w.WriteAttributeString("yunits", hotSpotUnitsY.ToString());
             w.WriteEndElement();
