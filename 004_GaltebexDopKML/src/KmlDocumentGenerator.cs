@@ -41,8 +41,7 @@ namespace Galtebex.DopKML
         /// </summary>
         private string updateFilename;
         /// <summary>
-        /// Null is not equal to string.Empty, so leaving this unset does not skip the update write.
-        /// Only an explicit empty string does.
+        /// Leaving this unset (null) or setting an empty string skips the update write.
         /// </summary>
         public string UpdateFilename
         {
@@ -535,10 +534,9 @@ namespace Galtebex.DopKML
         /// </remarks>
         public void GeneratedUpdateKmlFile()
         {
-            // The check is against string.Empty only, so a null filename goes on into
-            // WriteKmlStartDocument.
+            // A null or empty filename skips the update write.
             string s = updateFilename;
-            if (s != string.Empty)
+            if (!string.IsNullOrEmpty(s))
             {
                 // Saves the main writer and base filename; the update writer reuses the shared
                 // field for a while.
