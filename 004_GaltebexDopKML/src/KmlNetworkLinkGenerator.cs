@@ -72,10 +72,10 @@ namespace Galtebex.DopKML
             writer.WriteStartElement("Link");
             // The link target is written just as given, with no path resolution.
             writer.WriteElementString("href", linkFileName);
-            // Refresh and view refresh settings are written only in onInterval mode. Under
-            // onChange or onExpire none of the four elements is written, so the viewer uses its
-            // own defaults.
-            if (refreshMode == RefreshMode.onInterval)
+            // Refresh and view refresh settings are written whenever either differs from its
+            // default (onChange, never). Otherwise none of the four elements is written, so the
+            // viewer uses its own defaults.
+            if (refreshMode != RefreshMode.onChange || viewRefreshMode != ViewRefreshMode.never)
             {
                 writer.WriteElementString("refreshMode", refreshMode.ToString());
                 writer.WriteElementString("refreshInterval", refreshInterval.ToString());
