@@ -94,15 +94,15 @@ namespace Galtebex.DopKML
                 w.WriteAttributeString("id", Id);
             }
             w.WriteStartElement("LatLonAltBox");
-            // Numbers are written with culture-dependent ToString, so decimal separators follow
-            // the current culture.
+            // Bounds and altitudes are written with the invariant culture, so the decimal
+            // separator is always a point.
             w.WriteElementString("altitudeMode", altitudeMode.ToString());
-            w.WriteElementString("minAltitude", minAltitude.ToString());
-            w.WriteElementString("maxAltitude", maxAltitude.ToString());
-            w.WriteElementString("north", maxLatitude.ToString());
-            w.WriteElementString("south", minLatitude.ToString());
-            w.WriteElementString("east", maxLongitude.ToString());
-            w.WriteElementString("west", minLongitude.ToString());
+            w.WriteElementString("minAltitude", minAltitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteElementString("maxAltitude", maxAltitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteElementString("north", maxLatitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteElementString("south", minLatitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteElementString("east", maxLongitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteElementString("west", minLongitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
             w.WriteEndElement();	// LatLonAltBox
             w.WriteStartElement("Lod");
             w.WriteElementString("minLodPixels", minLodPixels.ToString());
