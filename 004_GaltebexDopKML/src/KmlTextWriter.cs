@@ -61,14 +61,16 @@ namespace Galtebex.DopKML
 
         /// <summary>
         /// Writes one coordinate as "lon,lat,alt " with a trailing space, so repeated calls inside
-        /// one coordinates element stay space separated. The doubles go through default string
-        /// conversion, which follows the current culture.
+        /// one coordinates element stay space separated. The doubles are converted with the
+        /// invariant culture, whatever the current culture is.
         /// </summary>
         public void WriteKmlCoordinate(KmlCoordinate c)
         {
-            // For example (12.5, 55.25, 0) becomes "12.5,55.25,0 ". A culture that uses a comma as
-            // decimal separator would mix it up with the field separator.
-            WriteValue(c.longitude + "," + c.latitude + "," + c.altitude + " ");
+            // For example (12.5, 55.25, 0) becomes "12.5,55.25,0 ". The invariant culture keeps a
+            // comma decimal separator from mixing with the field separator.
+            WriteValue(c.longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
+                c.latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
+                c.altitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ");
         }
     }
 }
