@@ -104,7 +104,7 @@ namespace Galtebex.Utilities
         public static void WriteErrorMesage(string type, string module, string s)
         {
             // The error log is opened on first use. If opening fails, the writer stays null and
-            // the WriteLine below throws NullReferenceException.
+            // the message is not written.
             if (errorMessageLogFile == null)        //Need to create
             {
                 if (CreateErrorFile(OptionsDialog.ErrorFileFolder + "\\" + "Error Messages.csv"))
@@ -114,6 +114,7 @@ namespace Galtebex.Utilities
                     errorMessageLogFile.WriteLine("Date,Time,Type,Module,Message");
                 }
             }
+            if (errorMessageLogFile == null) return;
             // Date in the short format of the current culture; time of day comes from the
             // GPS-synchronized clock, not from DateTime.
             string errorString = DateTime.Today.ToString("d") + ',' + 
@@ -295,7 +296,7 @@ namespace Galtebex.Utilities
                 {
                     try
                     {
-                        fileInfo.Directory.Delete(true);
+                        fileInfo.Directory.Delete(false);
                     }
                     catch (Exception)
                     {
