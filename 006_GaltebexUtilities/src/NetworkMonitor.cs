@@ -10,7 +10,7 @@ namespace Galtebex.Utilities
     {
         #region Win32 DLL calls
 
-        [DllImport("Rasapi32.dll", EntryPoint = "RasEnumConnectionsA", SetLastError = true)]
+        [DllImport("Rasapi32.dll", EntryPoint = "RasEnumConnections", CharSet = CharSet.Auto, SetLastError = true)]
         internal static extern int RasEnumConnections(ref RASCONN lprasconn, ref int lpcb, ref int lpcConnections);
         [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
         internal static extern UInt32 RasGetConnectionStatistics(IntPtr hRasConn, [In, Out] RasStats lpStatistics);
@@ -319,7 +319,7 @@ namespace Galtebex.Utilities
                 {
                     // The sender is the worker result: true for a user-requested close, false for
                     // a dropped line.
-                    ConnectionLost((object)e.Result, new EventArgs());
+                    ConnectionLost(e.Cancelled ? (object)true : e.Result, new EventArgs());
                 }
             }
 
