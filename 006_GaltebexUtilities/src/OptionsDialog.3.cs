@@ -126,7 +126,7 @@ namespace Galtebex.Utilities
                {// return the selected port to the available list
                   AddCOMPort(slaveComPortBox.SelectedItem as string);
                   slaveComPortBox.Items.Clear();
-                  slaveCOMPort = null;
+                  slaveCOMPort = "NONE";
                }
             }
             slaveIPPortBox.Value = slaveIPPort;
@@ -164,9 +164,9 @@ namespace Galtebex.Utilities
             {
                slaveComPortBox.Items.Clear();
                slaveComPortBox.Items.AddRange(availableCOMPorts.ToArray());
-               // Selecting index 0 needs a non-empty list. This path does not check the available
-               // port count the way the cable branch does.
-               if(slaveCOMPort == "NONE")
+               // Selecting index 0 needs a non-empty list, so it is skipped when no port is
+               // available.
+               if(slaveCOMPort == "NONE" && slaveComPortBox.Items.Count > 0)
                   slaveComPortBox.SelectedIndex = 0;
                else slaveComPortBox.SelectedItem = slaveCOMPort;
                RemoveCOMPort(slaveComPortBox.SelectedItem as string);           
@@ -670,7 +670,12 @@ namespace Galtebex.Utilities
             }
             else
             {  // if no port was previously selected use 1st port in list
-               // Needs at least one available port; an empty list makes index 0 invalid.
+               // With no available port GPS time cannot be used, so the box is unchecked.
+               if(gpsSerialPortComboBox.Items.Count == 0)
+               {
+                  useGPSCheckBox.Checked = false;
+                  return;
+               }
                gpsSerialPortComboBox.SelectedIndex = 0;
                gpsSerialPortComboBox.Tag = gpsSerialPortComboBox.SelectedItem as string;
             }
