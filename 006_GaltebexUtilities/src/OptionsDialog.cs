@@ -545,6 +545,7 @@ namespace Galtebex.Utilities
                 ipAddressText.Show();
                 ipAddressText.Text = mobileMPTIPAddress;
                 ipPortLabel.Show();
+                ipPortText.Show();
                 ipPortText.Value = mobileMPTIPPort;
 
                 sr2200RadioButton.Visible = true;
