@@ -869,6 +869,14 @@ namespace Galtebex.Utilities
 
                 if (rmEnabledBox.Checked)
                 {
+                    // With no port to select, the box is unchecked and disabled, as for the
+                    // remote ports.
+                    if (comPortBox.Items.Count == 0)
+                    {
+                        rmEnabledBox.Checked = false;
+                        rmEnabledBox.Enabled = false;
+                        return;
+                    }
                     comPortBox.Enabled = true;
                     // Enabling selects the first port and removes it from the shared pool.
                     // Disabling returns the selected port to the pool.
