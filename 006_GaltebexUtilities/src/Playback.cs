@@ -189,7 +189,9 @@ namespace Galtebex.Utilities {
                     }
                     recordList.Clear();
                 }
-                playBackWriter.Close();
+                if (playBackWriter != null) {
+                    playBackWriter.Close();
+                }
                 playbackFile.Close();
                 playbackFile = null;
 
