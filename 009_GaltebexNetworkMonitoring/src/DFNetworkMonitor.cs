@@ -243,19 +243,22 @@ namespace Galtebex.NetworkMonitoring
                 // send messages first
                 if ((socket.IsWritable) && (socket.LastError == 0))
                 {
-                    lock (messageQueue)
+                    while (!finished)
                     {
-                        while (messageQueue.Count > 0)
+                        byte[] msg;
+                        lock (messageQueue)
                         {
+                            if (messageQueue.Count == 0)
+                                break;
                             // Messages are taken off the queue before writing, so if a write fails
                             // the rest stay unsent.
-                            int count = socket.Write(messageQueue.Dequeue());
-                            if (count == -1)
-                            {
-                                e.Result = socket.LastErrorString;
-                                finished = true;
-                                break;
-                            }
+                            msg = messageQueue.Dequeue();
+                        }
+                        int count = socket.Write(msg);
+                        if (count == -1)
+                        {
+                            e.Result = socket.LastErrorString;
+                            finished = true;
                         }
                     }
                 }
