@@ -48,7 +48,10 @@ namespace Galtebex.PCR1500
                     // Volume is sent as two uppercase hex digits, e.g. 20 becomes "J4014". Values
                     // above 255 give more than two digits.
                     string volSetting = volumeSetting.ToString("X2");
-                    cmdQueue.Enqueue("J40" + volSetting);
+                    lock (cmdLock)
+                    {
+                        cmdQueue.Enqueue("J40" + volSetting);
+                    }
                 }
             }
         }
@@ -61,7 +64,10 @@ namespace Galtebex.PCR1500
                 squelchSetting = value;
                 if (pcrMonitor != null && pcrMonitor.IsBusy)
                 {
-                    cmdQueue.Enqueue("J41" + squelchSetting.ToString("X2"));
+                    lock (cmdLock)
+                    {
+                        cmdQueue.Enqueue("J41" + squelchSetting.ToString("X2"));
+                    }
                 }
             }
         }
@@ -77,7 +83,10 @@ namespace Galtebex.PCR1500
                     // Frequency is sent in Hz as ten zero-padded digits, e.g. 162.550 MHz becomes
                     // "0162550000". The fixed "050200" suffix is part of every tune command.
                     string freqString = (frequency * 1000000).ToString("0000000000");
-                    cmdQueue.Enqueue("K0" + freqString + "050200");
+                    lock (cmdLock)
+                    {
+                        cmdQueue.Enqueue("K0" + freqString + "050200");
+                    }
                 }
             }
         }
@@ -129,6 +138,7 @@ namespace Galtebex.PCR1500
         }
 
         private static Queue<string> cmdQueue = null;
+        private static readonly object cmdLock = new object();
         private static void pcrMonitor_DoWork(object sender, DoWorkEventArgs e)
         {
             //First need to find the PCR1500
@@ -224,11 +234,14 @@ namespace Galtebex.PCR1500
                 while (!e.Cancel)
                 {
                     // Queued setting changes go out from this thread only, so writes to the port
-                    // never overlap the setup sequence. They are sent with Write, with no line
-                    // ending, unlike the setup commands.
-                    while (cmdQueue.Count > 0)
+                    // never overlap the setup sequence. They are sent with WriteLine, like the
+                    // setup commands.
+                    lock (cmdLock)
                     {
-                        pcrCOMPort.Write(cmdQueue.Dequeue());
+                        while (cmdQueue.Count > 0)
+                        {
+                            pcrCOMPort.WriteLine(cmdQueue.Dequeue());
+                        }
                     }
                     if (pcrCOMPort.BytesToRead > 0)
                     {
@@ -411,8 +424,8 @@ namespace Galtebex.PCR1500
 
         private static void pcrMonitor_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A cancelled run leaves e.Result unread and shows no dialog.
-            if (!e.Cancelled)
+            // A cancelled or failed run leaves e.Result unread and shows no dialog.
+            if (!e.Cancelled && e.Error == null)
             {
                 PCRMonitorStoppedReason reason = (PCRMonitorStoppedReason)e.Result;
                 switch (reason)
@@ -480,7 +493,10 @@ namespace Galtebex.PCR1500
                 }
             }
             // Drops commands left unsent by the finished run, so a later run does not replay them.
-            cmdQueue.Clear();
+            lock (cmdLock)
+            {
+                cmdQueue.Clear();
+            }
             (sender as BackgroundWorker).Dispose();
         }
 
