@@ -294,7 +294,16 @@ namespace Galtebex.RemoteControlLibrary
                 RemotePollTransmitting(this, new EventArgs());
             }
 
-            COMPort.Write(txBuffer, 0, txBuffer.Length);
+            if (Encryptor.EncryptionEnabled)
+            {
+                var encryptedData = STEncryptor.Encrypt(txBuffer);
+
+                COMPort.Write(encryptedData, 0, encryptedData.Length);
+            }
+            else
+            {
+                COMPort.Write(txBuffer, 0, txBuffer.Length);
+            }
             // Must come before syncStartTime is updated. The list being filled by this cycle is
             // keyed to the previous sync, because replies describe bearings taken since then.
             delayedBearingList = new RemoteBearingList(syncStartTime);  //copy old data before setting new syncStartTime
@@ -574,8 +583,8 @@ namespace Galtebex.RemoteControlLibrary
                 RemotePollTransmitting(this, new EventArgs());
             }
 
-            // Only this overload encrypts the finished frame. The other PollAndCollect sets the
-            // encrypted id but sends the frame in the clear.
+            // The finished frame is encrypted when encryption is enabled, as in the other
+            // PollAndCollect.
             if (Encryptor.EncryptionEnabled)
             {
                 var encryptedData = STEncryptor.Encrypt(txBuffer);
@@ -679,10 +688,9 @@ namespace Galtebex.RemoteControlLibrary
                         {
                             COMPort.TerminateReadByte();
                             workerData.message = message;
-                            // The DoWorkEventArgs is passed as the state because it carries
-                            // workerData. The UI thread reads workerData.message later, so a newer
-                            // message could replace it before that handler runs.
-                            backgroundWorker.ReportProgress(0, e);
+                            // The message itself is passed as the state, so each progress report
+                            // decodes its own message even if a newer one arrives first.
+                            backgroundWorker.ReportProgress(0, message);
                         }
                     }
                     ++slotNo;
@@ -884,12 +892,11 @@ namespace Galtebex.RemoteControlLibrary
 
         private void RemotePollWorker_ProgressChanged( object sender, ProgressChangedEventArgs e )
         {
-            DoWorkEventArgs eventArgs = e.UserState as DoWorkEventArgs;
-            RemotePollWorkerData workerData = (RemotePollWorkerData)eventArgs.Argument;
-            workerData.message.DecodeMessage();
-            if (this.RadioModemMessageReceived != null && workerData.message is RemoteDataMessage)
+            RemoteMessage message = (RemoteMessage)e.UserState;
+            message.DecodeMessage();
+            if (this.RadioModemMessageReceived != null && message is RemoteDataMessage)
             {
-                this.RadioModemMessageReceived(this, new RadioModemMessageArgs(workerData.message as RemoteDataMessage));
+                this.RadioModemMessageReceived(this, new RadioModemMessageArgs(message as RemoteDataMessage));
             }
         }
 
