@@ -858,8 +858,8 @@ namespace Galtebex.ControlPoint
                 VirtualSite vSite = new VirtualSite();
 
                 vSite.Name = iniFile.GetStrVal("NAME" + i.ToString(), "");
-                // ENABLED is read with no index suffix, so every virtual site gets the same value.
-                vSite.Enabled = iniFile.GetBoolVal("ENABLED", true);
+                // ENABLED is read with the site index.
+                vSite.Enabled = iniFile.GetBoolVal("ENABLED" + i.ToString(), true);
                 vSite.location.latitude = new GeoConversion.Latitude(iniFile.GetStrVal("LATITUDE" + i.ToString(), ""));
                 vSite.location.longitude = new GeoConversion.Longitude(iniFile.GetStrVal("LONGITUDE" + i.ToString(), ""));
 
@@ -876,8 +876,8 @@ namespace Galtebex.ControlPoint
                 BeaconSite bSite = new BeaconSite();
 
                 bSite.Name = iniFile.GetStrVal("NAME" + i.ToString(), "");
-                // As with virtual sites, the beacon ENABLED key carries no index.
-                bSite.Enabled = iniFile.GetBoolVal("ENABLED", true);
+                // As with virtual sites, the beacon ENABLED key carries the site index.
+                bSite.Enabled = iniFile.GetBoolVal("ENABLED" + i.ToString(), true);
                 bSite.location.latitude = new GeoConversion.Latitude(iniFile.GetStrVal("LATITUDE" + i.ToString(), ""));
                 bSite.location.longitude = new GeoConversion.Longitude(iniFile.GetStrVal("LONGITUDE" + i.ToString(), ""));
                 // When no frequency is stored, the default is 100.0.
