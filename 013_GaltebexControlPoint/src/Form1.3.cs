@@ -400,6 +400,8 @@ namespace Galtebex.ControlPoint
                         }
                         else
                             slaveConnect = new SlaveDirectConnectTCP(dopData.localSites);
+                        if (slaveConnect == null)
+                            break;
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_Delegate);
                         (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(NCSFixedSiteDataReceived);
                         (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(NCSMobileSiteDataReceived);
@@ -415,6 +417,8 @@ namespace Galtebex.ControlPoint
                         }
                         else
                             slaveConnect = new SlaveDirectConnectUDP(dopData.localSites);
+                        if (slaveConnect == null)
+                            break;
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_Delegate);
                         (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(NCSFixedSiteDataReceived);
                         (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(NCSMobileSiteDataReceived);
