@@ -3,8 +3,7 @@ using Galtebex.ControlPointLibrary;
 namespace Galtebex.ControlPoint
 {
     /// <summary>
-    /// The polling worker's argument: it points at the command in progress, so that the
-    /// progress handler on the UI thread can finish that command.
+    /// The polling worker's argument: it points at the command in progress.
     /// </summary>
     public class CommandCarrier
     {

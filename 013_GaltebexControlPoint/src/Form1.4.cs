@@ -437,12 +437,11 @@ namespace Galtebex.ControlPoint
                         serialPort1.Write(cmd.txCmd, 0, cmd.txCmd.Length);
 
                         DateTime start = GPSTimeSynchronizer.Now;
-                        TimeSpan startTime = start.TimeOfDay;
                         cmd.rcvd = false;
                         cmd.TimedOut = false;
                         cmd.rcvError = false;
-                        // ProgressChanged finds the command only through e.Argument, so the
-                        // carrier must point at this command before any ReportProgress call below.
+                        // The carrier points at the command being processed; each ReportProgress
+                        // call below carries the command itself as the user state.
                         cmdCar.command = cmd;
                         int ptr = 0;
                         byte[] rcv_dat = new byte[cmd.rcvLength];
@@ -454,26 +453,26 @@ namespace Galtebex.ControlPoint
                             e.Cancel = worker.CancellationPending;
                             // Elapsed time is measured on the GPS-synchronized clock, the same
                             // clock the start time came from.
-                            TimeSpan elapsedTime = GPSTimeSynchronizer.Now.TimeOfDay - startTime;
+                            TimeSpan elapsedTime = GPSTimeSynchronizer.Now - start;
                             bool recoveredSOM = false;
 
                             if (serialPort1.BytesToRead > 0)
                             {
+                                int bytesToRead = serialPort1.BytesToRead;
                                 // The check runs before Read so an over-long reply can never
                                 // overrun rcv_dat; the excess is discarded and the command ends as
                                 // a receive error rather than being decoded.
-                                if ((ptr + serialPort1.BytesToRead) > cmd.rcvLength)
+                                if ((ptr + bytesToRead) > cmd.rcvLength)
                                 {
                                     serialPort1.DiscardInBuffer();
                                     cmd.rcvError = true;
-                                    // The DoWorkEventArgs is passed as the user state because the
-                                    // progress handler casts UserState back to it to reach the
-                                    // command carrier.
-                                    worker.ReportProgress(0, e);
+                                    // The command is passed as the user state because the
+                                    // progress handler casts UserState back to it.
+                                    worker.ReportProgress(0, cmd);
                                     break;
                                 }
 
-                                int readCount = serialPort1.Read(rcv_dat, ptr, serialPort1.BytesToRead);
+                                int readCount = serialPort1.Read(rcv_dat, ptr, bytesToRead);
                                 if (recoveredSOM)
                                 {
                                     ptr += readCount;
@@ -490,13 +489,13 @@ namespace Galtebex.ControlPoint
                                 if (cmd.Decode(rcv_dat))
                                 {
                                     cmd.rcvd = true;
-                                    worker.ReportProgress(0, e);
+                                    worker.ReportProgress(0, cmd);
                                 }
                             }
                             else if (elapsedTime.TotalMilliseconds > cmd.timeOut)
                             {
                                 cmd.TimedOut = true;
-                                worker.ReportProgress(0, e);
+                                worker.ReportProgress(0, cmd);
                             }
                             else
                                 Thread.Sleep(20);
@@ -544,19 +543,16 @@ namespace Galtebex.ControlPoint
         /// <param name="e"></param>
         private void pollingWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            DoWorkEventArgs DoWorkArg;
-
-             // UserState is always the DoWorkEventArgs passed by the worker, never a plain value.
-             DoWorkArg = (DoWorkEventArgs)e.UserState;
-            CommandCarrier cmdCar = (CommandCarrier)DoWorkArg.Argument;
+            // UserState is always the SerialCommand passed by the worker, never a plain value.
+            SerialCommand command = (SerialCommand)e.UserState;
             // The flags are tested in this order, so a command marked received never also raises a
             // timeout or error callback.
-            if (cmdCar.command.rcvd)
-                cmdCar.command.OnCommandReceived();
-            else if (cmdCar.command.TimedOut)
-                cmdCar.command.OnCommandTimedOut();
-            else if (cmdCar.command.rcvError)
-                cmdCar.command.OnCommandReceiveError();
+            if (command.rcvd)
+                command.OnCommandReceived();
+            else if (command.TimedOut)
+                command.OnCommandTimedOut();
+            else if (command.rcvError)
+                command.OnCommandReceiveError();
 
         }
 
