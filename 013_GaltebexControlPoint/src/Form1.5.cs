@@ -28,7 +28,7 @@ namespace Galtebex.ControlPoint
                     // The cast to ToolStripMenuItem fails for any item of another type, such as a
                     // separator. A non-menu item ends the cleanup early through the catch below,
                     // and the items after it stay in the menu.
-                    ToolStripMenuItem tsmi = channelDropDownButton.DropDownItems[0] as ToolStripMenuItem;
+                    ToolStripMenuItem tsmi = (ToolStripMenuItem)channelDropDownButton.DropDownItems[0];
                     channelDropDownButton.DropDownItems.Remove(tsmi);
                     tsmi.Dispose();
                 }
@@ -384,9 +384,13 @@ namespace Galtebex.ControlPoint
                 string newString;
                 while ((newString = sr.ReadLine()) != null)
                 {
-                    // This parsing expects at least three commas per line. On a blank or short
-                    // line IndexOf returns -1 and Substring throws. Everything after the third
-                    // comma becomes PRIORITY.
+                    // This parsing expects at least three commas per line. Blank lines are
+                    // skipped. On a short line IndexOf returns -1 and Substring throws.
+                    // Everything after the third comma becomes PRIORITY.
+                    if (newString.Trim().Length == 0)
+                    {
+                        continue;
+                    }
                     int commaPos = newString.IndexOf(',');
                     file.SetVal("FREQUENCY" + count.ToString(), newString.Substring(0, commaPos));
                     newString = newString.Remove(0, commaPos + 1);
@@ -485,6 +489,7 @@ namespace Galtebex.ControlPoint
             }
             else
             {
+                e.Cancel = false;
                 ClosePollCOMPort();
 
                 // Remove the local sites like this because some sites have mobile related sites that also need to be removed
