@@ -310,14 +310,15 @@ namespace Galtebex.ControlPoint
             if (dopData.ActiveMobileSite != null)
             {
                 // Both mobiles are disconnected before the file dialog opens; they are reconnected
-                // only if the dialog is cancelled, since a confirmed file starts playback.
+                // unless a chosen file actually starts playback.
                 dopData.ActiveMobileSite.Disconnect(false);
             }
             if (dopData.ActiveMobileMPTSite != null)
             {
                 dopData.ActiveMobileMPTSite.Disconnect(false);
             }
-            if (openPlayBackDialog.ShowDialog() == DialogResult.Cancel)
+            DopDataContainer liveData = dopData;
+            if (openPlayBackDialog.ShowDialog() == DialogResult.Cancel || dopData == liveData)
             {
                 if (dopData.ActiveMobileSite != null)
                 {
@@ -482,10 +483,14 @@ namespace Galtebex.ControlPoint
             // restore the active mobile site
             if (dopData.ActiveMobileSite != null)
             {
-                // Only the ordinary mobile is re-enabled and reconnected here; the MPT mobile
-                // disabled when playback started is left as it is.
+                // The ordinary mobile and the MPT mobile are both re-enabled and reconnected here.
                 dopData.ActiveMobileSite.Enabled = true;
                 dopData.ActiveMobileSite.Connect();
+            }
+            if (dopData.ActiveMobileMPTSite != null)
+            {
+                dopData.ActiveMobileMPTSite.Enabled = true;
+                dopData.ActiveMobileMPTSite.Connect();
             }
             dopData.RestartGoogleEarth();
             (map as Control).Show();
