@@ -127,8 +127,8 @@ namespace Galtebex.ControlPoint
                 dopData.StartupGoogleEarth(this);
                 OptionsDialog.MissionFileChanged = false;
                 // The old file is deleted last, after the new file is the current mission, so a
-                // failure earlier never loses both copies.
-                if (oldFileName != null)
+                // failure earlier never loses both copies. Kept when it is the new working copy.
+                if (oldFileName != null && !string.Equals(oldFileName, OptionsDialog.MissionFileName, StringComparison.OrdinalIgnoreCase))
                     File.Delete(oldFileName);
             }
             else
@@ -308,15 +308,14 @@ namespace Galtebex.ControlPoint
                 // site list.
                 WriteSitesToIniFile(OptionsDialog.CurrentIniFile);
                 string fName = GetMissionFileName();
-                OptionsDialog.CurrentIniFile.MakeACopyOfFile(fName);
-                OptionsDialog.MissionFileChanged = false;
+                if (OptionsDialog.CurrentIniFile.MakeACopyOfFile(fName))
+                    OptionsDialog.MissionFileChanged = false;
             }
             else
             {
                 // With no mission file yet, this falls through to Save As; the changed flag is
-                // cleared even if that dialog is cancelled.
+                // cleared only when that dialog saves a file.
                 saveMissionToolStripMenuItem_Click(sender, e);
-                OptionsDialog.MissionFileChanged = false;
             }
             return;
         }
@@ -819,7 +818,10 @@ namespace Galtebex.ControlPoint
                 }
                 else
                 {
+                    foreach (LocalSite h in calibrationDictionary.Keys)
+                        h.BearingChanged -= new Site.BearingChangedEventHandler(fixedSiteCalibration_BearingChanged);
                     CleanupAfterFixedSiteCalibration();
+                    calibrationToolStripLabel.Visible = false;
                 }
                 MessageBox.Show("Calibration Failed", "Calibration Failure");
             }
@@ -852,9 +854,15 @@ namespace Galtebex.ControlPoint
             else
             {
                 // Get an average of all the bearings
-                double avgH = 0;
+                double sumSin = 0, sumCos = 0;
                 foreach (double h in calibrationHeadings)
-                    avgH += h / calibrationHeadings.Length;
+                {
+                    sumSin += Math.Sin(h * Math.PI / 180.0);
+                    sumCos += Math.Cos(h * Math.PI / 180.0);
+                }
+                double avgH = Math.Atan2(sumSin, sumCos) * 180.0 / Math.PI;
+                if (avgH < 0)
+                    avgH += 360.0;
                 dopData.EndCalibration(avgH);
 
                 // stop timer so tick event won't fire during cleanup
