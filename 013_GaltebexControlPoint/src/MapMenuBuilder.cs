@@ -696,6 +696,8 @@ namespace Galtebex.ControlPoint
                     selectedMap.Remove();
                     this.mapMenuTreeView.SelectedNode = null;
                 }
+                if (this.selectedCategory != null && this.selectedCategory.TreeView == null)
+                    this.selectedCategory = null;
             }
 
 
@@ -826,6 +828,8 @@ namespace Galtebex.ControlPoint
         private void mapMenuTreeView_DragDrop(object sender, DragEventArgs e)
         {
             TreeNode newNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
+            if (this.mapMenuTreeView.SelectedNode == null)
+                return;
 
             // Dropping on a category moves the dragged node into that category. Dropping on a map
             // inserts the dragged node at that map's index in the same collection.
