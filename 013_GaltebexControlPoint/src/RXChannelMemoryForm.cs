@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using Galtebex.ControlPointLibrary;
@@ -22,6 +23,7 @@ namespace Galtebex.ControlPoint
         private string currentFileName;
         private int previousSelection;
         private uint downloadBankNumber;
+        private bool downloadStopped;
         ToolStripButton stopBtn;
 
         private IContainer components = null;
@@ -61,8 +63,8 @@ namespace Galtebex.ControlPoint
 
         /// <summary>
         /// Only unsent commands are dropped. The command already sent is not recalled; its reply
-        /// still reaches the handler, which then finds an empty queue and runs the end-of-transfer
-        /// steps.
+        /// still reaches the handler, which then finds an empty queue. After an upload it runs the
+        /// end-of-transfer steps; after a download it leaves the rows as they are.
         /// </summary>
         void stop_Click(object sender, EventArgs e)
         {
@@ -74,6 +76,7 @@ namespace Galtebex.ControlPoint
            {
                setMemCommandQueue.Clear();
            }
+           downloadStopped = true;
            CleanupControls();
         }
 
@@ -388,18 +391,17 @@ namespace Galtebex.ControlPoint
             fileNameLabel.Text = Path.GetFileNameWithoutExtension(currentFileName);
             fileNameLabel.Visible = true;
             fileNameLabelLabel.Visible = true;
-            // Columns from a file are LOADED_FROM_FILE, so all of them are sendable and nothing is
-            // unsaved yet.
-            downloadBtn.Enabled = true;
             saveBtn.Enabled = false;
             saveAsBtn.Enabled = false;
             OpenRXMemoryFile();
+            // Columns from a file are LOADED_FROM_FILE, so all are sendable; a rejected or failed
+            // load may leave no column for the selected bank.
+            downloadBtn.Enabled = bankNumberComboBox.SelectedIndex >= 0 && bankNumberComboBox.SelectedIndex < memoryDataSourceList.Count;
         }
 
         /// <summary>
         /// The existing file is kept as a .tmp copy while writing. If writing throws, the partial
-        /// file is removed and the copy moved back. File.Delete does not throw on a missing file,
-        /// so the final delete is harmless after a restore.
+        /// file is removed, the copy moved back and the error shown; the save buttons stay enabled.
         /// </summary>
         private void SaveRXMemoryFile()
         {
@@ -450,7 +452,7 @@ namespace Galtebex.ControlPoint
                                 if (i < mc.Count)
                                 {
                                     MemoryChannel mChan = mc[i];
-                                    line += "," + mChan.Frequency.ToString() + "," + mChan.Name;
+                                    line += "," + mChan.Frequency.ToString(CultureInfo.InvariantCulture) + "," + mChan.Name;
                                 }
                                 else
                                 {
@@ -467,7 +469,7 @@ namespace Galtebex.ControlPoint
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 if (File.Exists(currentFileName))
                 {
@@ -477,6 +479,9 @@ namespace Galtebex.ControlPoint
                 {
                     File.Move(bakfileName, currentFileName);
                 }
+                MessageBox.Show("Error in saving file. " + ex.Message, "File Error", MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+                return;
             }
 
             if (bakfileName != null)
@@ -562,9 +567,9 @@ namespace Galtebex.ControlPoint
                             {
                                 if (fieldStrings[(2 * i) + 1] != String.Empty)
                                 {
-                                    // Current-culture parse; a non-numeric field throws
+                                    // Invariant-culture parse; a non-numeric field throws
                                     // FormatException, caught below.
-                                    memoryValue = Convert.ToDouble(fieldStrings[(2 * i) + 1]);
+                                    memoryValue = Convert.ToDouble(fieldStrings[(2 * i) + 1], CultureInfo.InvariantCulture);
                                 }
                                 if (((2 * i) + 2) < fieldStrings.Length)
                                 {
@@ -649,6 +654,7 @@ namespace Galtebex.ControlPoint
         {
             panel2.Enabled = false;
             setMemCommandQueue.Clear();
+            downloadStopped = false;
             MemoryDataColumn colSource =
                         memoryDataSourceList[(int)downloadBankNumber];
             foreach (MemoryChannel mc in colSource)
@@ -661,6 +667,11 @@ namespace Galtebex.ControlPoint
                     mSetCmd.CommandReceived += new SerialCommand.CommandEventHandler(mSetCmd_CommandReceived);
                     setMemCommandQueue.Enqueue(mSetCmd);
                 }
+            }
+            if (setMemCommandQueue.Count == 0)
+            {
+                CleanupControls();
+                return;
             }
             toolStripProgressBar1.Maximum = setMemCommandQueue.Count;
             toolStripProgressBar1.Value = 0;
@@ -683,7 +694,7 @@ namespace Galtebex.ControlPoint
                 controlSite.SendRXCommand(setMemCommandQueue.Dequeue());
                 toolStripProgressBar1.Increment(1);
             }
-            else
+            else if (!downloadStopped)
             {
                 CleanupControls();
                 MemoryDataColumn mPBG = memoryDataSourceList[(int)downloadBankNumber];
