@@ -162,6 +162,10 @@ namespace Galtebex.ControlPoint
             this.squelchText.Text = this.squelchTrackBar.Value.ToString();
             // Magenta flags a shown value that has not been sent yet.
             this.squelchText.BackColor = Color.Magenta;
+            if (Control.MouseButtons == System.Windows.Forms.MouseButtons.None)
+            {
+                this.squelchTrackBar_MouseUp(sender, null);
+            }
         }
 
         private void volTrackBar_MouseUp(object sender, MouseEventArgs e)
@@ -177,6 +181,10 @@ namespace Galtebex.ControlPoint
         {
             this.volumeText.Text = this.volTrackBar.Value.ToString();
             this.volumeText.BackColor = Color.Magenta;
+            if (Control.MouseButtons == System.Windows.Forms.MouseButtons.None)
+            {
+                this.volTrackBar_MouseUp(sender, null);
+            }
         }
 
         public int Squelch
