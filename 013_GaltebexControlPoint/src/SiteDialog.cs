@@ -68,6 +68,7 @@ namespace Galtebex.ControlPoint
             NewBtn.Enabled = false;
             doneBtn.Enabled = false;
             deleteBtn.Enabled = false;
+            tabControl1.Enabled = false;
         }
 
         private void sn_NameEntered(object sender, EventArgs e)
@@ -87,6 +88,7 @@ namespace Galtebex.ControlPoint
             NewBtn.Enabled = true;
             doneBtn.Enabled = true;
             deleteBtn.Enabled = true;
+            tabControl1.Enabled = true;
         }
 
         /// <summary>
@@ -361,6 +363,8 @@ namespace Galtebex.ControlPoint
 
             tabControl1.TabPages.Add(ls.Name);
             tabControl1.TabPages[i].Controls.Add(sdp);
+            SiteCIVAddressChanged(sdp, EventArgs.Empty);
+            Site_SlaveIDChanged(sdp, EventArgs.Empty);
             ls.IsMoving = true;
             ls.visible = true;
 
