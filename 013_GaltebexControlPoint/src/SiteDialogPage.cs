@@ -634,6 +634,11 @@ namespace Galtebex.ControlPoint
                 // Converts degrees, minutes and seconds to decimal degrees, e.g. 51° 30' 36" gives
                 // 51 + 30/60 + 36/3600 = 51.51; S makes it -51.51.
                 double d = (double)latDegText.Value + ((double)latMinText.Value / 60.0) + ((double)latSecText.Value / 3600.0);
+                double m;
+                if (dispMin && double.TryParse(latMinFloat.Text, out m))
+                {
+                    d = (double)latDegText.Value + (m / 60.0);
+                }
                 if (latDir.SelectedIndex == 1)
                 {
                     d = -d;
@@ -654,6 +659,11 @@ namespace Galtebex.ControlPoint
             if (!inhibitLatLongTextChange && !externalUpdate)
             {
                 double d = (double)longDegText.Value + ((double)longMinText.Value / 60.0) + ((double)longSecText.Value / 3600.0);
+                double m;
+                if (dispMin && double.TryParse(longMinFloat.Text, out m))
+                {
+                    d = (double)longDegText.Value + (m / 60.0);
+                }
                 if (lonDir.SelectedIndex == 1)
                 {
                     d = -d;
@@ -914,7 +924,7 @@ namespace Galtebex.ControlPoint
         {
             // A PCR1500 keeps its fixed address, so selections are ignored for it. The old
             // receiver address goes back to the DF list before the new one is taken and removed.
-            if((site.rx != null) && (site.rx.RxType != Receiver.RXTYPE.PCR1500))
+            if((site.rx != null) && (site.rx.RxType != Receiver.RXTYPE.PCR1500) && (rxAddressBox.SelectedItem != null))
             {
                 AddSingleEntryToDFAddressBox(site.ReceiverAddress);
                 site.ReceiverAddress = (uint)rxAddressBox.SelectedItem;
