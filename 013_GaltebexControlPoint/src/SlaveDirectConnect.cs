@@ -149,6 +149,8 @@ namespace Galtebex.ControlPoint
          {
             s.BearingChanged -= new Site.BearingChangedEventHandler(site_BearingChanged);
          }
+
+         base.Disconnect();
       }
 
       /// <summary>
