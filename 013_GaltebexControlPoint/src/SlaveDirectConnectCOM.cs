@@ -48,13 +48,25 @@ namespace Galtebex.ControlPoint
       void COMPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
       {
          // Events other than Chars, such as end-of-file, are ignored.
-         if (e.EventType == SerialData.Chars && COMPort.ComPort.BytesToRead > 0)
-		   {
+         byte[] buf;
+         try
+         {
+            if (e.EventType != SerialData.Chars || COMPort.ComPort.BytesToRead <= 0)
+               return;
             int bytesToRead = COMPort.ComPort.BytesToRead;
-            byte[] buf = new byte[bytesToRead];
+            buf = new byte[bytesToRead];
             COMPort.Read(buf, 0, bytesToRead);
-            ProcessSerialData (buf);
-			}
+         }
+         catch (InvalidOperationException)
+         {
+            // The port was closed or disposed while data was arriving.
+            return;
+         }
+         catch (System.IO.IOException)
+         {
+            return;
+         }
+         ProcessSerialData (buf);
       }
 
       /// <summary>
