@@ -208,8 +208,8 @@ namespace Galtebex.Utilities {
                 }
                 // An empty per-run subfolder is removed, but the main playback folder is always
                 // kept.
-                if (copy.DirectoryName != OptionsDialog.PlayBackFileFolder && copy.Directory.GetFiles().Length == 0) {
-                    copy.Directory.Delete(true);    // Delete this folder with its contents
+                if (copy.DirectoryName != OptionsDialog.PlayBackFileFolder && copy.Directory.GetFileSystemInfos().Length == 0) {
+                    copy.Directory.Delete();    // Delete this empty folder
                 }
             }
             inPlaybackMode = false;
