@@ -86,7 +86,7 @@ namespace Galtebex.ControlPointLibrary
             /// <summary>
             /// Time when the command was sent 
             /// </summary>
-            public TimeSpan tSent;
+            public DateTime tSent;
 
             /// <summary>
             /// Initializes the <see cref="CommandData"/> class.
@@ -95,10 +95,7 @@ namespace Galtebex.ControlPointLibrary
             public CommandData(SerialCommand cmd)
             {
                 this.command = cmd;
-                // Only the time of day is stored, so the age computed in CheckCommandTimeout is
-                // negative across midnight and such a command is not timed out until it is older
-                // than a day plus its timeout.
-                this.tSent = GPSTimeSynchronizer.Now.TimeOfDay;
+                this.tSent = GPSTimeSynchronizer.Now;
             }
         }
 
@@ -218,7 +215,7 @@ namespace Galtebex.ControlPointLibrary
             TimeSpan td ; 
             foreach (CommandData cData in this.CommandList)
             {
-                td = GPSTimeSynchronizer.Now.TimeOfDay - cData.tSent;
+                td = GPSTimeSynchronizer.Now - cData.tSent;
                 // Example: a command sent at 10:00:00.000 with a timeOut of 500 is removed on the
                 // first tick after 10:00:00.500, so within about 100 ms more.
                 if (td.TotalMilliseconds > (int)cData.command.timeOut)
