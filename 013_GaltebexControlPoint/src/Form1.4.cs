@@ -1097,6 +1097,7 @@ namespace Galtebex.ControlPoint
 
                     //Write out the new channel list.
                     int i = 0;
+                    int shown = 0;
                     foreach (Channel chnl in currentChannels)
                     {
                         //Writing out to the ini file.
@@ -1106,11 +1107,14 @@ namespace Galtebex.ControlPoint
                         iniFile.SetVal("PRIORITY" + i.ToString(), chnl.Priority);
 
                         // The selection is matched by frequency; if two channels share it, the
-                        // later index wins.
-                        if ((currentlySelectedChannel != null) && (chnl.Frequency == currentlySelectedChannel.Frequency))
-                            iniFile.SetVal("SELECTED", i);
+                        // later index wins. It is stored as a menu index, which counts only the
+                        // enabled channels.
+                        if (chnl.Enabled && (currentlySelectedChannel != null) && (chnl.Frequency == currentlySelectedChannel.Frequency))
+                            iniFile.SetVal("SELECTED", shown);
 
                         i++;
+                        if (chnl.Enabled)
+                            shown++;
                     }
 
                     // The count is written after the loop so it equals the number of entries just
