@@ -81,15 +81,14 @@ namespace Galtebex.ControlPoint
             AddChannelMenuItem(e.channel);
 
             file.Section = "CHANNELS";
-            // The ini keys are indexed by menu position. The third item saved writes NAME2,
-            // FREQUENCY2 and so on, and NUMCHANNELS becomes 3. This holds only while the menu and
-            // the CHANNELS section stay in step.
-            int offs = channelDropDownButton.DropDownItems.Count - 1;
+            // The new channel goes after the stored ones, disabled ones included: with two
+            // stored it writes NAME2, FREQUENCY2 and so on, and NUMCHANNELS becomes 3.
+            int offs = file.GetIntVal("NUMCHANNELS", 0);
             file.SetVal("NAME" + offs.ToString(), e.channel.Name);
             file.SetVal("FREQUENCY" + offs.ToString(), e.channel.Frequency);
             file.SetVal("ENABLED" + offs.ToString(), e.channel.Enabled);
             file.SetVal("PRIORITY" + offs.ToString(), e.channel.Priority);
-            file.SetVal("NUMCHANNELS", channelDropDownButton.DropDownItems.Count);
+            file.SetVal("NUMCHANNELS", offs + 1);
             OptionsDialog.MissionFileChanged = true;
         }
 
