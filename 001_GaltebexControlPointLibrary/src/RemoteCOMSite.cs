@@ -51,16 +51,30 @@ namespace Galtebex.ControlPointLibrary
 		{
 			if(e.EventType == SerialData.Chars)
 			{
-				int numBytesRead = COMPort.ComPort.BytesToRead;
+				int numBytesRead;
+				byte[] buf;
+				try
+				{
+					numBytesRead = COMPort.ComPort.BytesToRead;
+					buf = new byte[numBytesRead];
+					// read in the bytes from the serial port, see how many were read
+					if( numBytesRead > 0)
+						numBytesRead = COMPort.Read(buf, 0, numBytesRead);
+				}
+				catch (InvalidOperationException)
+				{
+					// The port was closed or disposed while data was arriving.
+					return;
+				}
+				catch (System.IO.IOException)
+				{
+					return;
+				}
 
 				if( numBytesRead > 0)
 				{
-					byte[] buf = new byte[numBytesRead];
-					// read in the bytes from the serial port, see how many were read
-					numBytesRead = COMPort.Read(buf, 0, numBytesRead);
-
-
-					// The whole buffer is walked even if Read returned fewer bytes than asked for.
+					// Only the bytes Read returned are walked.
+					Array.Resize(ref buf, numBytesRead);
 					foreach(byte b in buf)
 					{
 						switch(rcvState)
