@@ -55,7 +55,7 @@ namespace Galtebex.ControlPoint
                return;
             int bytesToRead = COMPort.ComPort.BytesToRead;
             buf = new byte[bytesToRead];
-            COMPort.Read(buf, 0, bytesToRead);
+            Array.Resize(ref buf, COMPort.Read(buf, 0, bytesToRead));
          }
          catch (InvalidOperationException)
          {
