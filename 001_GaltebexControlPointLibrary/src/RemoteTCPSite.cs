@@ -90,13 +90,18 @@ namespace Galtebex.ControlPointLibrary
                     // all clear to write
                     if (socket.Socket.IsWritable)
                     {
-                        // Dump the queue to the client
-                        lock (xmitQueue)
+                        // Dump the queue to the client; each message is taken off under the
+                        // queue's lock and written outside it.
+                        while (true)
                         {
-                            while (xmitQueue.Count > 0)
+                            byte[] msg;
+                            lock (xmitQueue)
                             {
-                                socket.Write(xmitQueue.Dequeue());
+                                if (xmitQueue.Count == 0)
+                                    break;
+                                msg = xmitQueue.Dequeue();
                             }
+                            socket.Write(msg);
                         }
                     }
 
