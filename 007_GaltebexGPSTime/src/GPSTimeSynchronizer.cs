@@ -649,8 +649,8 @@ namespace Galtebex.GPSTime
         /// <param name="e"></param>
         static void timeKeeper_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Check to see if we were canceled
-            if (!e.Cancelled)
+            // Check to see if we were canceled or failed; Result can't be read after a failure
+            if (!e.Cancelled && e.Error == null)
             {
                 // Check to see if we have a valid event handler
                 if (TimeKeeperStopped != null)
