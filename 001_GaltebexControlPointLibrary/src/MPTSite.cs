@@ -364,7 +364,7 @@ namespace Galtebex.ControlPointLibrary
                 string[] strings = data.Split(',');
                 // double.Parse and int.Parse throw on a malformed field, and a reply without a
                 // comma leaves strings[1] out of range.
-                double ddeg = double.Parse(strings[0]);
+                double ddeg = double.Parse(strings[0], System.Globalization.CultureInfo.InvariantCulture);
                 // The bearing rounds half away from zero, so 123.5 becomes 124.
                 int bearing = (int)Math.Round(ddeg, MidpointRounding.AwayFromZero);
                 int qty = int.Parse(strings[1]);
