@@ -27,7 +27,7 @@ namespace Galtebex.ControlPointLibrary
             {
                 try
                 {
-                    magneticHeading = Convert.ToDouble(msgFields[1]);
+                    magneticHeading = Convert.ToDouble(msgFields[1], System.Globalization.CultureInfo.InvariantCulture);
                     return true;
                 }
                 catch (Exception) { return false; }
