@@ -1523,7 +1523,7 @@ namespace Galtebex.ControlPointLibrary
                     }
                     if (digitFound)
                     {
-                        epoch = Convert.ToDouble(line.Substring(firstDigit, 6));
+                        epoch = Convert.ToDouble(line.Substring(firstDigit, 6), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -1539,10 +1539,10 @@ namespace Galtebex.ControlPointLibrary
                         string[] fields = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                         n = Convert.ToInt32(fields[0]);
                         m = Convert.ToInt32(fields[1]);
-                        double gnm = Convert.ToDouble(fields[2]);
-                        double hnm = Convert.ToDouble(fields[3]);
-                        double dgnm = Convert.ToDouble(fields[4]);
-                        double dhnm = Convert.ToDouble(fields[5]);
+                        double gnm = Convert.ToDouble(fields[2], System.Globalization.CultureInfo.InvariantCulture);
+                        double hnm = Convert.ToDouble(fields[3], System.Globalization.CultureInfo.InvariantCulture);
+                        double dgnm = Convert.ToDouble(fields[4], System.Globalization.CultureInfo.InvariantCulture);
+                        double dhnm = Convert.ToDouble(fields[5], System.Globalization.CultureInfo.InvariantCulture);
                         // h is only stored for m above 0, because it has no meaning for order 0.
                         if (m <= n)
                         {
