@@ -68,8 +68,8 @@ namespace Galtebex.ControlPointLibrary
 			{
 				frequency = value;
 				// Fixed six decimal places, e.g. 100.0 becomes "100.000000"; AOR commands embed
-				// this text directly.
-				freqString = value.ToString("###0.000000");
+				// this text directly, so it is written with a dot in every locale.
+				freqString = value.ToString("###0.000000", System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 
