@@ -352,7 +352,7 @@ namespace Galtebex.ControlPoint
                 {
                     string freq, name, enabled, priority;
 
-                    freq = ini.GetStrVal("FREQUENCY" + i.ToString(), "100.0");
+                    freq = ini.GetDoubleVal("FREQUENCY" + i.ToString(), 100.0).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     name = ini.GetStrVal("NAME" + i.ToString(), freq);
                     enabled = ini.GetStrVal("ENABLED" + i.ToString(), "True");
                     priority = ini.GetStrVal("PRIORITY" + i.ToString(), "False");
@@ -391,7 +391,7 @@ namespace Galtebex.ControlPoint
                         continue;
                     }
                     int commaPos = newString.IndexOf(',');
-                    file.SetVal("FREQUENCY" + count.ToString(), newString.Substring(0, commaPos));
+                    file.SetVal("FREQUENCY" + count.ToString(), Convert.ToDouble(newString.Substring(0, commaPos), System.Globalization.CultureInfo.InvariantCulture));
                     newString = newString.Remove(0, commaPos + 1);
                     commaPos = newString.IndexOf(',');
                     file.SetVal("NAME" + count.ToString(), newString.Substring(0, commaPos));
