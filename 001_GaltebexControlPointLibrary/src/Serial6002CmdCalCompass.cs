@@ -54,12 +54,12 @@ namespace Galtebex.ControlPointLibrary
                 string[] subStringArray;
 
                 idx = rcvdString.IndexOf(':');
-                // Four characters after the first colon are taken, for example "12,3", split into
-                // noise score and magnetic environment; a shorter reply throws.
-                subString = rcvdString.Substring(idx+1, 4);
+                // The text after the first colon, for example "12,3", is split into noise score
+                // and magnetic environment.
+                subString = rcvdString.Substring(idx+1).Trim();
                 subStringArray = subString.Split(',');
-                noiseScore = subStringArray[0];
-                magEnvironment = subStringArray[1];
+                noiseScore = subStringArray[0].Trim();
+                magEnvironment = subStringArray.Length > 1 ? subStringArray[1].Trim() : "";
 
                 nextPos = "Done";
                 return(true);
