@@ -889,7 +889,7 @@ namespace Galtebex.ControlPoint
             {
                 dopData.ActiveMobileSite.BearingChanged -= new Site.BearingChangedEventHandler(mobileSiteCalibration_BearingChanged);
             }
-            else
+            else if (dopData.ActiveMobileMPTSite != null)
             {
                 dopData.ActiveMobileMPTSite.BearingChanged -= new Site.BearingChangedEventHandler(mobileSiteCalibration_BearingChanged);
             }
