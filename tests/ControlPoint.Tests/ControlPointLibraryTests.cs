@@ -55,6 +55,21 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void BearingOlderThanAllInTheListIsKeptAsTheOldest()
+        {
+            BearingList list = new BearingList();
+            Bearing newer = MakeBearing(40.0, -100.0, 90), older = MakeBearing(40.0, -100.0, 80);
+            newer.time = DateTime.Now;
+            older.time = newer.time.AddSeconds(-1);
+            list.Add(newer);
+            list.Add(older);
+
+            Assert.Equal(2, list.Count);
+            Assert.Same(newer, list.MostRecent);
+            Assert.Same(older, list.Oldest);
+        }
+
+        [Fact]
         public void AverageIsTakenOverThreeOverlappingEarlierEstimates()
         {
             PositionEstimateList list = new PositionEstimateList();

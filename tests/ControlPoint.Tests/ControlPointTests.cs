@@ -84,6 +84,30 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void SaveAsUnderTheProposedNameKeepsTheNewWorkingCopy()
+        {
+            string dir = UtilitiesTests.NewMission(), mission = OptionsDialog.MissionFileName;
+            File.WriteAllText(Path.Combine(dir, "x.dop"), "[SITES]\r\nNUMSITE=0\r\n");
+            Func<string, object[], object> call = (name, args) => typeof(Form1)
+                .GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, args);
+            try
+            {
+                OptionsDialog.MissionFileName = Path.Combine(dir, "x.dop");
+                call("MakeTempMissionsFile", null);
+                SaveFileDialog save = (SaveFileDialog)typeof(Form1).GetField("saveMissionFileDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+                save.FileName = (string)call("GetMissionFileName", null);
+                call("saveMissionFileDialog_FileOk", new object[] { save, new CancelEventArgs() });
+                Assert.True(File.Exists(Path.Combine(dir, "~x.tmp")));
+                Assert.True(File.Exists(Path.Combine(dir, "x.dop")));
+            }
+            finally
+            {
+                OptionsDialog.MissionFileName = mission;
+                OptionsDialog.MissionFileChanged = false;
+            }
+        }
+
+        [Fact]
         public void UpKeyInTheFrequencyBoxRetunesAndTheProgramsOwnValueDoesNot()
         {
             ToolStripNumericUpdown box = (ToolStripNumericUpdown)typeof(Form1).GetField("FreqDisplay", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);

@@ -214,10 +214,20 @@ namespace ControlPoint.Tests
                 {
                     form.Show();
                     DataGridView grid = (DataGridView)form.Controls.Find("memoryDataGridView", true)[0];
-                    ((Button)form.Controls.Find("upLoadButton", true)[0]).PerformClick();
+                    Button upload = (Button)form.Controls.Find("upLoadButton", true)[0];
+                    upload.PerformClick();
                     Pump(() => grid.Rows.Count == site.rx.ChannelsPerBank);
                     Assert.Equal(151.625, grid[0, 0].Value);
                     Assert.Equal("NETA", grid[1, 0].Value);
+
+                    // An edit in bank 1 leaves Download enabled back on bank 0, which has nothing to send.
+                    ComboBox bank = (ComboBox)form.Controls.Find("bankNumberComboBox", true)[0];
+                    bank.SelectedIndex = 1;
+                    upload.PerformClick();
+                    Pump(() => grid.Rows.Count == site.rx.ChannelsPerBank);
+                    grid[0, 0].Value = 146.0;
+                    bank.SelectedIndex = 0;
+                    ((Button)form.Controls.Find("downloadBtn", true)[0]).PerformClick();
                 }
                 site.Dispose();
             });

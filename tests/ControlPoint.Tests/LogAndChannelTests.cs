@@ -74,6 +74,28 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void ChannelGroupFileWithABlankLineLoadsEveryChannel()
+        {
+            string file = Path.Combine(UtilitiesTests.NewMission(), "group.csv");
+            File.WriteAllText(file, "151.625,Net A,True,False\r\n\r\n146.52,Net B,True,True\r\n");
+            try
+            {
+                OpenFileDialog open = Field<OpenFileDialog>("openChannelFileDialog");
+                open.FileName = file;
+                Call("openChannelFileDialog_FileOk", open, new CancelEventArgs());
+                ToolStripDropDownButton menu = Field<ToolStripDropDownButton>("channelDropDownButton");
+                Assert.Equal(new[] { "Net A", "Net B" }, menu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            }
+            finally
+            {
+                Call("DeleteAllChannels");
+                OptionsDialog.CurrentIniFile.Section = "CHANNELS";
+                OptionsDialog.CurrentIniFile.SetVal("NUMCHANNELS", 0);
+                OptionsDialog.MissionFileChanged = false;
+            }
+        }
+
+        [Fact]
         public void EditChannelsOpensWithNoChannelsAndGivesBackThoseEntered()
         {
             Exception shown = null;

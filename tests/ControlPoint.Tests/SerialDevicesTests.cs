@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -27,6 +28,8 @@ namespace ControlPoint.Tests
     [Collection("OptionsDialog")]
     public class SerialDevicesTests : IDisposable
     {
+        // The ports log through the display server's queue, which exists once a server is built.
+        private static readonly DataDisplayServer displayServer = new DataDisplayServer();
         string dir = Path.Combine(Path.GetTempPath(), "serialdevices-" + Guid.NewGuid().ToString("N"));
         Process socat;
         FileStream device;
@@ -88,9 +91,14 @@ namespace ControlPoint.Tests
             return f.ToArray();
         }
 
-        [Fact]
-        public void MobileUnitGivesPositionHeadingAndTrueBearing()
+        /// <summary>Also on a locale whose decimal separator is a comma: the unit's text keeps its dots.</summary>
+        [Theory]
+        [InlineData("en-US")]
+        [InlineData("de-DE")]
+        public void MobileUnitGivesPositionHeadingAndTrueBearing(string culture)
         {
+            CultureInfo was = CultureInfo.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo(culture);
             Form parent = new Form();
             IntPtr handle = parent.Handle;
             LocalActiveMobileSite site = new LocalActiveMobileSite(parent, "COM1");
@@ -119,7 +127,23 @@ namespace ControlPoint.Tests
                 site.Disconnect(true);
                 site.Dispose();
                 parent.Dispose();
+                Thread.CurrentThread.CurrentCulture = was;
+                CultureInfo.DefaultThreadCurrentCulture = null;
             }
+        }
+
+        [Fact]
+        public void SiteDisposedWhileConnectedClosesItsPort()
+        {
+            Form parent = new Form();
+            IntPtr handle = parent.Handle;
+            LocalCOMSite site = new LocalCOMSite(parent, "COM1");
+            site.Port = Port;
+            Assert.True(site.Connect());
+            Thread dispose = new Thread(site.Dispose) { IsBackground = true };
+            dispose.Start();
+            Assert.True(dispose.Join(5000));
+            parent.Dispose();
         }
 
         [Fact]

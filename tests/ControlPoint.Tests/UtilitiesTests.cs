@@ -192,6 +192,26 @@ namespace ControlPoint.Tests
         }
 
         [Fact]
+        public void EmptyRecordingInThePlaybackFolderKeepsTheEarlierRecordings()
+        {
+            string dir = NewMission(), folder = dir + "\\PLAYBACK";
+            IniFile ini = OptionsDialog.CurrentIniFile;
+            ini.Section = "OPTIONS";
+            ini.SetVal("PLAYBACKFOLDER", folder);
+            OptionsDialog.LoadOptions();
+            Directory.CreateDirectory(Path.Combine(dir, "PLAYBACK", "162.55"));
+            string earlier = Path.Combine(dir, "PLAYBACK", "162.55", "earlier.pck");
+            File.WriteAllText(earlier, "");
+
+            Assert.True(Playback.CreatePlaybackFile(folder + "\\run.pck", FileMode.CreateNew, FileAccess.Write));
+            Playback.WritePlaybackFileHeader(new FixedSitePlaybackRecord[0]);
+            Playback.ClosePlaybackFile();
+
+            Assert.False(File.Exists(Path.Combine(dir, "PLAYBACK", "run.pck")));
+            Assert.True(File.Exists(earlier));
+        }
+
+        [Fact]
         public void AdminGateRefusesAWrongPassword()
         {
             NewMission();
