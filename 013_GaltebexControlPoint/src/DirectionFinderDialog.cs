@@ -43,8 +43,8 @@ namespace Galtebex.ControlPoint
                     // tab is selected on open.
                     if (num == 0)
                     {
-                        site.SendDFCommand(0x3e5);
-                        site.SendDFCommand(0x3af);
+                        site.SendDFCommand(DirectionFinder.GET_PANEL_SETTINGS);
+                        site.SendDFCommand(DirectionFinder.GET_DF_PARAMETERS);
                     }
                     this.tabControl1.TabPages[num].Controls.Add(page);
                     this.tabControl1.TabPages[num].Tag = site;
@@ -60,7 +60,7 @@ namespace Galtebex.ControlPoint
                 this.mobileSite.DFPanelUpdateReceived += new EventHandler(page2.UpdateDFPanelSettings);
                 if (num == 0)
                 {
-                    this.mobileSite.SendDFCommand(0x3e5);
+                    this.mobileSite.SendDFCommand(DirectionFinder.GET_PANEL_SETTINGS);
                 }
                 this.tabControl1.TabPages[num].Controls.Add(page2);
                 this.tabControl1.TabPages[num].Tag = this.mobileSite;
@@ -76,7 +76,7 @@ namespace Galtebex.ControlPoint
                 this.mobileMPTSite.DFPanelUpdateReceived += new EventHandler(page3.UpdateDFPanelSettings);
                 if (num == 0)
                 {
-                    this.mobileMPTSite.SendDFCommand(0x3e5);
+                    this.mobileMPTSite.SendDFCommand(DirectionFinder.GET_PANEL_SETTINGS);
                 }
                 this.tabControl1.TabPages[num].Controls.Add(page3);
                 this.tabControl1.TabPages[num].Tag = this.mobileMPTSite;
@@ -94,12 +94,12 @@ namespace Galtebex.ControlPoint
             LocalSite site = this.tabControl1.SelectedTab.Tag as LocalSite;
             if (this.LocalSites.IndexOf(site) >= 0)
             {
-                site.SendDFCommand(0x3e5);
-                site.SendDFCommand(0x3af);
+                site.SendDFCommand(DirectionFinder.GET_PANEL_SETTINGS);
+                site.SendDFCommand(DirectionFinder.GET_DF_PARAMETERS);
             }
             else if (site != null)
             {
-                site.SendDFCommand(0x3e5);
+                site.SendDFCommand(DirectionFinder.GET_PANEL_SETTINGS);
             }
         }
 

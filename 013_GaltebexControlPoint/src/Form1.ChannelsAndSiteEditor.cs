@@ -67,12 +67,12 @@ namespace Galtebex.ControlPoint
 
         private void AddChannelMenuItem(Channel c)
         {
-            ToolStripMenuItem ToolStripMenuItem = new ToolStripMenuItem(c.Name);
+            ToolStripMenuItem menuItem = new ToolStripMenuItem(c.Name);
             // Inserting at Count appends the item. ReceiverDialogChannelSaved relies on the new
             // item being last, because it derives the ini index from Count - 1.
-            channelDropDownButton.DropDownItems.Insert(channelDropDownButton.DropDownItems.Count, ToolStripMenuItem);
-            ToolStripMenuItem.Click += new EventHandler(ChannelMenu_Click);
-            ToolStripMenuItem.Tag = c;
+            channelDropDownButton.DropDownItems.Insert(channelDropDownButton.DropDownItems.Count, menuItem);
+            menuItem.Click += new EventHandler(ChannelMenu_Click);
+            menuItem.Tag = c;
         }
 
         private void ReceiverDialogChannelSaved(object sender, ChannelChangedEvtArgs e)
@@ -172,8 +172,8 @@ namespace Galtebex.ControlPoint
 
         private void ChannelMenu_Click(object sender, EventArgs e)
         {
-            ToolStripMenuItem ToolStripMenuItem = sender as ToolStripMenuItem;
-            Channel channel = ToolStripMenuItem.Tag as Channel;
+            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
+            Channel channel = menuItem.Tag as Channel;
 
             SetSitesToFrequency(channel.Frequency);
         }
@@ -266,9 +266,9 @@ namespace Galtebex.ControlPoint
 			Channel.Antenna antenna;
 			// The antenna is chosen by frequency band: below 250 gives VHF, 250 up to but not
 			// including 500 gives UHF1, and 500 or above gives UHF2. For example, 300 selects UHF1.
-			if (freq < 250)
+			if (freq < Channel.VHFUpperLimit)
 				antenna = Channel.Antenna.VHF;
-			else if (freq < 500)
+			else if (freq < Channel.UHF1UpperLimit)
 				antenna = Channel.Antenna.UHF1;
 			else
 				antenna = Channel.Antenna.UHF2;
@@ -494,7 +494,7 @@ namespace Galtebex.ControlPoint
                 // Remove the local sites like this because some sites have mobile related sites that also need to be removed
                 while ((dopData.localSites.Count) > 0)
                 {
-                    RemoveLocalSite((LocalSite)(dopData.localSites[0]));             
+                    RemoveLocalSite(dopData.localSites[0]);             
                 }
 
                 if(dopData.ActiveMobileSite != null)

@@ -696,8 +696,7 @@ namespace Galtebex.ControlPoint
                 if (calibrationProgressBar.Value < calibrationProgressBar.Maximum)
                     calibrationProgressBar.Value += 1;
             }
-            Dictionary<LocalSite, int>.ValueCollection sitesB = calibrationDictionary.Values;
-            foreach (int i in sitesB)
+            foreach (int i in calibrationDictionary.Values)
             {
                 // Calibration finishes only when every selected site has at least five bearings.
                 if (i < 5)
@@ -709,8 +708,7 @@ namespace Galtebex.ControlPoint
             if (done)
             {
                 dopData.EndLocalSiteCalibration();
-                Dictionary<LocalSite, int>.KeyCollection s = calibrationDictionary.Keys;
-                foreach (LocalSite h in s)
+                foreach (LocalSite h in calibrationDictionary.Keys)
                 {
                     // Unsubscribing with a new delegate works because delegate equality compares
                     // target and method.

@@ -236,7 +236,7 @@ namespace Galtebex.ControlPoint
                             // different Tag throws and ends in the message box below.
                             if (((Channel)item.Tag).Frequency == p.frequency)
                             {
-                                channelLabel.Text = ((ToolStripMenuItem)item).Text;
+                                channelLabel.Text = item.Text;
                                 break;
                             }
                         }

@@ -21,7 +21,7 @@ namespace Galtebex.ControlPoint
     {
         private void SetupReceiverMenus()
         {
-            bool RxMemor = false;
+            bool RxMemory = false;
             bool RxButton = false;
 
             // A control is shown if any local site's receiver supports it; with no local sites
@@ -31,11 +31,11 @@ namespace Galtebex.ControlPoint
                 switch (ls.rx.RxType)
                 {
                     case Receiver.RXTYPE.SR2200:
-                        RxMemor = true;
+                        RxMemory = true;
                         RxButton = true;
                         break;
                     case Receiver.RXTYPE.ICOM:
-                        RxMemor = true;
+                        RxMemory = true;
                         RxButton = true;
                         break;
                     case Receiver.RXTYPE.PCR1500:
@@ -45,7 +45,7 @@ namespace Galtebex.ControlPoint
                         RxButton = true;
                         break;
                     case Receiver.RXTYPE.AOR5000:
-                        RxMemor = true;
+                        RxMemory = true;
                         RxButton = true;
                         break;
                 }
@@ -62,7 +62,7 @@ namespace Galtebex.ControlPoint
             FreqDisplay.Visible = false;
             tuneReceiverToolStripMenuItem.Visible = false;
 
-            if (RxMemor == true)
+            if (RxMemory == true)
             {
                 rxMemoryDropDownButton.Visible = true;
             }
@@ -427,14 +427,14 @@ namespace Galtebex.ControlPoint
                     case OptionsDialog.SlaveConnectionType.PHONE:
                         slaveConnect = new SlaveDirectConnectModem(dopData.localSites);
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_FrequencyChanged);
-                        (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(slaveCOMInterface_NCSFNCSFixedSiteDataReceived);
-                        (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(slaveCOMInterface_NCSFNCSMobileSiteDataReceived);
+                        (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(slaveCOMInterface_NCSFixedSiteDataReceived);
+                        (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(slaveCOMInterface_NCSMobileSiteDataReceived);
                         break;
                     case OptionsDialog.SlaveConnectionType.DIRECT:
                         slaveConnect = new SlaveDirectConnectCOM(dopData.localSites);
                         slaveConnect.FrequencyReceived += new EventHandler(slaveInterface_FrequencyChanged);
-                        (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(slaveCOMInterface_NCSFNCSFixedSiteDataReceived);
-                        (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(slaveCOMInterface_NCSFNCSMobileSiteDataReceived);
+                        (slaveConnect as SlaveDirectConnect).NCSFixedSiteDataReceived += new EventHandler(slaveCOMInterface_NCSFixedSiteDataReceived);
+                        (slaveConnect as SlaveDirectConnect).NCSMobileSiteDataReceived += new SlaveDirectConnect.NCSMobileDataEventHandler(slaveCOMInterface_NCSMobileSiteDataReceived);
                         break;
                 }
                 // Mobile TCP or UDP setups create no connection when neither mobile site is
@@ -584,7 +584,7 @@ namespace Galtebex.ControlPoint
         {
             dopData.StartDelayedEstimateBleedIn();
         }
-        private void slaveCOMInterface_NCSFNCSMobileSiteDataReceived(object sender, MobileSiteDataReceivedEventArgs e)
+        private void slaveCOMInterface_NCSMobileSiteDataReceived(object sender, MobileSiteDataReceivedEventArgs e)
         {
             Object[] args = { sender, e };
             BeginInvoke(new BDelegate(NCSMobileSiteDataReceived), args);
@@ -637,7 +637,7 @@ namespace Galtebex.ControlPoint
             dopData.UpdatePositionEstimates(syncTime);
 
         }
-        private void slaveCOMInterface_NCSFNCSFixedSiteDataReceived(object sender, EventArgs e)
+        private void slaveCOMInterface_NCSFixedSiteDataReceived(object sender, EventArgs e)
         {
             Object[] args = { sender, e };
             BeginInvoke(new ADelegate(NCSFixedSiteDataReceived), args);

@@ -697,9 +697,9 @@ namespace Galtebex.ControlPoint
             else if (!downloadStopped)
             {
                 CleanupControls();
-                MemoryDataColumn mPBG = memoryDataSourceList[(int)downloadBankNumber];
-                mPBG.Status = MemoryDataColumn.ColumnStatus.CURRENT;
-                foreach (MemoryChannel mc in mPBG)
+                MemoryDataColumn mSource = memoryDataSourceList[(int)downloadBankNumber];
+                mSource.Status = MemoryDataColumn.ColumnStatus.CURRENT;
+                foreach (MemoryChannel mc in mSource)
                 {
                     mc.status = MemoryChannel.STATUS.CURRENT;
                 }

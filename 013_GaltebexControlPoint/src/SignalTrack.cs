@@ -168,7 +168,7 @@ namespace Galtebex.ControlPoint
                     freqIndex = 0;
        
                 if (DwellTimeout != null)
-                { DwellTimeout.Invoke(this, new ScannerEventArgs((double)frequency[freqIndex])); }
+                { DwellTimeout.Invoke(this, new ScannerEventArgs(frequency[freqIndex])); }
                 
                 // The monitor timer is restarted after a pause, so the scan resumes from the new
                 // frequency.
@@ -195,7 +195,7 @@ namespace Galtebex.ControlPoint
                 freqIndex = 0;
 
             if (MonitorTimeout != null)
-            { MonitorTimeout.Invoke(this, new ScannerEventArgs((double)frequency[freqIndex])); }
+            { MonitorTimeout.Invoke(this, new ScannerEventArgs(frequency[freqIndex])); }
 
             // The monitor timer keeps cycling through the list until a bearing stops it.
             monitorTimer.Start();
@@ -215,7 +215,7 @@ namespace Galtebex.ControlPoint
                 freqIndex = 0;
 
             if (LingerTimeout != null)
-            { LingerTimeout.Invoke(this, new ScannerEventArgs((double)frequency[freqIndex])); }
+            { LingerTimeout.Invoke(this, new ScannerEventArgs(frequency[freqIndex])); }
 
             raceTimer.Start();
             monitorTimer.Start();

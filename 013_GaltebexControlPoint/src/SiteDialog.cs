@@ -307,18 +307,18 @@ namespace Galtebex.ControlPoint
         /// </summary>
         private void CheckForRemainingPolledSites()
         {
-            bool noPolledSites = false;
+            bool polledSiteFound = false;
             SiteDialogPage sdp;
             foreach (TabPage tabPage in tabControl1.TabPages)
             {
                 sdp = tabPage.Controls[0] as SiteDialogPage;
                 if (sdp.Type.CommunicationsType == SiteType.ComType.POLLED)
                 {
-                    noPolledSites = true;
+                    polledSiteFound = true;
                     break;
                 }
             }
-            if (noPolledSites == false)
+            if (polledSiteFound == false)
                 owner.PolledPort = "NONE";
 
         }

@@ -257,7 +257,7 @@ namespace Galtebex.ControlPoint
                     {
                         dfAddressBox.Items.Add(i);
                     }
-                    else if (!value.Contains(((uint)i).ToString("X")))
+                    else if (!value.Contains(i.ToString("X")))
                     {
                         dfAddressBox.Items.Add(i);
                     }
@@ -265,7 +265,7 @@ namespace Galtebex.ControlPoint
                     {
                         rxAddressBox.Items.Add(i);
                     }
-                    else if (!value.Contains(((uint)i).ToString("X")))
+                    else if (!value.Contains(i.ToString("X")))
                     {
                         rxAddressBox.Items.Add(i);
                     }

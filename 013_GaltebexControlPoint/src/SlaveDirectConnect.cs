@@ -95,8 +95,7 @@ namespace Galtebex.ControlPoint
       {
          if(sender is LocalSite)
          {
-            LocalSite s = sender as LocalSite;
-            SendSiteDataToNCS(s);
+            SendSiteDataToNCS(sender as LocalSite);
          }
       }
 
@@ -134,8 +133,7 @@ namespace Galtebex.ControlPoint
 
          {
             RemoteFixedTextMessage r = new RemoteFixedTextMessage();
-            byte[] test = r.BuildTransmitMessage(OptionsDialog.SlaveName, "");
-            SendDataToControlPoint(test);
+            SendDataToControlPoint(r.BuildTransmitMessage(OptionsDialog.SlaveName, ""));
          }
       }
 

@@ -152,7 +152,7 @@ namespace Galtebex.ControlPoint
                         switch (msg.state)
                         {
                             case 0:
-                                if (readByte == 0x02)
+                                if (readByte == RemoteMessage.STX)
                                     msg.state = 1;
                                 break;
                             case 1:
@@ -196,7 +196,7 @@ namespace Galtebex.ControlPoint
                             case 7:
                                 // The frame is only decoded when ETX closes it and the CRC over
                                 // the payload matches. Either way the machine returns to state 0.
-                                if (readByte == 0x03)
+                                if (readByte == RemoteMessage.ETX)
                                 {
                                     comPort.TerminateReadByte();
                                     calcCRC = CRCCalculator.CalcCRC(msg.msgBuf, 0, (uint)(msg.msgLength-1));
@@ -745,12 +745,12 @@ namespace Galtebex.ControlPoint
             uint crcVal = CRCCalculator.CalcCRC(dataMsg, 4, 14);
             dataMsg[15] = (byte)(crcVal & 0xFF);
             dataMsg[16] = (byte)((crcVal >> 8) & 0xFF);
-            dataMsg[17] = 0x03; // ETX
+            dataMsg[17] = ETX;
         }
 
         protected void MakeMessageHeader()
         {
-            dataMsg[0] = 0x02; // STX
+            dataMsg[0] = STX;
             dataMsg[1] = 0x06; // INSTRUMENT CODE FOR MOBILE STATION
             dataMsg[2] = 0x10; // REGISTER MESSAGE
             dataMsg[3] = 0x0B; // MESSAGE LENGTH
@@ -857,7 +857,7 @@ namespace Galtebex.ControlPoint
             uint crcVal = CRCCalculator.CalcCRC(dataMsg, 4, (uint)(storeIndex + bSendCount));
             dataMsg[storeIndex + bSendCount + 1] = (byte)(crcVal & 0xFF);
             dataMsg[storeIndex + bSendCount + 2] = (byte)((crcVal >> 8) & 0xFF);
-            dataMsg[storeIndex + bSendCount + 3] = 0x03; // ETX
+            dataMsg[storeIndex + bSendCount + 3] = ETX;
         }
     }
 }
