@@ -68,8 +68,7 @@ namespace Galtebex.ControlPoint
         private void AddChannelMenuItem(Channel c)
         {
             ToolStripMenuItem menuItem = new ToolStripMenuItem(c.Name);
-            // Inserting at Count appends the item. ReceiverDialogChannelSaved relies on the new
-            // item being last, because it derives the ini index from Count - 1.
+            // Inserting at Count appends the item.
             channelDropDownButton.DropDownItems.Insert(channelDropDownButton.DropDownItems.Count, menuItem);
             menuItem.Click += new EventHandler(ChannelMenu_Click);
             menuItem.Tag = c;
