@@ -442,9 +442,9 @@ namespace Galtebex.ControlPoint
 
         #endregion
 
-        public delegate void ADelegate(object sender, System.EventArgs e);
-        public delegate void BDelegate(object sender, MobileSiteDataReceivedEventArgs e);
-        public delegate void CDelegate(object sender, SlaveRecveivedNCSDataEventArgs e);
+        public delegate void FixedSiteDataHandler(object sender, System.EventArgs e);
+        public delegate void MobileSiteDataHandler(object sender, MobileSiteDataReceivedEventArgs e);
+        public delegate void SlaveNCSDataHandler(object sender, SlaveRecveivedNCSDataEventArgs e);
         #region Scan Code
 
         private void scanBankToolStripMenuItem_DropDownOpening(object sender, EventArgs e)

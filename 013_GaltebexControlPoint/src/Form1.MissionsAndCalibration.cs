@@ -844,7 +844,7 @@ namespace Galtebex.ControlPoint
                 }
                 else
                 {
-                    calibrationHeadings[i] = ((LocalMobileSite)dopData.ActiveMobileSite).Heading;
+                    calibrationHeadings[i] = dopData.ActiveMobileSite.Heading;
                 }
                 // The bar shows slots filled before this one, so the first heading leaves it at 0.
                 calibrationProgressBar.Value = i;

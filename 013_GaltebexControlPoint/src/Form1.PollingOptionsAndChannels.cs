@@ -596,11 +596,11 @@ namespace Galtebex.ControlPoint
                 // the active site then takes the next color, wrapping to 0 at MaxMobileSites.
                 // Example: two saved sites get colors 0 and 1 and the active site gets 2.
                 int i = -1;
-                LocalDirectConnectedSite obj = null;
+                LocalDirectConnectedSite activeMobile = null;
                 if (dopData.ActiveMobileMPTSite != null)
-                    obj = dopData.ActiveMobileMPTSite;
+                    activeMobile = dopData.ActiveMobileMPTSite;
                 else 
-                    obj = dopData.ActiveMobileSite;
+                    activeMobile = dopData.ActiveMobileSite;
 
                 //set the color and size of the mobile sites to the options settings and figure out what color the
                 //active site will be.
@@ -611,15 +611,15 @@ namespace Galtebex.ControlPoint
                 }
                 if (++i >= OptionsDialog.MaxMobileSites)
                     i = 0;
-                obj.color = OptionsDialog.MobileSiteColors[i];
+                activeMobile.color = OptionsDialog.MobileSiteColors[i];
 
-                obj.SetReceiver((Receiver.RXTYPE)OptionsDialog.MobileReceiver);
-                obj.ReceiverAddress = (uint)OptionsDialog.MobileICOMReceiverID;
-                obj.SlaveId = (uint)OptionsDialog.MobileSlaveID;
+                activeMobile.SetReceiver((Receiver.RXTYPE)OptionsDialog.MobileReceiver);
+                activeMobile.ReceiverAddress = (uint)OptionsDialog.MobileICOMReceiverID;
+                activeMobile.SlaveId = (uint)OptionsDialog.MobileSlaveID;
 
                 if (dopData.ActiveMobileSite != null)
                 {
-                    ((LocalCOMSite)dopData.ActiveMobileSite).Port = OptionsDialog.MobileCOMPort;
+                    dopData.ActiveMobileSite.Port = OptionsDialog.MobileCOMPort;
                 }
                 else if (dopData.ActiveMobileMPTSite.Status == Galtebex.ControlPointLibrary.Site.SiteStatus.CONNECTED)
                 {
@@ -640,7 +640,7 @@ namespace Galtebex.ControlPoint
                     dopData.ActiveMobileMPTSite.IpAddress = OptionsDialog.MobileMPTIPAddress;
                     dopData.ActiveMobileMPTSite.IpPort = OptionsDialog.MobileMPTIPPort;
                 }
-                SetUpReceiverButtonsAndMenus(obj.rx.RxType);
+                SetUpReceiverButtonsAndMenus(activeMobile.rx.RxType);
             }
 
             //any file changes would have been made by here...
@@ -726,21 +726,21 @@ namespace Galtebex.ControlPoint
             //create remote site objects to match possible new COM ports we need to watch.
             foreach (string port in OptionsDialog.RemoteCOMPorts)
             {
-                // cond stays true only when no RemoteCOMSite already watches this port, so each
+                // notWatched stays true only when no RemoteCOMSite already watches this port, so each
                 // port gets at most one site.
-                bool cond = true;
+                bool notWatched = true;
                 foreach (RemoteDirectConnectedSite rs in dopData.remoteDirectConnectedSites)
                 {
                     if ((rs is RemoteCOMSite)
                         &&
                         (port == ((rs as RemoteCOMSite).Port)))
                     {
-                        cond = false;
+                        notWatched = false;
                         break;
                     }
                 }
 
-                if (cond)
+                if (notWatched)
                 {
                     RemoteCOMSite rCOMs;
                     rCOMs = new RemoteCOMSite(this);
@@ -751,7 +751,7 @@ namespace Galtebex.ControlPoint
             }
 
             //get rid of RemoteCOMSite objects we should not watch anymore.
-            bool test;
+            bool stale;
             // Stale sites are collected first and removed afterwards because the site list cannot
             // change while it is being enumerated.
             SiteList<RemoteCOMSite> deleteList = new SiteList<RemoteCOMSite>();
@@ -759,16 +759,16 @@ namespace Galtebex.ControlPoint
             {
                 if (s is RemoteCOMSite)
                 {
-                    test = true;
+                    stale = true;
                     foreach (string port in OptionsDialog.RemoteCOMPorts)
                     {
                         if (port == (s as RemoteCOMSite).Port)
                         {
-                            test = false;
+                            stale = false;
                             break;
                         }
                     }
-                    if (test)
+                    if (stale)
                         deleteList.Add(s as RemoteCOMSite);
                 }
             }
@@ -974,12 +974,12 @@ namespace Galtebex.ControlPoint
 
             // Save tuning step increment to the mission settings and
             // we get a tuning step value from 0 to tuningStepMenuItem.DropDownItems.Count - 2.
-            int myVal = iniFile.GetIntVal("INCREMENT", tuningStepMenuItem.DropDownItems.Count - 2);
+            int incrementIndex = iniFile.GetIntVal("INCREMENT", tuningStepMenuItem.DropDownItems.Count - 2);
 
-            if (myVal < tuningStepMenuItem.DropDownItems.Count)
+            if (incrementIndex < tuningStepMenuItem.DropDownItems.Count)
             {
                 //Callt he click event on this item...
-                tuningStepMenuItem.DropDownItems[myVal].PerformClick();
+                tuningStepMenuItem.DropDownItems[incrementIndex].PerformClick();
             }
             else
             {

@@ -47,7 +47,7 @@ namespace Galtebex.ControlPoint
                 }
             }
 
-            e.site.SiteEnableStatusChanged += new EventHandler(locaSite_SiteEnableStatusChanged);
+            e.site.SiteEnableStatusChanged += new EventHandler(localSite_SiteEnableStatusChanged);
             e.site.ReceiverChanged +=new EventHandler(site_ReceiverChanged);
         }
 
@@ -56,7 +56,7 @@ namespace Galtebex.ControlPoint
             AddSiteToScanMenu((LocalSite)sender);
         }
 
-        void locaSite_SiteEnableStatusChanged(object sender, EventArgs e)
+        void localSite_SiteEnableStatusChanged(object sender, EventArgs e)
         {
             LocalSite site = sender as LocalSite;
 

@@ -453,7 +453,7 @@ namespace Galtebex.ControlPoint
             // The data is handled on the UI thread and this call blocks until it is done, so the
             // caller's data is not reused meanwhile.
             Object[] args = { sender, e };
-            CDelegate d = new CDelegate(slaveRadioModemNCSReceivedInMainThread);
+            SlaveNCSDataHandler d = new SlaveNCSDataHandler(slaveRadioModemNCSReceivedInMainThread);
             this.Invoke(d, args);            
         }
         private void slaveRadioModemNCSReceivedInMainThread(object sender, SlaveRecveivedNCSDataEventArgs e)
@@ -503,12 +503,12 @@ namespace Galtebex.ControlPoint
                     }
                 }
                 if(dopData.ActiveMobileSite!=null)
-                    if ((dopData.ActiveMobileSite as LocalSite).SlaveId == mS.SlaveID)
+                    if (dopData.ActiveMobileSite.SlaveId == mS.SlaveID)
                     {
                         islocal = true;
                     }
                 if (dopData.ActiveMobileMPTSite != null)
-                        if ((dopData.ActiveMobileMPTSite as LocalSite).SlaveId == mS.SlaveID)
+                        if (dopData.ActiveMobileMPTSite.SlaveId == mS.SlaveID)
                         {
                             islocal = true;
                         }
@@ -587,7 +587,7 @@ namespace Galtebex.ControlPoint
         private void slaveCOMInterface_NCSMobileSiteDataReceived(object sender, MobileSiteDataReceivedEventArgs e)
         {
             Object[] args = { sender, e };
-            BeginInvoke(new BDelegate(NCSMobileSiteDataReceived), args);
+            BeginInvoke(new MobileSiteDataHandler(NCSMobileSiteDataReceived), args);
 
         }
         private void NCSMobileSiteDataReceived(object sender, MobileSiteDataReceivedEventArgs e)
@@ -640,7 +640,7 @@ namespace Galtebex.ControlPoint
         private void slaveCOMInterface_NCSFixedSiteDataReceived(object sender, EventArgs e)
         {
             Object[] args = { sender, e };
-            BeginInvoke(new ADelegate(NCSFixedSiteDataReceived), args);
+            BeginInvoke(new FixedSiteDataHandler(NCSFixedSiteDataReceived), args);
         }
         private void NCSFixedSiteDataReceived(object sender, EventArgs e)
         {

@@ -163,17 +163,13 @@ namespace Galtebex.ControlPoint
             // The menu label picks its unit by size: 1.0 or more is shown in MHz, 0.001 or more in
             // kHz (0.0125 becomes "12.5 kHz"), and anything smaller in Hz (0.0001 becomes "100
             // Hz"). The Tag keeps the step value in MHz.
-            foreach (double increment in FrequencyDisplay.allowedIncrements)
+            foreach (double num in FrequencyDisplay.allowedIncrements)
             {
-                double num = (double)increment;
                 string inc = string.Empty;
                 if (num >= 1.0)
                     inc = num.ToString() + " MHz";
                 else if (num >= 0.001)
-                {
-                    double valTemp = 1000.0 * num;
-                    inc = valTemp.ToString() + " kHz";
-                }
+                    inc = (1000.0 * num).ToString() + " kHz";
                 else
                     inc = (1000000.0 * num).ToString() + " Hz";
                 ToolStripMenuItem menuItem = new ToolStripMenuItem(inc);
@@ -278,8 +274,8 @@ namespace Galtebex.ControlPoint
 
         private void beaconSites_SiteAdded(object sender, SiteListEventArgs<BeaconSite> e)
         {
-            ((Site)e.site).SiteEnableStatusChanged += new EventHandler(site_SiteStatusChanged);
-            ((Site)e.site).SiteMoveEnded += new EventHandler(localSite_SiteMoveEnded);
+            e.site.SiteEnableStatusChanged += new EventHandler(site_SiteStatusChanged);
+            e.site.SiteMoveEnded += new EventHandler(localSite_SiteMoveEnded);
         }
 
         /// <summary>
@@ -296,7 +292,7 @@ namespace Galtebex.ControlPoint
                 adisSite.CompassDiscovered += new EventHandler(activeMobileSite_CompassDiscovered);
                 dopData.ActiveMobileSite = adisSite;
                 ReceiverControlDialog.AddSite(adisSite);
-                ((StatusedSite)adisSite).SetStatusLabel(statusStrip1);
+                adisSite.SetStatusLabel(statusStrip1);
                 adisSite.CompassMessageReceived += new EventHandler(activeMobileSite_CompassMessageReceived);
                 adisSite.GPSVTGMessageReceived += new EventHandler(activeMobileSite_GPSVTGMessageReceived);
                 adisSite.ReceiverMessageReceived += new EventHandler(activeMobileSite_ReceiverMessageReceived);
@@ -314,7 +310,7 @@ namespace Galtebex.ControlPoint
                 mptSite.IpPort = OptionsDialog.MobileMPTIPPort;
                 dopData.ActiveMobileMPTSite = mptSite;
                 ReceiverControlDialog.AddSite(mptSite);
-                ((StatusedSite)mptSite).SetStatusLabel(statusStrip1);
+                mptSite.SetStatusLabel(statusStrip1);
                 mptSite.CompassMessageReceived += new EventHandler(activeMobileSite_CompassMessageReceived);
                 mptSite.GPSVTGMessageReceived += new EventHandler(activeMobileSite_GPSVTGMessageReceived);
                 mptSite.ReceiverMessageReceived += new EventHandler(activeMobileSite_ReceiverMessageReceived);
@@ -490,11 +486,10 @@ namespace Galtebex.ControlPoint
             if (!textMessageToolStripMenuItem.Visible)
                 textMessageToolStripMenuItem.Visible = true;
 
-            // Each newly connected monitor is sent the location of every local site. This cast
-            // requires every local site to be a NetworkMonitoredSite.
+            // Each newly connected monitor is sent the location of every local site.
             foreach (LocalSite site in dopData.localSites)
             {   // file the monitoring clients in on the sites configured
-                ((NetworkMonitoredSite)site).SendSiteLocation();
+                site.SendSiteLocation();
             }
         }
 

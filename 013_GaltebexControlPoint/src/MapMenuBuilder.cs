@@ -552,7 +552,7 @@ namespace Galtebex.ControlPoint
             if (this.mapMenuTreeView.SelectedNode != null)
             {
                 int nextCategoryNumber = 1;
-                TreeNode selectedMap = this.mapMenuTreeView.SelectedNode;
+                TreeNode selectedNode = this.mapMenuTreeView.SelectedNode;
                 foreach (TreeNode naviNode in mapMenuTreeView.Nodes)
                 {
                     if ((int)naviNode.Tag == 0)
@@ -561,7 +561,7 @@ namespace Galtebex.ControlPoint
 
                 // Only top-level nodes are indented, and each indent wraps the node in a new
                 // category of its own.
-                if (selectedMap.Parent == null)
+                if (selectedNode.Parent == null)
                 {
                     TreeNode category = new TreeNode("Category" + nextCategoryNumber.ToString());
                     category.Tag = 0;
@@ -570,8 +570,8 @@ namespace Galtebex.ControlPoint
                     this.mapMenuTreeView.Nodes.Add(category);
                     // A TreeNode can sit in only one collection, so it is removed before it is
                     // added to the new category.
-                    selectedMap.Remove();
-                    category.Nodes.Add(selectedMap);
+                    selectedNode.Remove();
+                    category.Nodes.Add(selectedNode);
 
                     this.mapMenuTreeView.LabelEdit = true;
                     this.mapMenuTreeView.SelectedNode = category;
@@ -585,12 +585,12 @@ namespace Galtebex.ControlPoint
         {
             if (this.mapMenuTreeView.SelectedNode != null)
             {
-                TreeNode selectedMap = this.mapMenuTreeView.SelectedNode;
-                if (selectedMap.Parent != null)
+                TreeNode selectedNode = this.mapMenuTreeView.SelectedNode;
+                if (selectedNode.Parent != null)
                 {
 
-                    selectedMap.Remove();
-                    this.mapMenuTreeView.Nodes.Add(selectedMap);
+                    selectedNode.Remove();
+                    this.mapMenuTreeView.Nodes.Add(selectedNode);
 
                 }
             }
@@ -601,32 +601,32 @@ namespace Galtebex.ControlPoint
         {
             if (this.mapMenuTreeView.SelectedNode != null)
             {
-                TreeNode selectedMap = this.mapMenuTreeView.SelectedNode;
-                if (selectedMap.Parent != null)
+                TreeNode selectedNode = this.mapMenuTreeView.SelectedNode;
+                if (selectedNode.Parent != null)
                 {
-                    TreeNode parent = selectedMap.Parent;
+                    TreeNode parent = selectedNode.Parent;
 
-                    if (parent.FirstNode != selectedMap)
+                    if (parent.FirstNode != selectedNode)
                     {
                         // For [A, B, C] with C selected at 2, removing C and inserting at 1 gives
                         // [A, C, B].
-                        int index = selectedMap.Parent.Nodes.IndexOf(selectedMap);
-                        selectedMap.Remove();
-                        parent.Nodes.Insert(index - 1, selectedMap);
+                        int index = selectedNode.Parent.Nodes.IndexOf(selectedNode);
+                        selectedNode.Remove();
+                        parent.Nodes.Insert(index - 1, selectedNode);
                     }
 
                 }
                 else
                 {
-                    int index = this.mapMenuTreeView.Nodes.IndexOf(selectedMap);
+                    int index = this.mapMenuTreeView.Nodes.IndexOf(selectedNode);
                     if (index > 0)
                     {
-                        selectedMap.Remove();
-                        this.mapMenuTreeView.Nodes.Insert(index - 1, selectedMap);
+                        selectedNode.Remove();
+                        this.mapMenuTreeView.Nodes.Insert(index - 1, selectedNode);
                     }
                 }
                 // Reselect the moved node, since taking it out of the tree changes the selection.
-                this.mapMenuTreeView.SelectedNode = selectedMap;
+                this.mapMenuTreeView.SelectedNode = selectedNode;
             }
 
         }
@@ -634,31 +634,31 @@ namespace Galtebex.ControlPoint
         {
             if (this.mapMenuTreeView.SelectedNode != null)
             {
-                TreeNode selectedMap = this.mapMenuTreeView.SelectedNode;
-                if (selectedMap.Parent != null)
+                TreeNode selectedNode = this.mapMenuTreeView.SelectedNode;
+                if (selectedNode.Parent != null)
                 {
-                    TreeNode parent = selectedMap.Parent;
+                    TreeNode parent = selectedNode.Parent;
 
-                    if (parent.LastNode != selectedMap)
+                    if (parent.LastNode != selectedNode)
                     {
                         // The index is read before Remove. For [A, B, C] with B selected, removing
                         // B gives [A, C], and inserting at 2 gives [A, C, B].
-                        int index = selectedMap.Parent.Nodes.IndexOf(selectedMap);
-                        selectedMap.Remove();
-                        parent.Nodes.Insert(index + 1, selectedMap);
+                        int index = selectedNode.Parent.Nodes.IndexOf(selectedNode);
+                        selectedNode.Remove();
+                        parent.Nodes.Insert(index + 1, selectedNode);
                     }
 
                 }
                 else
                 {
-                    int index = this.mapMenuTreeView.Nodes.IndexOf(selectedMap);
+                    int index = this.mapMenuTreeView.Nodes.IndexOf(selectedNode);
                     if (index < this.mapMenuTreeView.Nodes.Count - 1)
                     {
-                        selectedMap.Remove();
-                        this.mapMenuTreeView.Nodes.Insert(index + 1, selectedMap);
+                        selectedNode.Remove();
+                        this.mapMenuTreeView.Nodes.Insert(index + 1, selectedNode);
                     }
                 }
-                this.mapMenuTreeView.SelectedNode = selectedMap;
+                this.mapMenuTreeView.SelectedNode = selectedNode;
             }
 
 
@@ -668,32 +668,32 @@ namespace Galtebex.ControlPoint
         {
             if (this.mapMenuTreeView.SelectedNode != null)
             {
-                TreeNode selectedMap = this.mapMenuTreeView.SelectedNode;
-                if ((int)selectedMap.Tag == 0 && selectedMap.Nodes.Count > 0)
+                TreeNode selectedNode = this.mapMenuTreeView.SelectedNode;
+                if ((int)selectedNode.Tag == 0 && selectedNode.Nodes.Count > 0)
                 {
                     DialogResult result = MessageBox.Show("Press Yes to delete the category an all map references.\n" +
                         "Press No to delete the category and move map references to top level menu.", "Category Delete Warning",
                         MessageBoxButtons.YesNoCancel);
                     // Cancel leaves the category and its maps untouched.
                     if (result == DialogResult.Yes)
-                        selectedMap.Remove();
+                        selectedNode.Remove();
                     else if (result == DialogResult.No)
                     {
                         // Each Remove shifts the remaining children down, so index 0 always holds
                         // the next child to move to the top level.
-                        while (selectedMap.Nodes.Count > 0)
+                        while (selectedNode.Nodes.Count > 0)
                         {
-                            TreeNode node = selectedMap.Nodes[0];
+                            TreeNode node = selectedNode.Nodes[0];
                             node.Remove();
                             this.mapMenuTreeView.Nodes.Add(node);
                         }
-                        selectedMap.Remove();
+                        selectedNode.Remove();
                     }
                 }
                 else
                 {
-                    selectedMap = this.mapMenuTreeView.SelectedNode;
-                    selectedMap.Remove();
+                    selectedNode = this.mapMenuTreeView.SelectedNode;
+                    selectedNode.Remove();
                     this.mapMenuTreeView.SelectedNode = null;
                 }
                 if (this.selectedCategory != null && this.selectedCategory.TreeView == null)

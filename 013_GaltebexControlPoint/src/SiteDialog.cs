@@ -140,8 +140,8 @@ namespace Galtebex.ControlPoint
             // There is one entry per site and duplicates are kept; with no sites the list is
             // empty.
             List<uint> addr = new List<uint>();
-            foreach (LocalSite i in owner.DopData.localSites)
-                addr.Add(i.SlaveId);
+            foreach (LocalSite site in owner.DopData.localSites)
+                addr.Add(site.SlaveId);
             return addr;
         }
 
@@ -176,10 +176,10 @@ namespace Galtebex.ControlPoint
             // uppercase hex without a prefix (26 gives "1A"). NewBtn_Click matches on these
             // strings, so the format must stay the same.
             List<string> addr = new List<string>();
-            foreach (LocalSite i in owner.DopData.localSites)
+            foreach (LocalSite site in owner.DopData.localSites)
             {
-                addr.Add(i.df.dfAddress.ToString("X"));
-                addr.Add(i.ReceiverAddress.ToString("X"));
+                addr.Add(site.df.dfAddress.ToString("X"));
+                addr.Add(site.ReceiverAddress.ToString("X"));
             }
             return addr;
         }

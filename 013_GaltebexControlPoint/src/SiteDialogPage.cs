@@ -779,8 +779,8 @@ namespace Galtebex.ControlPoint
             {
                 // The minutes-only display folds seconds into decimal minutes, e.g. 30' 36" shows
                 // as 30.6.
-                double lat = (double)site.location.latitude.minutes + ((double)(site.location.latitude.seconds) / 60.0);
-                double lon = (double)site.location.longitude.minutes + ((double)(site.location.longitude.seconds) / 60.0);
+                double lat = site.location.latitude.minutes + (site.location.latitude.seconds / 60.0);
+                double lon = site.location.longitude.minutes + (site.location.longitude.seconds / 60.0);
                 latMinFloat.Text = lat.ToString("#0.0##");
                 longMinFloat.Text = lon.ToString("#0.0##");
             }
@@ -910,7 +910,7 @@ namespace Galtebex.ControlPoint
             if ((rxComboBox.SelectedIndex == 1)
                 || (rxComboBox.SelectedIndex == 2))
             {
-                rxAddressBox.SelectedItem = (object)(site.df.dfAddress + (uint)32);
+                rxAddressBox.SelectedItem = site.df.dfAddress + 32;
             }
             if (CIVAddressSelected != null)
             {

@@ -53,7 +53,7 @@ namespace Galtebex.ControlPoint
 
 			// Reading Handle forces the native window to be created now, on the constructing
 			// thread, before the form is ever shown.
-			IntPtr test = textMessageForm.Handle;
+			IntPtr handle = textMessageForm.Handle;
 		}
 
 		public virtual void Dispose()

@@ -84,8 +84,7 @@ namespace Galtebex.ControlPoint
       private void textMessageForm_SendText(object sender, EventArgs e)
       {
          RemoteFixedTextMessage r = new RemoteFixedTextMessage();
-         byte[] t = r.BuildTransmitMessage(OptionsDialog.SlaveName, textMessageForm.TextToSend);
-         SendDataToControlPoint(t);
+         SendDataToControlPoint(r.BuildTransmitMessage(OptionsDialog.SlaveName, textMessageForm.TextToSend));
       }
 
       /// <summary>
@@ -223,7 +222,7 @@ namespace Galtebex.ControlPoint
                break;
             case 3:     // make a buffer of the right length
                // The length is a single byte, so a body is at most 255 bytes.
-               msgReceived.MakeReceiveBuffer((int)buf[i]);
+               msgReceived.MakeReceiveBuffer(buf[i]);
                state = 4;
                break;
             case 4:     // Take on the characters.  When a complete message has arrived,
@@ -321,7 +320,7 @@ namespace Galtebex.ControlPoint
          }
          else
             textMessageForm.BringToFront();
-         textMessageForm.AddTextToReceivedText(((NCSToSlaveTextMessage)sender).message);
+         textMessageForm.AddTextToReceivedText(ncs.message);
       }
 
       private void ncsMobileDone_Decoded(object sender, EventArgs e)

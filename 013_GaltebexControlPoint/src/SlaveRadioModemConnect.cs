@@ -278,7 +278,7 @@ namespace Galtebex.ControlPoint
             if (stationID == this.slaveSites[0].site.SlaveId || stationID == 0)
             {
                 //Get the number of chars
-                StringBuilder sb = new StringBuilder((int)msg.msgBuf[1]);
+                StringBuilder sb = new StringBuilder(msg.msgBuf[1]);
                 for (int i = 0; i < msg.msgBuf[1]; i++)
                     sb.Append((char)msg.msgBuf[i + 2]);
                 // The form is updated through BeginInvoke because this runs on the serial thread,
@@ -294,7 +294,7 @@ namespace Galtebex.ControlPoint
         /// </summary>
         void ProcessSyncMessage()
         {
-            this.BearingFrequency = COMConversions.ByteArrayToUINT32(msg.msgBuf, (int)(msg.msgBuf[0] + 1));
+            this.BearingFrequency = COMConversions.ByteArrayToUINT32(msg.msgBuf, msg.msgBuf[0] + 1);
             // E.g. byte 30 gives 300 ms per slot, and byte 5 on the next line gives a 5000 ms
             // interval.
             slotTime = msg.msgBuf[msg.msgBuf[0] + 5] * 10;
@@ -361,7 +361,7 @@ namespace Galtebex.ControlPoint
                     else
                     {
                         data32_2 &= ~(1 << 23);
-                        latitude = -((double)data32_2 / 46603.0);
+                        latitude = -(data32_2 / 46603.0);
                     }
                     Int32 data32_3 = msg.msgBuf[++decodeIndex];
                     Int32 data32_4 = data32_3 | (msg.msgBuf[++decodeIndex] << 8);
@@ -374,7 +374,7 @@ namespace Galtebex.ControlPoint
                     else
                     {
                         data32_5 &= ~(1 << 23);
-                        longitude = -((double)data32_5 / 46603.0);
+                        longitude = -(data32_5 / 46603.0);
                     }
                     ncsSite.Location = new GeographicalLocation(latitude, longitude);
                     int updates = msg.msgBuf[++decodeIndex];
