@@ -216,13 +216,13 @@ namespace Galtebex.CRC
             {
                 // In the reflected form the low byte of the running CRC meets the incoming byte
                 // and the register shifts right. The table was built reflected to match.
-                crc = (crc >> (byte)8) ^ acrpt[(crc & 0xFF) ^ sCrc];
+                crc = (crc >> 8) ^ acrpt[(crc & 0xFF) ^ sCrc];
             }
             else
             {
                 // In the non-reflected form the top byte of the crwd-bit register meets the
                 // incoming byte. For crwd 16 that is (crc >> 8) & 0xFF.
-                crc = (crc << (byte)8) ^ acrpt[((crc >> (byte)(crwd - 8)) & 0xFF) ^ sCrc];
+                crc = (crc << 8) ^ acrpt[((crc >> (byte)(crwd - 8)) & 0xFF) ^ sCrc];
             }
             // The mask keeps only the low crwd bits, so crwd must be between 8 and 32. For crwd 16
             // it is 0xFFFFFFFF >> 16 = 0xFFFF. The non-reflected branch shifts left and can carry

@@ -436,7 +436,7 @@ namespace Galtebex.ZenmeLia
                         // by name. ChannelList must already have been assigned, since channelList
                         // is dereferenced there.
                         System.Windows.Forms.ToolStripMenuItem channelItem =
-                            this.MakeNewChannelMenuItem((Galtebex.ZenmeLia.Channel)selectedChannel);
+                            this.MakeNewChannelMenuItem(selectedChannel);
                         channelItem.PerformClick();
                     }
                 }
@@ -652,10 +652,8 @@ namespace Galtebex.ZenmeLia
             // One menu item is made per allowedIncrements entry, in the same order, so a menu
             // index is also an array index. Increment, the arrow buttons and
             // freqIncrementMenuItem_Click all rely on this.
-            foreach (double d in allowedIncrements)
+            foreach (double increment in allowedIncrements)
             {
-                double increment = (double)d;
-
                 // The increment numbers show in MHz, kHz or Hz in the menu
                 string itemText = increment >= 1.0 ? increment + " MHz"
                                     : increment < 1.0 && increment >= 0.001

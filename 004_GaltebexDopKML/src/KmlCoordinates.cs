@@ -20,12 +20,12 @@ namespace Galtebex.DopKML
         /// </summary>
         private class CoordinateListEnumerator : IEnumerator
         {
-            private List<KmlCoordinate> s;
+            private List<KmlCoordinate> list;
             private int position = -1;
 
-            public CoordinateListEnumerator(List<KmlCoordinate> t)
+            public CoordinateListEnumerator(List<KmlCoordinate> coordinates)
             {
-                s = t;
+                list = coordinates;
             }
 
             /// <summary>
@@ -34,7 +34,7 @@ namespace Galtebex.DopKML
             /// </summary>
             public bool MoveNext()
             {
-                if (position < s.Count - 1)
+                if (position < list.Count - 1)
                 {
                     position++;
                     return true;
@@ -51,7 +51,7 @@ namespace Galtebex.DopKML
             {
                 // Boxes a copy of the coordinate; reading before MoveNext or after the end throws
                 // from the list indexer.
-                get { return s[position]; }
+                get { return list[position]; }
             }
         }
 

@@ -498,15 +498,13 @@ namespace Galtebex.DopKML
                 KmlPolyStyle.DefaultStyle.WriteKmlString(writer);
                         
                 // Styles
-                Dictionary<string, KmlColorStyle>.ValueCollection values = styleDictionary.Values;
                 // Writing resets each style's status to current.
-                foreach (KmlColorStyle style in values)
+                foreach (KmlColorStyle style in styleDictionary.Values)
                 {
                     style.WriteKmlString(writer);
                 }
                 // Place marks
-                Dictionary<string, KmlPlacemark>.ValueCollection p = placeMarks.Values;
-                foreach (KmlPlacemark placeMark in p)
+                foreach (KmlPlacemark placeMark in placeMarks.Values)
                 {
                     // Writing resets each placemark to current, so an update file made after this
                     // will not include them.
@@ -553,8 +551,7 @@ namespace Galtebex.DopKML
                 writer.WriteStartElement("Update");
                 writer.WriteElementString("targetHref", baseFilename);
                 writer.WriteStartElement("Change");
-                Dictionary<string, KmlPlacemark>.ValueCollection value = placeMarks.Values;
-                foreach (KmlPlacemark p in value)
+                foreach (KmlPlacemark p in placeMarks.Values)
                 {
                     // Only changed placemarks are written, with targetID; writing resets them to
                     // current, so each change goes into only one update file. Created, removed and

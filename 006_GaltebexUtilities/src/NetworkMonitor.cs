@@ -188,7 +188,7 @@ namespace Galtebex.Utilities
                     connectionParams.ConnectionName = rasConnectionNames[0];
                 }
 
-                if ((connectionParams.ConnectionName != (string)string.Empty) &&
+                if ((connectionParams.ConnectionName != string.Empty) &&
                     (connectionParams.ConnectionName != null))
                 {
                     BackgroundWorker connectBW = new BackgroundWorker();
@@ -255,7 +255,7 @@ namespace Galtebex.Utilities
                 {
                     if (ConnectionSucceeded != null)
                     {
-                        ConnectionSucceeded((object)connectionParams.ConnectionName, new EventArgs());
+                        ConnectionSucceeded(connectionParams.ConnectionName, new EventArgs());
                     }
 
                     // Only one monitor worker is kept; it runs until the connection drops or
@@ -271,7 +271,7 @@ namespace Galtebex.Utilities
                     connectionParams.ConnectionStatus = CONNECTION_STATUS.NO_CONNECTION;
                     if (ConnectionFailed != null)
                     {
-                        ConnectionFailed((object)connectionParams.ConnectionName, new EventArgs());
+                        ConnectionFailed(connectionParams.ConnectionName, new EventArgs());
                     }
                 }
             }

@@ -941,22 +941,22 @@ namespace Galtebex.Utilities
         {
             ComboBox combo = sender as ComboBox;
 
-            string testString = string.Empty;
+            string claimedPort = string.Empty;
             try
             {
-                testString = combo.Tag as string;
+                claimedPort = combo.Tag as string;
 
                 // Tag holds the port this combo box claimed earlier. Re-selecting the same port
                 // does nothing; otherwise the old port is returned to the pool before the new one
                 // is claimed.
-                if (testString == (combo.SelectedItem as string))
+                if (claimedPort == (combo.SelectedItem as string))
                 {
                     return;
                 }
 
-                if (testString != null)
+                if (claimedPort != null)
                 {
-                    AddCOMPort(testString);
+                    AddCOMPort(claimedPort);
                 }
             }
             catch (Exception)

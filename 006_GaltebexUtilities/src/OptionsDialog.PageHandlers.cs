@@ -330,11 +330,11 @@ namespace Galtebex.Utilities
       {
          // The comma (',') inserts a pause in the dialing cycle so that cross
          //   connect, long distance and other dialing prefixes can be used
-         string allVerbs = "-.()01234567890PT*#W,ABCD";
+         string dialChars = "-.()01234567890PT*#W,ABCD";
          char[] numberChars = slavePhoneText.Text.ToCharArray();
          foreach(char c in numberChars)
          {
-            if(!allVerbs.Contains(new string(c,1)))
+            if(!dialChars.Contains(new string(c,1)))
             {
                e.Cancel = true;
                break;
@@ -883,8 +883,8 @@ namespace Galtebex.Utilities
 
       private void adminEnableCheckbox_CheckedChanged(object sender, EventArgs e)
       {
-         IniFile engBox = CurrentIniFile;
-         engBox.Section = "OPTIONS";
+         IniFile ini = CurrentIniFile;
+         ini.Section = "OPTIONS";
          if(adminEnableCheckbox.Checked)
          {
              Galtebex.Utilities.PasswordForm passwordDialog = new PasswordForm();
@@ -897,7 +897,7 @@ namespace Galtebex.Utilities
                  // The admin password is stored encrypted under the AEPD key of the OPTIONS
                  // section; AdminPassword and GetAdminPassword read it back from there.
                  string adminPassword = Encryptor.EncryptInternalString(passwordDialog.password);
-                 engBox.SetVal("AEPD", adminPassword);
+                 ini.SetVal("AEPD", adminPassword);
                  this.passwordEntered = true;
              }
              else
@@ -915,10 +915,10 @@ namespace Galtebex.Utilities
              {
                 // Unchecking needs the current password unless it was already entered in this
                 // session. A missing stored value falls back to the default given here.
-                string encPassword = engBox.GetStrVal("AEPD", "GALTEBEX");
+                string encPassword = ini.GetStrVal("AEPD", "GALTEBEX");
                 Galtebex.Utilities.PasswordEntryForm passwordDialog = new PasswordEntryForm(Encryptor.DecryptInternalString(encPassword));
                 if(passwordDialog.ShowDialog() == DialogResult.OK)
-                   DisableAdministrator(engBox);
+                   DisableAdministrator(ini);
                 else
                 {
                    // A failed entry restores the check without re-entering this handler.
@@ -930,7 +930,7 @@ namespace Galtebex.Utilities
              }
              else
              {
-                DisableAdministrator(engBox);
+                DisableAdministrator(ini);
              }
           }
       }

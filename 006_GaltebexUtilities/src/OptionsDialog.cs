@@ -65,7 +65,7 @@ namespace Galtebex.Utilities
             // over from an earlier, longer list stay in the file but lie beyond the count.
             ini.SetVal("NUMREMCOMPORTS", remoteEnabledCOMPorts.Count);
             for (int i = 0; i < remoteEnabledCOMPorts.Count; i++)
-                ini.SetVal("REMCOMPORT" + i.ToString(), (string)remoteEnabledCOMPorts[i]);
+                ini.SetVal("REMCOMPORT" + i.ToString(), remoteEnabledCOMPorts[i]);
 
 
             ini.SetVal("REMIPSERVEREN", remoteIPServerEnabled);

@@ -202,14 +202,14 @@ namespace Galtebex.Utilities {
                 }
 
                 // delete the file if we need to
-                FileInfo copy = new FileInfo(playbackFileName);
+                FileInfo fileInfo = new FileInfo(playbackFileName);
                 if (shouldDelete) {
-                    copy.Delete();
+                    fileInfo.Delete();
                 }
                 // An empty per-run subfolder is removed, but the main playback folder is always
                 // kept.
-                if (copy.DirectoryName != OptionsDialog.PlayBackFileFolder && copy.Directory.GetFileSystemInfos().Length == 0) {
-                    copy.Directory.Delete();    // Delete this empty folder
+                if (fileInfo.DirectoryName != OptionsDialog.PlayBackFileFolder && fileInfo.Directory.GetFileSystemInfos().Length == 0) {
+                    fileInfo.Directory.Delete();    // Delete this empty folder
                 }
             }
             inPlaybackMode = false;

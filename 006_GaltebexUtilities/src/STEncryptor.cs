@@ -50,7 +50,7 @@ namespace Galtebex.Utilities
         {
             // Byte 3 of the incoming frame holds the payload length, so only that many bytes after
             // the 4-byte header are encrypted; the length must fit one byte.
-            byte[] byteMessage = new byte[(int)dataToEncrypt[3]];
+            byte[] byteMessage = new byte[dataToEncrypt[3]];
             Array.Copy(dataToEncrypt, 4, byteMessage, 0, byteMessage.Length);
 
             byte[] encryptedMsg = Encryptor.Encrypt(byteMessage);

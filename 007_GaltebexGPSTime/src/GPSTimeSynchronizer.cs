@@ -471,9 +471,9 @@ namespace Galtebex.GPSTime
 
                         latitudeString = latitudeString.Substring(2, latitudeString.Length - 2);
 
-                        double latitudeMinuteInDegrees = Convert.ToDouble(latitudeString, CultureInfo.InvariantCulture);
+                        double latitudeMinutes = Convert.ToDouble(latitudeString, CultureInfo.InvariantCulture);
 
-                        double latitude = latitudeDeg + (latitudeMinuteInDegrees / 60);
+                        double latitude = latitudeDeg + (latitudeMinutes / 60);
 
                         if (gpsFields[fieldIndex + 2] == "S")
                         {
@@ -489,9 +489,9 @@ namespace Galtebex.GPSTime
 
                         longitudeString = longitudeString.Substring(3, longitudeString.Length - 3);
 
-                        double longitudeMinuteInDegrees = Convert.ToDouble(longitudeString, CultureInfo.InvariantCulture);
+                        double longitudeMinutes = Convert.ToDouble(longitudeString, CultureInfo.InvariantCulture);
 
-                        double longitude = longitudeDeg + (longitudeMinuteInDegrees / 60);
+                        double longitude = longitudeDeg + (longitudeMinutes / 60);
 
                         if (gpsFields[fieldIndex + 4] == "W")
                         {

@@ -107,9 +107,7 @@ namespace Galtebex.NetworkMessaging
         protected static string DecryptString(ICryptoTransform decryptor, string encryptedStr)
         {
             // Read the string back
-            String base641 = encryptedStr;
-
-            String[] strBytes1 = base641.Split(',');
+            String[] strBytes1 = encryptedStr.Split(',');
             byte[] temp2 = new byte[strBytes1.Length - 1];
 
             for (int i = 0; i < temp2.Length; i++)

@@ -171,8 +171,7 @@ namespace Galtebex.NetworkMonitoring
             else
             {
                 // Set by DoWork when the connection failed or the client closed it.
-                String result = (String)e.Result;
-                bwd.Connected = result;
+                bwd.Connected = (String)e.Result;
             }
 
             ShowClients();
@@ -334,7 +333,7 @@ namespace Galtebex.NetworkMonitoring
 
         private void bw_ProgressChanged(Object sender, ProgressChangedEventArgs e)
         {
-            bool keepAliveMsg = false;
+            bool duplicateClient = false;
             BackgroundWorker bw = sender as BackgroundWorker;
             BackgroundWorkerData bwd = backgroundWorkers[bw];
 
@@ -355,13 +354,13 @@ namespace Galtebex.NetworkMonitoring
                     if (kvp.Value.IPAddress == pD.IPAddress)
                     {
                         bw.CancelAsync();
-                        keepAliveMsg = true;
+                        duplicateClient = true;
                         break;
                     }
                 }
 
 
-                if (!keepAliveMsg)
+                if (!duplicateClient)
                 {
                     bwd.IPAddress = pD.IPAddress;
                     ShowClients();
@@ -415,7 +414,7 @@ namespace Galtebex.NetworkMonitoring
                     case 3:                             // subsystem
                         // Frames with any other subsystem byte are dropped and the decoder goes
                         // back to hunting for STX.
-                        if (pD.RcvBytes[b] == 0x32)                    // PC to MOM
+                        if (pD.RcvBytes[b] == (byte)NetworkMessages.NetworkMessageType.TEXT)
                         {
                             // Length minus the remaining count is the write index; here it is
                             // always 0.

@@ -347,13 +347,13 @@ namespace Galtebex.PCR1500
             bool result = false;
             // Each command gets 0.3 s to return "G000". Past that the receiver counts as not
             // responding.
-            TimeSpan ts = TimeSpan.FromSeconds(0.3);
-            DateTime ts1 = DateTime.Now;
+            TimeSpan timeout = TimeSpan.FromSeconds(0.3);
+            DateTime startTime = DateTime.Now;
 
             byte[] fromPCR = new byte[256];
             int idx = 0;
             
-            while (((DateTime.Now - ts1) < ts)
+            while (((DateTime.Now - startTime) < timeout)
                 && (!result))
             {
                 if (pcrCOMPort.BytesToRead > 0)
@@ -379,16 +379,16 @@ namespace Galtebex.PCR1500
             {
                 // The receiver has 0.2 s to answer "H1?" after a 100 ms settling pause. "H100"
                 // means found but off, and "H101" means found and on.
-                TimeSpan ts = TimeSpan.FromSeconds(0.2);
+                TimeSpan timeout = TimeSpan.FromSeconds(0.2);
                 pcrCOMPort.Open();
                 Thread.Sleep(100);
                 pcrCOMPort.WriteLine("H1?");
 
-                DateTime ts1 = DateTime.Now;
+                DateTime startTime = DateTime.Now;
 
                 byte[] fromPCR = new byte[256];
                 int idx = 0;
-                while ((DateTime.Now - ts1) < ts)
+                while ((DateTime.Now - startTime) < timeout)
                 {
                     if (pcrCOMPort.BytesToRead > 0)
                     {

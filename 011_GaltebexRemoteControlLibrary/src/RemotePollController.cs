@@ -705,7 +705,7 @@ namespace Galtebex.RemoteControlLibrary
             RemoteMessage rcvMsg = null;
             int msgStatus = 0;
             int[] header = new int[4] { 0, 0, 0, 0 };
-            int dateLength;
+            int dataLength;
             Int32 msgId;
 
             while (!bDone && ((GPSTimeSynchronizer.Now - t0).TotalMilliseconds) < tMax)
@@ -749,10 +749,10 @@ namespace Galtebex.RemoteControlLibrary
                             break;
 
                         case 3:
-                            dateLength = header[3];
+                            dataLength = header[3];
                             // Only a header has been read here. The body bytes are read by the
                             // caller through AddByteToRcvBuffer.
-                            rcvMsg.MakeReceiveBuffer(dateLength);
+                            rcvMsg.MakeReceiveBuffer(dataLength);
                             bDone = true;
                             break;
                     }
@@ -771,13 +771,13 @@ namespace Galtebex.RemoteControlLibrary
             RemoteMessage message;
             switch (msgId)
             {
-                case 16:
+                case (int)RemoteMessage.RemoteMessageID.RemRegister:
                 {
                     message = new RemoteRegisterMessage();
                     message.Decoded += new EventHandler(UpdateSiteListForNewRegistration);
                     break;
                 }
-                case 17:
+                case (int)RemoteMessage.RemoteMessageID.RemData:
                 {
                     message = new RemoteDataMessage();
                     message.Decoded += new EventHandler(UpdateSiteListForRemoteData);

@@ -23,7 +23,7 @@ namespace Galtebex.Wizards
             // The list holds addresses 1 to 223, shown in hex as 1 to DF.
             for (int i = 1; i < 224; i++)
             {
-                icomAddrComboBox.Items.Add(((int)i).ToString("X"));
+                icomAddrComboBox.Items.Add(i.ToString("X"));
             }
             // Index 73 is address 74, shown as "4A".
             icomAddrComboBox.SelectedIndex = 73;
@@ -76,12 +76,12 @@ namespace Galtebex.Wizards
 
         public override void WriteParmsToIniFile()
         {
-            IniFile i = OptionsDialog.CurrentIniFile;
-            i.Section = "Options";
+            IniFile ini = OptionsDialog.CurrentIniFile;
+            ini.Section = "Options";
             // groupBox1.Tag carries the code of whichever receiver button was checked last.
-            i.SetVal("MRECEIVER", Convert.ToInt32(groupBox1.Tag));
+            ini.SetVal("MRECEIVER", Convert.ToInt32(groupBox1.Tag));
             // Written even when a non-ICOM receiver is chosen.
-            i.SetVal("MICOMRECEIVERID", ICOMAddress);
+            ini.SetVal("MICOMRECEIVERID", ICOMAddress);
         }
 
         private void RXRadioBtn_CheckedChanged(object sender, EventArgs e)
