@@ -47,7 +47,7 @@ namespace Galtebex.ControlPointLibrary
          UInt32 right = ch & 0xFu;
          UInt32 left = (UInt32)(ch >> 4);
 
-         return (((UInt32)left * 10) + right);
+         return ((left * 10) + right);
       }
       /// <summary>
       /// Packs a value from 0 to 99 only. With 123 the left digit becomes 12, and the byte

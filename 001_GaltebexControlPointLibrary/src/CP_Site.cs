@@ -197,10 +197,10 @@ namespace Galtebex.ControlPointLibrary
             PointF[] pts = new PointF[4];
             // The arrow is laid out pointing along +X, then rotated so the tip follows the
             // heading.
-            pts[0] = new PointF((float)scale * size.Width / 2, 0);
-            pts[1] = new PointF(-(float)scale * size.Width / 2, (float)scale * size.Height / 2);
-            pts[2] = new PointF(-(float)scale * size.Width / 4, 0);
-            pts[3] = new PointF(-(float)scale * size.Width / 2, -(float)scale * size.Height / 2);
+            pts[0] = new PointF(scale * size.Width / 2, 0);
+            pts[1] = new PointF(-scale * size.Width / 2, scale * size.Height / 2);
+            pts[2] = new PointF(-scale * size.Width / 4, 0);
+            pts[3] = new PointF(-scale * size.Width / 2, -scale * size.Height / 2);
         
 
 

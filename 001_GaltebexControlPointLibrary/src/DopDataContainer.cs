@@ -620,7 +620,7 @@ namespace Galtebex.ControlPointLibrary
 
                 // Only NCS sites that are mobile report a heading, so only those get the heading
                 // handler.
-                if ((NCSSite)e.site is NCSMobileSite)
+                if (e.site is NCSMobileSite)
                     ((NCSMobileSite)e.site).SiteHeadingChanged += new EventHandler(Mobile_SiteHeadingChanged);
             }
 

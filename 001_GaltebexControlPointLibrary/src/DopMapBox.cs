@@ -882,7 +882,7 @@ namespace Galtebex.ControlPointLibrary
 				// NumberOfBearingLinesToDisplay must be at least 1, or this divides by zero.
 				int seg = 255 / OptionsDialog.NumberOfBearingLinesToDisplay;
 				for (int i = 0; i <
-			(int)Math.Min(this.dopData.positionEstList.PosList.Count, OptionsDialog.NumberOfBearingLinesToDisplay); i++)
+			Math.Min(this.dopData.positionEstList.PosList.Count, OptionsDialog.NumberOfBearingLinesToDisplay); i++)
 				{
 					// Builds a mask that lowers only the alpha byte by i * seg and leaves the RGB
 					// bytes unchanged. Example: with 5 lines, seg = 51, so line 2 gets alpha 255 -
@@ -1342,7 +1342,7 @@ namespace Galtebex.ControlPointLibrary
 				// bearings stamped a little early. Any exception is swallowed, so a failed lookup
 				// only skips the repaint.
 				InvalidateBearingLines(this.dopData.GetListOfBearingsInTimeSpan(t,
-				  t - TimeSpan.FromMilliseconds((double)1.2 * OptionsDialog.SystemSyncTime), true));
+				  t - TimeSpan.FromMilliseconds(1.2 * OptionsDialog.SystemSyncTime), true));
 			}
 			catch
 			{

@@ -366,8 +366,8 @@ namespace Galtebex.ControlPointLibrary
                     // Gives the device a short pause after the base start before the first DF
                     // command goes out.
                     System.Threading.Thread.Sleep(100);
-                    // 980 starts and 981 stops the DF output.
-                    SendDFCommand(980);
+                    // ENABLE starts and DISABLE stops the DF output.
+                    SendDFCommand((uint)DirectionFinder.DFCommands.ENABLE);
                 }
             }
         }
@@ -378,7 +378,7 @@ namespace Galtebex.ControlPointLibrary
         public override void EndBearingDataCollection()
         {
             base.EndBearingDataCollection();
-            SendDFCommand(981);
+            SendDFCommand((uint)DirectionFinder.DFCommands.DISABLE);
         }
 
         /// <summary>

@@ -175,9 +175,9 @@ namespace Galtebex.ControlPointLibrary
 			Status = SiteStatus.CONNECTED;
 			if (OptionsDialog.DataCollectionRunning)
 			{
-				// If collection is running, DF command 980 is resent right after the connection is
-				// made.
-				SendDFCommand(980);
+				// If collection is running, the DF output is enabled again right after the
+				// connection is made.
+				SendDFCommand((uint)DirectionFinder.DFCommands.ENABLE);
 				Thread.Sleep(20);
 			}
 			OnConnected();

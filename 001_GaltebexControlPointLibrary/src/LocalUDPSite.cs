@@ -168,7 +168,7 @@ namespace Galtebex.ControlPointLibrary
             this.Status = SiteStatus.CONNECTED;
             this.OnConnected();
             // First command sent once the site answers the connection command.
-            SendDFCommand(16u);
+            SendDFCommand((uint)DirectionFinder.DFCommands.SINGLEDFREQ);
         }
 
         // SendCommand - overridden for LocalUDPSite so all commands are sent to the proper IP address

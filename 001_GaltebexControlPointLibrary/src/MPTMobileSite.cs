@@ -137,7 +137,7 @@ namespace Galtebex.ControlPointLibrary
             switch (e.SerialData.accBuf[0])
             {
                 case 0x00:
-                    string message = Encoding.ASCII.GetString(e.SerialData.accBuf, (int)2, serialData.index - 2);
+                    string message = Encoding.ASCII.GetString(e.SerialData.accBuf, 2, serialData.index - 2);
                     string[] components = message.Split(new char[] { ',' });
                     double bearing;
 

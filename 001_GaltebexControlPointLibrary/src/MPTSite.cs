@@ -167,7 +167,7 @@ namespace Galtebex.ControlPointLibrary
 
         /// <summary>
         /// On connect: stop the connect-failure prompt, tell the unit which receiver is attached,
-        /// ask for all DF parameters (943), then probe for a radio modem pass-through banner.
+        /// ask for all DF parameters (REQPARAM), then probe for a radio modem pass-through banner.
         /// </summary>
         private void Socket_OnConnect(object sender, System.EventArgs e)
         {
@@ -175,7 +175,7 @@ namespace Galtebex.ControlPointLibrary
             Status = SiteStatus.CONNECTED;
             SendReceiverSetCmd(rx.RxType);
 
-            SendDFCommand(943);
+            SendDFCommand((uint)DirectionFinder.DFCommands.REQPARAM);
 
             //  Verify com port responds to auto command
             SerialMPTCommandStringReturn cmd = new SerialMPTCommandStringReturn(16);
@@ -658,27 +658,27 @@ namespace Galtebex.ControlPointLibrary
             SerialMPTCommand cmd = null;
             switch (cmdNumber)
             {
-                case 943:	// Parameter Request
+                case (uint)DirectionFinder.DFCommands.REQPARAM:	// Parameter Request
                     cmd = new SerialMPTCommandParameters();
                     cmd.Name = "DF Parameters";
                     cmd.CommandReceived += new SerialCommand.CommandEventHandler(parmCmd_CommandReceived);
                     cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
                     break;
 
-                case 980:	// DF Mode
+                case (uint)DirectionFinder.DFCommands.ENABLE:	// DF Mode
                     cmd = new SerialMPTCommandByteReturn(8, (byte)1);
                     cmd.Name = "DF Mode";
                     cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
                     break;
 
-                case 982:	// Hardware Request
+                case DirectionFinder.ID_HARDWARE_CMD:	// Hardware Request
                     cmd = new SerialMPTCommandStringReturn(14);
                     cmd.Name = "Identify Hardware";
                     cmd.CommandReceived += new SerialCommand.CommandEventHandler(hardware_CommandReceived);
                     cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
                     break;
 
-                case 983:	// Software Request
+                case DirectionFinder.ID_SOFTWARE_CMD:	// Software Request
                     cmd = new SerialMPTCommandStringReturn(15);
                     cmd.Name = "Identify Software";
                     cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
@@ -690,28 +690,28 @@ namespace Galtebex.ControlPointLibrary
                     cmd.CommandReceived += new SerialCommand.CommandEventHandler(parmCmd_CommandReceived);
                     cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
                     break;
-                case 672:
+                case (uint)Receiver.RXTYPE.ICOM:
                     SendReceiverSetCmd(Receiver.RXTYPE.ICOM);
                     break;
-                case 673:
+                case (uint)Receiver.RXTYPE.AOR5000:
                     SendReceiverSetCmd(Receiver.RXTYPE.AOR5000);
                     break;
-                case 674:
+                case (uint)Receiver.RXTYPE.AOR8600:
                     SendReceiverSetCmd(Receiver.RXTYPE.AOR8600);
                     break;
-                case 675:
+                case (uint)Receiver.RXTYPE.PCR1500:
                     SendReceiverSetCmd(Receiver.RXTYPE.PCR1500);
                     break;
-                case 998:	// Set Default
+                case (uint)DirectionFinder.DFCommands.DEFAULT:	// Set Default
                     cmd = new SerialMPTCommand(35);
                     cmd.Name = "Set Default";
                     cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
                     break;
-                case 999:	// Reset Processor
+                case (uint)DirectionFinder.DFCommands.RESET:	// Reset Processor
                     cmd = new SerialMPTCommand(36);
                     cmd.Name = "Reset Processor";
                     break;
-                case 981:
+                case (uint)DirectionFinder.DFCommands.DISABLE:
                     break;
                 default:
                     cmd = new SerialMPTCommand((ushort)cmdNumber);

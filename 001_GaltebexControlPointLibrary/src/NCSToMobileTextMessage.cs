@@ -27,7 +27,7 @@ namespace Galtebex.ControlPointLibrary
             msgBuffer[0] = 2;
             msgBuffer[1] = 5;
             if (Encryptor.EncryptionEnabled == true)
-                msgBuffer[2] = 15;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToMobileTextMessageEncrypted;
             else
                 msgBuffer[2] = (byte)RemoteMessageID.NCSToMobileTextMessage;
             msgBuffer[3] = (byte)(msg.Length + 2);

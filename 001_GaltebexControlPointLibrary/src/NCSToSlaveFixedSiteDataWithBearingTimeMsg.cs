@@ -66,9 +66,9 @@ namespace Galtebex.ControlPointLibrary
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
             if (Encryptor.EncryptionEnabled == true)
-                msgBuffer[2] = 33;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveFixedSiteDataMessageWithBearingTimeEncrypted;
             else
-                msgBuffer[2] = 32;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveFixedSiteDataMessageWithBearingTime;
             msgBuffer[3] = (byte)(s.Name.Length + 21);
 
             // add the site location

@@ -68,9 +68,9 @@ namespace Galtebex.ControlPointLibrary
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
             if (Encryptor.EncryptionEnabled == true)
-                msgBuffer[2] = 8;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveMobileSiteDataMessageEncrypted;
             else
-                msgBuffer[2] = 7;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveMobileSiteDataMessage;
             msgBuffer[3] = (byte)(msgBuffer.Length - 7);
             msgBuffer[4] = (byte)(rm.data.Count);
             msgBuffer[5] = (byte)(rm.timeSlot & 0xFF);

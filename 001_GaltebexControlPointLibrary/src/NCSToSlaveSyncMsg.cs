@@ -51,9 +51,9 @@ namespace Galtebex.ControlPointLibrary
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
             if (Encryptor.EncryptionEnabled == true)
-                msgBuffer[2] = 10;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveMobileSiteSyncEncryted;
             else
-                msgBuffer[2] = 9;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveMobileSiteSync;
             msgBuffer[3] = 8;
             Int32 ptr = 4;
             COMConversions.UInt32ToByteArray((UInt32)OptionsDialog.RadioModemPollingInterval, msgBuffer, ref ptr);

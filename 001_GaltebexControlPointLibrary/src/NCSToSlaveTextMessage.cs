@@ -68,7 +68,7 @@ namespace Galtebex.ControlPointLibrary
             msgBuffer[0] = 2;
             msgBuffer[1] = 5;
             if (Encryptor.EncryptionEnabled == true)
-                msgBuffer[2] = 13;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveTextMessageEncrypted;
             else
                 msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveTextMessage;
             msgBuffer[3] = (byte)(msg.Length + name.Length + 2);

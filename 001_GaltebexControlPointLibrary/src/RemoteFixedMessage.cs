@@ -76,7 +76,7 @@ namespace Galtebex.ControlPointLibrary
             msgBuffer[0] = 2;
             msgBuffer[1] = 6;
             if (Encryptor.EncryptionEnabled == true)
-                msgBuffer[2] = 6;
+                msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveFixedSiteDataMessageEncrypted;
             else
                 msgBuffer[2] = (byte)RemoteMessageID.NCSToSlaveFixedSiteDataMessage;
             msgBuffer[3] = (byte)(s.Name.Length + 13);

@@ -26,9 +26,9 @@ namespace Galtebex.ControlPointLibrary
             byte[] baseMessageBuf = base.BuildTransmitMessage(name, msg);
             baseMessageBuf[1] = 6;
             if (Encryptor.EncryptionEnabled == true)
-                baseMessageBuf[2] = 24;
+                baseMessageBuf[2] = (byte)RemoteMessageID.RemFixedTextMessageEncrypted;
             else
-                baseMessageBuf[2] = 23;
+                baseMessageBuf[2] = (byte)RemoteMessageID.RemFixedTextMessage;
             return baseMessageBuf;
         }
     }

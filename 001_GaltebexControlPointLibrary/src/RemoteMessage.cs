@@ -427,7 +427,7 @@ namespace Galtebex.ControlPointLibrary
                                        2];
 
             txBuffer[0] = STX;
-            txBuffer[1] = 06;
+            txBuffer[1] = ACK;
             txBuffer[2] = (byte)RemoteMessageID.RemoteFixedData;
             txBuffer[3] = (byte)(OptionsDialog.SlaveName.Length + s.Name.Length + 15 + 2);
 

@@ -37,7 +37,7 @@ namespace Galtebex.ControlPointLibrary
 #region Construction
 
         public Serial6002CmdDFPanel()
-            : base(997)
+            : base(DirectionFinder.GET_PANEL_SETTINGS)
         {
             this.Name = "DFPNL";
         }

@@ -35,7 +35,7 @@ namespace Galtebex.ControlPointLibrary
 
 				// A frame must start with '$', end with CR, and have '*' fourth from the end,
 				// which leaves room for two checksum characters.
-				if(buffer[strLen - 1] != 0x0d)
+				if(buffer[strLen - 1] != CR)
 					return false;
 
 				if(buffer[strLen - 4] != '*')

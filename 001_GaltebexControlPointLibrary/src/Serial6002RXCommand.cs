@@ -385,7 +385,7 @@ namespace Galtebex.ControlPointLibrary
 			int i = 0;
 			foreach (char c in protoCmd)
 				txCmd[++i] = (byte)c;
-			txCmd[++i] = 0x0d;
+			txCmd[++i] = CR;
 		}
 	}
 	public class Serial6002CmdDFHardware : Serial6002DFCommand
@@ -397,7 +397,7 @@ namespace Galtebex.ControlPointLibrary
 		}
 
 		public Serial6002CmdDFHardware()
-			:base(982)
+			:base(DirectionFinder.ID_HARDWARE_CMD)
 		{
 			Name = "DFHW";
 		}
@@ -467,7 +467,7 @@ namespace Galtebex.ControlPointLibrary
 			get { return revision; }
 		}
 		public Serial6002CmdDFSoftware()
-			: base(983)
+			: base(DirectionFinder.ID_SOFTWARE_CMD)
 		{
 			Name = "DFSW";
 		}

@@ -104,7 +104,7 @@ namespace Galtebex.ControlPointLibrary
                 // ArgumentOutOfRangeException instead.
                 if(index < siteList.Count)
                 {
-                    return ((T)(siteList[index]));
+                    return siteList[index];
                 }
                 throw(new IndexOutOfRangeException());
             }
