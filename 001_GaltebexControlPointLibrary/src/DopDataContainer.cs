@@ -962,10 +962,10 @@ namespace Galtebex.ControlPointLibrary
             // delete all the estimates that are "in the future"
             while (positionEstList.PosList.Count > 0)
             {
-                PositionEstimate newestList = positionEstList.PosList[0];
+                PositionEstimate newestEstimate = positionEstList.PosList[0];
 
-                if (newestList.Time > t)
-                    positionEstList.Remove(newestList);
+                if (newestEstimate.Time > t)
+                    positionEstList.Remove(newestEstimate);
                 else
                     break;
             }

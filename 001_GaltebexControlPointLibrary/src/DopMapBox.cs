@@ -1696,10 +1696,10 @@ namespace Galtebex.ControlPointLibrary
 				else
 				{
 
-					int siteNumber = 0;
+					int bearingCount = 0;
 					foreach (Bearing b in aSite.SiteBearingList)
 					{
-						if (siteNumber >= OptionsDialog.NumberOfBearingLinesToDisplay)
+						if (bearingCount >= OptionsDialog.NumberOfBearingLinesToDisplay)
 						{
 							break;
 						}
@@ -1716,7 +1716,7 @@ namespace Galtebex.ControlPointLibrary
 							wasOverSite = true;
 							break;
 						}
-						siteNumber++;
+						bearingCount++;
 					}
 				}
 			}

@@ -381,14 +381,14 @@ namespace Galtebex.ControlPointLibrary
             int agescalar = 255 / OptionsDialog.NumberOfBearingLinesToDisplay;
             // Builds an ARGB mask that lowers only the alpha byte. With i = 2 and a step of 25,
             // the mask is 0xFFFFFFFF - (50 << 24) = 0xCDFFFFFF.
-            long shadr = -1 * ((i * agescalar) << 24) + 0x0ffffffff;
+            long shade = -1 * ((i * agescalar) << 24) + 0x0ffffffff;
 
             int number = 0;
             foreach (Bearing b in bList)
             {
                 // Placemark ids join the batch and line numbers with a separator, so batch 1 line
                 // 12 gives "Bearing1_12" and batch 11 line 2 gives "Bearing11_2".
-                DisplayBearingLine("Bearing" + (i + 1).ToString() + "_" + (++number).ToString(), b.Display, shadr);
+                DisplayBearingLine("Bearing" + (i + 1).ToString() + "_" + (++number).ToString(), b.Display, shade);
             }
         }
 
@@ -400,20 +400,20 @@ namespace Galtebex.ControlPointLibrary
             }
 
             // No time scaling for the most recently processed
-            long shadr = 0x0ffffffff;
+            long shade = 0x0ffffffff;
 
             int number = 0;
             foreach (Bearing b in bList)
             {
-                DisplayBearingLine("Bearing" + (++number).ToString(), b.Display, shadr);
+                DisplayBearingLine("Bearing" + (++number).ToString(), b.Display, shade);
             }
         }
 
-        private void DisplayBearingLine(string placeMarkId, BearingDisplayProperties bProp, long shadr)
+        private void DisplayBearingLine(string placeMarkId, BearingDisplayProperties bProp, long shade)
         {
             // The AND can only lower the colour's own alpha, so an already transparent colour
             // stays at least that faint.
-            Color col = Color.FromArgb(bProp.color.ToArgb() & (int)shadr);
+            Color col = Color.FromArgb(bProp.color.ToArgb() & (int)shade);
             // The style id carries the masked colour and width, so each fade level gets its own
             // line style.
             string styleId = GenerateLineStyleId(col, bProp.lineWidth);
@@ -445,9 +445,9 @@ namespace Galtebex.ControlPointLibrary
                         // Only shown estimates move the counter forward, so fading follows display
                         // order. Once the counter times the step passes 255, the alpha subtraction
                         // wraps into the byte.
-                        long shadr = -1 * (++posNum * agescalar << 24) + 0x0ffffffff;
+                        long shade = -1 * (++posNum * agescalar << 24) + 0x0ffffffff;
                         string placeMarkId = "PosEst_" + (posNum + 1).ToString();
-                        DisplayEstimatedPosition(placeMarkId, p.EstimatedLocation.longitude.Value, p.EstimatedLocation.latitude.Value, shadr);
+                        DisplayEstimatedPosition(placeMarkId, p.EstimatedLocation.longitude.Value, p.EstimatedLocation.latitude.Value, shade);
                         updateNeeded = true;
                     }
 
@@ -455,9 +455,9 @@ namespace Galtebex.ControlPointLibrary
             }
         }
 
-        public void DisplayEstimatedPosition(string placeMarkId, double longitude, double latitude, long shadr)
+        public void DisplayEstimatedPosition(string placeMarkId, double longitude, double latitude, long shade)
         {
-            Color col = Color.FromArgb(OptionsDialog.EstimateColor.ToArgb() & (int)shadr);
+            Color col = Color.FromArgb(OptionsDialog.EstimateColor.ToArgb() & (int)shade);
             // Using the masked colour in the id gives each alpha level its own icon style.
             string styleId = "PosEst_" + col.ToString();
             kmlDocGenerator.AddIconStyle(styleId, iconFileNames[9], 0.5f, 0.0f, col);

@@ -640,13 +640,13 @@ namespace Galtebex.ControlPointLibrary
                             // true bearing by adding the vehicle heading. Example: a bearing of
                             // 300 at a heading of 90 gives 390, which wraps to 30. One subtraction
                             // is enough while both inputs are below 360.
-                            double relative = dfBearingMessage.Bearing + heading;
-                            if (relative >= 360)
+                            double trueBearing = dfBearingMessage.Bearing + heading;
+                            if (trueBearing >= 360)
                             {
-                                relative -= 360;
+                                trueBearing -= 360;
                             }
                             // Rounding is half away from zero, so 29.5 becomes 30.
-                            bearingValue = new BearingUpdate((int)Math.Round(relative, MidpointRounding.AwayFromZero),
+                            bearingValue = new BearingUpdate((int)Math.Round(trueBearing, MidpointRounding.AwayFromZero),
                                 dfBearingMessage.SMeter);
                             // Each bearing also triggers a frequency poll, so an off-frequency
                             // receiver is reported while bearings arrive. AOR receivers are polled

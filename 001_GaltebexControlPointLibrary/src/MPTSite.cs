@@ -213,8 +213,7 @@ namespace Galtebex.ControlPointLibrary
         {
             SerialMPTCommandParameters cmd = (SerialMPTCommandParameters)sender;
             df.dfSettings.attenuatorOn = cmd.Attenuator;
-            int ndx = cmd.Averages;
-            DecodeAverageSetting(ndx);
+            DecodeAverageSetting(cmd.Averages);
             df.dfSettings.sweepRate = (DirectionFinder.SweepRate)cmd.SweepRate;
             df.hWVers = cmd.HdwVersion;
             df.sWVers = cmd.SwVersion;

@@ -253,16 +253,16 @@ namespace Galtebex.ControlPointLibrary
 
                 path = new GraphicsPath();
                 Point[] vertices = new Point[4];
-                double fourthSize;
+                double siteSize;
 
-                fourthSize = OptionsDialog.MobileSiteSize;
+                siteSize = OptionsDialog.MobileSiteSize;
                 // Upward-pointing site marker built from MobileSiteSize. The tip is half the size
                 // above centre, the back corners sit at 45 degrees, and the notch is a quarter of
                 // the size below centre.
-                vertices[0] = new Point(x, circleCenter - (int)(fourthSize / 2.0));
-                vertices[1] = new Point(x + (int)(0.707 * fourthSize / 2.0), circleCenter + (int)(0.707 * fourthSize / 2.0));
-                vertices[2] = new Point(x, circleCenter + (int)(fourthSize / 4.0));
-                vertices[3] = new Point(x - (int)(0.707 * fourthSize / 2.0), circleCenter + (int)(0.707 * fourthSize / 2.0));
+                vertices[0] = new Point(x, circleCenter - (int)(siteSize / 2.0));
+                vertices[1] = new Point(x + (int)(0.707 * siteSize / 2.0), circleCenter + (int)(0.707 * siteSize / 2.0));
+                vertices[2] = new Point(x, circleCenter + (int)(siteSize / 4.0));
+                vertices[3] = new Point(x - (int)(0.707 * siteSize / 2.0), circleCenter + (int)(0.707 * siteSize / 2.0));
                 path.AddLines(vertices);
                 e.Graphics.FillPath(brush, path);
                 path.Dispose();

@@ -610,12 +610,12 @@ namespace Galtebex.ControlPointLibrary
          // The channel id expected in the reply echo is bank*100+channel. Bank 2, channel 5 gives
          // 205.
          bankChannel = 100u * bank + channelNumber;
-         char[] setRXMemCmd = MakeAORGetMemoryCommand(bank, channelNumber, channelName, frequency);
+         char[] setRXMemCmd = MakeAORSetMemoryCommand(bank, channelNumber, channelName, frequency);
          
          MakeTxCmd(address, setRXMemCmd);
       }
 
-      public static char[] MakeAORGetMemoryCommand(UInt32 bank, UInt32 channelNumber, 
+      public static char[] MakeAORSetMemoryCommand(UInt32 bank, UInt32 channelNumber, 
                                                   string channelName, double frequency)
       {
          string cmdStr;
@@ -752,12 +752,12 @@ namespace Galtebex.ControlPointLibrary
          // Uses a 4-digit id, bank*1000+channel. Bank 3, channel 12 gives 3012, so it replaces the
          // base 100-based value.
          bankChannel = 1000u * bank + channelNumber;
-         char[] setRXMemCmd = MakeAOR5001DGetMemoryCommand(bank, channelNumber, channelName, frequency);
+         char[] setRXMemCmd = MakeAOR5001DSetMemoryCommand(bank, channelNumber, channelName, frequency);
 
          MakeTxCmd(address, setRXMemCmd);
       }
 
-      public static char[] MakeAOR5001DGetMemoryCommand(UInt32 bank, UInt32 channelNumber,
+      public static char[] MakeAOR5001DSetMemoryCommand(UInt32 bank, UInt32 channelNumber,
                                                   string channelName, double frequency)
       {
          string cmdStr = string.Empty;
