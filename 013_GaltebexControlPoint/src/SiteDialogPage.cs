@@ -496,7 +496,7 @@ namespace Galtebex.ControlPoint
             dfComboBox.SelectedIndexChanged += new EventHandler(dfComboBox_SelectedIndexChanged);
         }
 
-        #region Direction bequaearing line
+        #region Direction bearing line
 
         #region Site colors
 
