@@ -294,16 +294,7 @@ namespace Galtebex.RemoteControlLibrary
                 RemotePollTransmitting(this, new EventArgs());
             }
 
-            if (Encryptor.EncryptionEnabled)
-            {
-                var encryptedData = STEncryptor.Encrypt(txBuffer);
-
-                COMPort.Write(encryptedData, 0, encryptedData.Length);
-            }
-            else
-            {
-                COMPort.Write(txBuffer, 0, txBuffer.Length);
-            }
+            WriteSyncFrame(txBuffer);
             // Must come before syncStartTime is updated. The list being filled by this cycle is
             // keyed to the previous sync, because replies describe bearings taken since then.
             delayedBearingList = new RemoteBearingList(syncStartTime);  //copy old data before setting new syncStartTime
@@ -583,18 +574,7 @@ namespace Galtebex.RemoteControlLibrary
                 RemotePollTransmitting(this, new EventArgs());
             }
 
-            // The finished frame is encrypted when encryption is enabled, as in the other
-            // PollAndCollect.
-            if (Encryptor.EncryptionEnabled)
-            {
-                var encryptedData = STEncryptor.Encrypt(txBuffer);
-
-                COMPort.Write(encryptedData, 0, encryptedData.Length);
-            }
-            else
-            {
-                COMPort.Write(txBuffer, 0, txBuffer.Length);
-            }
+            WriteSyncFrame(txBuffer);
 
             delayedBearingList = new RemoteBearingList(syncStartTime);  //copy old data before setting new syncStartTime
             syncStartTime = GPSTimeSynchronizer.Now;
@@ -687,7 +667,6 @@ namespace Galtebex.RemoteControlLibrary
                         if (recvParseResult == RemoteMessage.RcvStatus.COMPLETE)
                         {
                             COMPort.TerminateReadByte();
-                            workerData.message = message;
                             // The message itself is passed as the state, so each progress report
                             // decodes its own message even if a newer one arrives first.
                             backgroundWorker.ReportProgress(0, message);
@@ -764,6 +743,24 @@ namespace Galtebex.RemoteControlLibrary
                 
             }
             return rcvMsg;
+        }
+
+        /// <summary>
+        /// Both PollAndCollect overloads send their finished frame here: encrypted when encryption
+        /// is enabled, else as it is.
+        /// </summary>
+        private void WriteSyncFrame(byte[] txBuffer)
+        {
+            if (Encryptor.EncryptionEnabled)
+            {
+                var encryptedData = STEncryptor.Encrypt(txBuffer);
+
+                COMPort.Write(encryptedData, 0, encryptedData.Length);
+            }
+            else
+            {
+                COMPort.Write(txBuffer, 0, txBuffer.Length);
+            }
         }
 
         private RemoteMessage MakeRemoteMessage( int msgId )
