@@ -317,8 +317,7 @@ namespace Galtebex.ControlPoint
             {
                 dopData.ActiveMobileMPTSite.Disconnect(false);
             }
-            DopDataContainer liveData = dopData;
-            if (openPlayBackDialog.ShowDialog() == DialogResult.Cancel || dopData == liveData)
+            if (openPlayBackDialog.ShowDialog() == DialogResult.Cancel || !Playback.InPlaybackMode)
             {
                 if (dopData.ActiveMobileSite != null)
                 {

@@ -726,8 +726,8 @@ namespace Galtebex.ControlPoint
             //create remote site objects to match possible new COM ports we need to watch.
             foreach (string port in OptionsDialog.RemoteCOMPorts)
             {
-                // notWatched stays true only when no RemoteCOMSite already watches this port, so each
-                // port gets at most one site.
+                // notWatched stays true only when no RemoteCOMSite already watches this port, so
+                // each port gets at most one site.
                 bool notWatched = true;
                 foreach (RemoteDirectConnectedSite rs in dopData.remoteDirectConnectedSites)
                 {
