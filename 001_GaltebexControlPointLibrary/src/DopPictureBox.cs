@@ -14,10 +14,13 @@ namespace Galtebex.ControlPointLibrary
             set
             {
                 image = value;
-                // Setting a null image throws here because its size is read; the panel always
-                // takes the image's size.
-                this.Height = image.Height;
-                this.Width = image.Width;
+                // The panel takes the image's size; a null image clears it and keeps the size.
+                if (image != null)
+                {
+                    this.Height = image.Height;
+                    this.Width = image.Width;
+                }
+                this.Invalidate();
             }
         }
 

@@ -84,6 +84,10 @@ namespace Galtebex.ControlPointLibrary
 
 			this.MakeLocalBlankingTimer();
 
+			this.downTimer = new Timer();
+			this.downTimer.Enabled = false;
+			this.downTimer.Tick += new EventHandler(downTimer_Tick);
+
 			this.rx = cSite.rx;
 			this.df = cSite.df;
 
@@ -100,8 +104,7 @@ namespace Galtebex.ControlPointLibrary
 			this.receiverCommandQueue.ElementDequeued += new QueuedTimer<SerialCommand>.QueuedTimerEventHandler(receiverCommandQueue_ElementDequeued);
 		}
 		/// <summary>
-		/// This constructor attaches no dequeue handler to the receiver queue, so queued ICOM
-		/// commands are never sent, and rx stays null.
+		/// This constructor leaves rx null.
 		/// </summary>
 		public LocalSite(uint dfAdr, uint rxAdr)
 		{
@@ -115,8 +118,13 @@ namespace Galtebex.ControlPointLibrary
 			this.MakeLocalBlankingTimer();
 			this.stdDev = 2.0;
 
+			this.downTimer = new Timer();
+			this.downTimer.Enabled = false;
+			this.downTimer.Tick += new EventHandler(downTimer_Tick);
+
 			this.receiverCommandQueue = new QueuedTimer<SerialCommand>();
 			this.receiverCommandQueue.Interval = 500;
+			this.receiverCommandQueue.ElementDequeued += new QueuedTimer<SerialCommand>.QueuedTimerEventHandler(receiverCommandQueue_ElementDequeued);
 		}
 
 		public override void Dispose()
@@ -251,8 +259,6 @@ namespace Galtebex.ControlPointLibrary
 					}
 					else
 					{
-						// The constructors taking a site or addresses never create downTimer, so
-						// it can be null here.
 						if (this.downTimer != null)
 						{
 							this.downTimer.Stop();

@@ -70,10 +70,10 @@ namespace Galtebex.ControlPointLibrary
                 if (buffer[0] != '$')
                     return (false);
 
-                if (buffer[4] != '.')
+                if (buffer.Length != 7)
                     return (false);
 
-                if (buffer.Length != 7)
+                if (buffer[4] != '.')
                     return (false);
 
                 // Yep, its a heading reading

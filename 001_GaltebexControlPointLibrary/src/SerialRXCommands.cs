@@ -802,7 +802,7 @@ namespace Galtebex.ControlPointLibrary
       protected double memFrequency;
       protected string memName;
       protected bool empty;
-      bool notOk;
+      protected bool notOk;
 
       public UInt32 Bank
       {
@@ -1147,6 +1147,8 @@ namespace Galtebex.ControlPointLibrary
             channel = rxPCommand.Channel;
             memFrequency = rxPCommand.MemFrequency;
             memName = rxPCommand.MemName;
+            empty = rxPCommand.Empty;
+            notOk = rxPCommand.NotOk;
             return true;
          }
          return false;

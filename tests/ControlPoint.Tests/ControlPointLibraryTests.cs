@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Galtebex.ControlPointLibrary;
 using Galtebex.CRC;
@@ -204,6 +206,61 @@ namespace ControlPoint.Tests
             data.buffer[frame.Length - 3] ^= 0x01;
             decoder.ProcessSerialData(ref data);
             Assert.Equal(1, messages);
+        }
+
+        [Fact]
+        public void MPTMemoryReadOfARefusedOrEmptyChannelSaysSo()
+        {
+            SerialRXGetMPTMemoryCommand refused = new SerialRXGetMPTMemoryCommand(1, 5, Receiver.RXTYPE.ICOM, SerialRXAORVersionCommand.AORRXVersion.AR5000);
+            Assert.True(refused.Decode(new byte[] { 0x17, 0x00, 0xFE, 0xFE, 0xE0, 0x4A, 0xFA, 0xFD }));
+            Assert.True(refused.NotOk);
+
+            SerialRXGetMPTMemoryCommand empty = new SerialRXGetMPTMemoryCommand(1, 5, Receiver.RXTYPE.ICOM, SerialRXAORVersionCommand.AORRXVersion.AR5000);
+            Assert.True(empty.Decode(new byte[] { 0x17, 0x00, 0xFE, 0xFE, 0xE0, 0x4A, 0x1A, 0x01, 0x01, 0x00, 0x05, 0xFF, 0xFD }));
+            Assert.True(empty.Empty);
+            Assert.False(empty.NotOk);
+        }
+
+        [Fact]
+        public void CompassCalibrationTakesOnlyAWholeHeadingSample()
+        {
+            SerialCalCompassCommand cal = new SerialCalCompassCommand(1);
+            Assert.False(cal.Decode(Encoding.ASCII.GetBytes("$12")));
+            Assert.True(cal.Decode(Encoding.ASCII.GetBytes("$123.4\r")));
+            Assert.Equal("123.4", cal.NextPos);
+        }
+
+        [Fact]
+        public void SiteOfAChangedTypeThatGoesDownWhileCollectingShowsDown()
+        {
+            FieldInfo sound = typeof(OptionsDialog).GetField("playSoundEnabled", BindingFlags.NonPublic | BindingFlags.Static);
+            sound.SetValue(null, true);
+            OptionsDialog.DataCollectionRunning = true;
+            try
+            {
+                // As the site editor makes it when a site's type is changed.
+                LocalTCPSite site = new LocalTCPSite(new LocalSite());
+                StatusStrip strip = new StatusStrip();
+                site.SetStatusLabel(strip);
+                site.Status = Site.SiteStatus.DISCONNECTED;
+                site.Status = Site.SiteStatus.DOWN;
+                Assert.Equal("DOWN", strip.Items[0].Text);
+                site.Status = Site.SiteStatus.DISCONNECTED;
+            }
+            finally
+            {
+                sound.SetValue(null, false);
+                OptionsDialog.DataCollectionRunning = false;
+            }
+        }
+
+        [Fact]
+        public void PictureBoxClearedWithNullKeepsItsSize()
+        {
+            DopPictureBox box = new DopPictureBox();
+            box.Image = new Bitmap(30, 20);
+            box.Image = null;
+            Assert.Equal(new Size(30, 20), box.Size);
         }
 
         [Fact]
