@@ -214,7 +214,7 @@ namespace Galtebex.ControlPointLibrary
             SerialMPTCommandParameters cmd = (SerialMPTCommandParameters)sender;
             df.dfSettings.attenuatorOn = cmd.Attenuator;
             DecodeAverageSetting(cmd.Averages);
-            df.dfSettings.sweepRate = (DirectionFinder.SweepRate)cmd.SweepRate;
+            df.dfSettings.sweepRate = (DirectionFinder.SweepRate)(cmd.SweepRate + 1);
             df.hWVers = cmd.HdwVersion;
             df.sWVers = cmd.SwVersion;
             // The unit numbers antennas from zero while ANTSW starts at one; SetAntenna subtracts
@@ -490,7 +490,7 @@ namespace Galtebex.ControlPointLibrary
 
         public override void SetDFAttenuator(bool atten)
         {
-            SerialMPTCommandByteReturn attenCmd = new SerialMPTCommandByteReturn(3);
+            SerialMPTCommandByteReturn attenCmd = new SerialMPTCommandByteReturn(3, (byte)(atten ? 1 : 0));
             attenCmd.CommandReceived += new SerialCommand.CommandEventHandler(attenCmd_CommandReceived);
             attenCmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
             SendDFCommand(attenCmd);
@@ -595,8 +595,7 @@ namespace Galtebex.ControlPointLibrary
 
         public override void SetDirectionFinderSweepRate(DirectionFinder.SweepRate swpRate)
         {
-            // SweepRate is one higher on the PC side than on the unit, but the reply in
-            // swpCmd_CommandReceived is cast without adding one back.
+            // SweepRate is one higher on the PC side than on the unit; the replies add the one back.
             SerialMPTCommandByteReturn cmd = new SerialMPTCommandByteReturn(1, (byte)((byte)swpRate - 1));
             cmd.CommandReceived += new SerialCommand.CommandEventHandler(swpCmd_CommandReceived);
             cmd.CommandTimedOut += new SerialCommand.CommandEventHandler(cmd_CommandTimedOut);
@@ -605,7 +604,7 @@ namespace Galtebex.ControlPointLibrary
 
         void swpCmd_CommandReceived(object sender, System.EventArgs e)
         {
-            this.df.dfSettings.sweepRate = (DirectionFinder.SweepRate)((SerialMPTCommand)sender).RetValue;
+            this.df.dfSettings.sweepRate = (DirectionFinder.SweepRate)(((SerialMPTCommand)sender).RetValue + 1);
         }
 
         public override void SetReceiver(Receiver.RXTYPE rxType)

@@ -557,7 +557,7 @@ namespace DFUnit
             {
                 case 1: if (data.Length > 0) u.MptSweep = data[0]; return Mpt(cmd, new[] { (byte)u.MptSweep });
                 case 2: if (data.Length > 0) u.MptAverages = data[0]; return Mpt(cmd, new[] { (byte)u.MptAverages });
-                case 3: u.Attenuator = !u.Attenuator; return Mpt(cmd, new[] { (byte)(u.Attenuator ? 1 : 0) });
+                case 3: if (data.Length > 0) u.Attenuator = data[0] != 0; return Mpt(cmd, new[] { (byte)(u.Attenuator ? 1 : 0) });
                 case 4: if (data.Length > 0) u.DfVolume = data[0]; break;
                 case 6: if (data.Length > 0) u.MptRxType = data[0]; break;
                 case 8: if (data.Length > 0) u.MptMode = data[0]; break;

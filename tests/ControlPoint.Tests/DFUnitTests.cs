@@ -143,6 +143,19 @@ namespace ControlPoint.Tests
                 site.DFParameterUpdateReceived += delegate { parameters = true; };
                 site.Enabled = true;
                 Pump(() => parameters);
+
+                // The settings reach the unit and are read back as they were set.
+                site.SetDirectionFinderSweepRate(DirectionFinder.SweepRate.SWP2400);
+                site.SetDFAttenuator(true);
+                Pump(() => site.df.dfSettings.attenuatorOn);
+                Assert.Equal(DirectionFinder.SweepRate.SWP2400, site.df.dfSettings.sweepRate);
+                site.df.dfSettings = new DirectionFinder.DFSettings();
+                parameters = false;
+                site.SendDFCommand((uint)DirectionFinder.DFCommands.REQPARAM);
+                Pump(() => parameters);
+                Assert.Equal(DirectionFinder.SweepRate.SWP2400, site.df.dfSettings.sweepRate);
+                Assert.True(site.df.dfSettings.attenuatorOn);
+
                 OptionsDialog.DataCollectionRunning = true;
                 site.StartBearingDataCollection();
                 Pump(() => site.bearing != null);
