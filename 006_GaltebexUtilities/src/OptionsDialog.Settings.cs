@@ -132,11 +132,6 @@ namespace Galtebex.Utilities
             // together with the other options.
             STEncryptor.GetEncryptionParameters(iniFile);
 
-            // This runs after every port setting above has been read, so the ports in use are
-            // taken out of the free list. Moving it earlier would list ports that are already
-            // taken.
-            InitializeCOMPortOptions();
-            
             // The array initializer needs a constant size that matches the 15 colours listed, so
             // maxMobileSites must stay 10. Stored indices select from these 15 colours.
             mobileAvailableColors = new Color[maxMobileSites + 5] { Color.Black,
@@ -222,6 +217,11 @@ namespace Galtebex.Utilities
                 // takes nothing out.
                 gpsCOMPort = string.Empty;
             }
+
+            // This runs after every port setting above has been read, so the ports in use are
+            // taken out of the free list. Moving it earlier would list ports that are already
+            // taken.
+            InitializeCOMPortOptions();
         }
 
         /// <summary>
