@@ -116,6 +116,8 @@ namespace Galtebex.ControlPoint
                     rowIndices.Add(channelGridView.SelectedCells[i].RowIndex);
                 }
             } 
+            // Rows are removed from the bottom up, so each removal leaves the indices still to go.
+            rowIndices.Sort((a, b) => b.CompareTo(a));
             for (int i = 0; i < rowIndices.Count; i++)
             {
                 if( rowIndices[i] != channelGridView.Rows.Count - 1) // avoid deleting the extra empty row at the end
@@ -158,7 +160,7 @@ namespace Galtebex.ControlPoint
 
         private void channelGridView_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == 3) // set priority...set all to false except for the one changed
+            if (e.ColumnIndex == 3 && e.RowIndex >= 0) // set priority...set all to false except for the one changed
             {
                 // CellContentClick fires before the checkbox value is committed, so the cell still
                 // holds the old state. False here means the box is being ticked, and only then are

@@ -1123,11 +1123,14 @@ namespace Galtebex.ControlPoint
 
                     //in case there was no selected frequency - or was deleted during edit, and there is the
                     //possibility of priority channels - select the highest priority channel.
+                    // Its menu index, like the selection's, counts only the enabled channels.
                     i = -1;
                     foreach (Channel chnl in currentChannels)
                     {
-                        if (chnl.Priority)
-                            iniFile.SetVal("SELECTED", ++i);
+                        if (chnl.Enabled)
+                            i++;
+                        if (chnl.Enabled && chnl.Priority)
+                            iniFile.SetVal("SELECTED", i);
                     }
 
                     //rebuild the menus from the saved channel data.

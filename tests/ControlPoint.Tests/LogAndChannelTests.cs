@@ -118,5 +118,66 @@ namespace ControlPoint.Tests
                 Application.ThreadException -= caught;
             }
         }
+
+        [Fact]
+        public void DeleteRemovesEverySelectedRowAndAPriorityHeaderClickChangesNothing()
+        {
+            using (ChannelSelectionDialog dialog = new ChannelSelectionDialog())
+            {
+                dialog.Show();
+                dialog.SetChannels(new List<Channel> { new Channel("Net A", 151.625, true, false),
+                    new Channel("Net B", 146.52, true, true), new Channel("Net C", 152.3, true, false) });
+                DataGridView grid = UtilitiesTests.Find<DataGridView>(dialog, "channelGridView");
+                grid.ClearSelection();
+                grid.Rows[0].Cells[1].Selected = true;
+                grid.Rows[1].Cells[1].Selected = true;
+                UtilitiesTests.Find<Button>(dialog, "deleteBtn").PerformClick();
+                Assert.Equal(new[] { "Net C" }, dialog.GetChannels().Select(c => c.Name));
+
+                // The grid raises a header's content click with row index -1.
+                typeof(ChannelSelectionDialog).GetMethod("channelGridView_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(dialog, new object[] { grid, new DataGridViewCellEventArgs(3, -1) });
+                Assert.Equal(new[] { "Net C" }, dialog.GetChannels().Select(c => c.Name));
+            }
+        }
+
+        [Fact]
+        public void EditedChannelsSelectThePriorityChannelByItsMenuPlace()
+        {
+            UtilitiesTests.NewMission();
+            IniFile ini = OptionsDialog.CurrentIniFile;
+            ini.Section = "CHANNELS";
+            string[] names = { "Net A", "Net B", "Net C" };
+            for (int i = 0; i < 3; i++)
+            {
+                ini.SetVal("NAME" + i, names[i]);
+                ini.SetVal("FREQUENCY" + i, 151.0 + i);
+                ini.SetVal("ENABLED" + i, i > 0);
+                ini.SetVal("PRIORITY" + i, i == 2);
+            }
+            ini.SetVal("NUMCHANNELS", 3);
+            System.Windows.Forms.Timer ok = new System.Windows.Forms.Timer { Interval = 100 };
+            ok.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.OfType<ChannelSelectionDialog>().FirstOrDefault();
+                if (dialog != null)
+                    dialog.DialogResult = DialogResult.OK;
+            };
+            ok.Start();
+            try
+            {
+                Call("editChannelsToolStripMenuItem_Click", null, EventArgs.Empty);
+                ini.Section = "CHANNELS";
+                Assert.Equal(1, ini.GetIntVal("SELECTED", -1));
+            }
+            finally
+            {
+                ok.Dispose();
+                Call("DeleteAllChannels");
+                ini.Section = "CHANNELS";
+                ini.SetVal("NUMCHANNELS", 0);
+                OptionsDialog.MissionFileChanged = false;
+            }
+        }
     }
 }
