@@ -332,6 +332,8 @@ namespace Galtebex.ControlPoint
             }
 
             audioMonitorForm.ClearSites();
+            // The port is assigned before the sites are set up, so the MPT sites send to it.
+            audioMonitorForm.IPPort = OptionsDialog.AudioMonitoringPort;
 
             foreach (LocalSite site in dopData.localSites)
             {
@@ -347,9 +349,6 @@ namespace Galtebex.ControlPoint
                     }
                 }
             }
-            // The port is assigned only after the sites are set up, so on the first call the MPT
-            // sites receive the form's default port rather than OptionsDialog.AudioMonitoringPort.
-            audioMonitorForm.IPPort = OptionsDialog.AudioMonitoringPort;
         }
         #endregion
 

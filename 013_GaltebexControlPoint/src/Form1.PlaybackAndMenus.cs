@@ -107,9 +107,6 @@ namespace Galtebex.ControlPoint
                     // frequency do not change during one session.
                     PlaybackRecord p = new PlaybackRecord();
                     p.recordTime = GPSTimeSynchronizer.Now;
-                    // siteType is the type name of this form, not of the site, so it matches none
-                    // of the names MakeANewSiteFromPlaybackRecord looks for.
-                    p.siteType = this.GetType().ToString();
 
                     LocalSite a = null;
                     // The MPT mobile takes priority over the ordinary mobile when both exist; if
@@ -123,6 +120,7 @@ namespace Galtebex.ControlPoint
                         a = dopData.ActiveMobileMPTSite;
                     }
 
+                    p.siteType = a.GetType().ToString();
                     p.siteName = a.Name;
                     p.longitude = a.location.longitude.Value;
                     p.latitude = a.location.latitude.Value;

@@ -364,7 +364,7 @@ namespace Galtebex.ControlPoint
             {
                 PlaybackRecord rec = new PlaybackRecord();
                 rec.recordTime = GPSTimeSynchronizer.Now;
-                rec.siteType = this.GetType().ToString();
+                rec.siteType = mobileSite.GetType().ToString();
                 rec.siteName = mobileSite.Name;
                 rec.longitude = mobileSite.location.longitude.Value;
                 rec.latitude = mobileSite.location.latitude.Value;

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Galtebex.ControlPoint;
 using Galtebex.ControlPointLibrary;
+using Galtebex.GeoConversion;
 using Galtebex.Utilities;
 using Galtebex.ZenmeLia;
 using Audio;
@@ -264,6 +265,77 @@ namespace ControlPoint.Tests
                     siteAudio.Close();
                     window.RemoveLocalSite(site);
                 }
+            }
+        }
+
+        [Fact]
+        public void AudioMonitorMenuAsksTheMPTSitesToSendToTheConfiguredPort()
+        {
+            FieldInfo configured = typeof(OptionsDialog).GetField("audioMonitoringPort", BindingFlags.NonPublic | BindingFlags.Static);
+            object before = configured.GetValue(null);
+            configured.SetValue(null, 2190);
+            TcpListener unit = new TcpListener(IPAddress.Loopback, 0);
+            unit.Start();
+            MPTSite site = (MPTSite)window.MakeANewSite(new SiteType(SiteType.DFType.MPT, SiteType.ComType.TCP), "Listened");
+            site.IpAddress = "127.0.0.1";
+            site.IpPort = ((IPEndPoint)unit.LocalEndpoint).Port;
+            site.SetReceiver(Receiver.RXTYPE.PCR1500);
+            site.AudioMonitoringEnabled = true;
+            site.Enabled = true;
+            try
+            {
+                for (int i = 0; i < 500 && !(unit.Pending() && site.Status == Site.SiteStatus.CONNECTED); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+                NetworkStream link = unit.AcceptTcpClient().GetStream();
+                typeof(Form1).GetMethod("audioMonitorToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+                // The start command (40) carries the port low byte first.
+                List<byte> sent = new List<byte>();
+                byte[] buffer = new byte[256];
+                for (int i = 0; i < 300 && !string.Join(",", sent).Contains(",40,0,142,8,"); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                    if (link.DataAvailable)
+                        sent.AddRange(buffer.Take(link.Read(buffer, 0, buffer.Length)));
+                }
+                Assert.Contains(",40,0,142,8,", string.Join(",", sent));
+            }
+            finally
+            {
+                foreach (AudioMonitorForm monitor in Application.OpenForms.OfType<AudioMonitorForm>().ToList())
+                    monitor.Hide();
+                window.RemoveLocalSite(site);
+                unit.Stop();
+                configured.SetValue(null, before);
+            }
+        }
+
+        [Fact]
+        public void MobileMovingWhileRecordingIsRecordedUnderItsOwnSiteType()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "playback-" + Guid.NewGuid().ToString("N") + ".pck");
+            DopDataContainer dopData = (DopDataContainer)typeof(Form1).GetField("dopData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            ToolStripButton run = (ToolStripButton)typeof(Form1).GetField("runButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            LocalActiveMobileSite mobile = new LocalActiveMobileSite(window);
+            mobile.location = new GeographicalLocation(45.0, -75.8);
+            dopData.ActiveMobileSite = mobile;
+            Assert.True(Playback.CreatePlaybackFile(file, FileMode.CreateNew, FileAccess.Write));
+            OptionsDialog.PlayBackEnabled = run.Checked = true;
+            try
+            {
+                typeof(Form1).GetMethod("activeMobileSite_LocationChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { mobile, EventArgs.Empty });
+                List<PlaybackRecord> records = (List<PlaybackRecord>)typeof(Playback).GetField("recordList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.Equal(typeof(LocalActiveMobileSite).FullName, records.Single().siteType);
+            }
+            finally
+            {
+                OptionsDialog.PlayBackEnabled = run.Checked = false;
+                dopData.ActiveMobileSite = null;
+                Playback.ClosePlaybackFile();
+                File.Delete(file);
             }
         }
     }
