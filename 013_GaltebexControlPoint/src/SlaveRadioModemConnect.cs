@@ -173,7 +173,8 @@ namespace Galtebex.ControlPoint
                             case 3:
                                 // Length is one byte, so a payload holds at most 255 bytes.
                                 msg.msgLength = readByte;
-                                msg.state = 4;
+                                // No message has an empty payload, so a zero length hunts for the next STX.
+                                msg.state = msg.msgLength > 0 ? 4 : 0;
                                 msg.msgIndex = -1;
                                 msg.msgBuf = new byte[msg.msgLength];
                                 break;
@@ -256,6 +257,7 @@ namespace Galtebex.ControlPoint
                 catch (System.Exception)
                 {
                     System.Windows.Forms.MessageBox.Show("Unable to decrypt message.  Make sure all sites have encryption enabled\n and all have the same encryption key", "Decryption Error");
+                    return;
                 }
             }
             if (msg.msgID == 1 || msg.msgID == 3)  // Sync message, Sync message encrypted;

@@ -381,6 +381,9 @@ namespace ControlPoint.Tests
                     c.ShowMobileText();
                     UtilitiesTests.Find<Button>(form, "allMobilesButton").PerformClick();
                     form.Hide();
+                    // A frame with an empty payload ahead of the text leaves the slave reading.
+                    using (FileStream control = new FileStream(Port, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+                        control.Write(new byte[] { 2, 5, (byte)(Encryptor.EncryptionEnabled ? 15 : 14), 0 }, 0, 4);
                     c.SendMobileTextMessage();
                     TextBox received = UtilitiesTests.Find<TextBox>(slave.TextMessageForm, "receivedTextBox");
                     Pump(() => received.Text.Length > 0);
