@@ -65,9 +65,7 @@ namespace Galtebex.ControlPointLibrary
 
 			this.MakeLocalBlankingTimer();
 
-			this.downTimer = new Timer();
-			this.downTimer.Enabled = false;
-			this.downTimer.Tick += new EventHandler(downTimer_Tick);
+			this.MakeDownTimer();
 
             this.receiverCommandQueue = new QueuedTimer<SerialCommand>();
             this.receiverCommandQueue.Interval = 500;
@@ -84,9 +82,7 @@ namespace Galtebex.ControlPointLibrary
 
 			this.MakeLocalBlankingTimer();
 
-			this.downTimer = new Timer();
-			this.downTimer.Enabled = false;
-			this.downTimer.Tick += new EventHandler(downTimer_Tick);
+			this.MakeDownTimer();
 
 			this.rx = cSite.rx;
 			this.df = cSite.df;
@@ -118,9 +114,7 @@ namespace Galtebex.ControlPointLibrary
 			this.MakeLocalBlankingTimer();
 			this.stdDev = 2.0;
 
-			this.downTimer = new Timer();
-			this.downTimer.Enabled = false;
-			this.downTimer.Tick += new EventHandler(downTimer_Tick);
+			this.MakeDownTimer();
 
 			this.receiverCommandQueue = new QueuedTimer<SerialCommand>();
 			this.receiverCommandQueue.Interval = 500;
@@ -259,6 +253,7 @@ namespace Galtebex.ControlPointLibrary
 					}
 					else
 					{
+						// Site's constructor sets the status before this class has made downTimer.
 						if (this.downTimer != null)
 						{
 							this.downTimer.Stop();
@@ -328,6 +323,12 @@ namespace Galtebex.ControlPointLibrary
 		}
 		#endregion
 
+		private void MakeDownTimer()
+		{
+			this.downTimer = new Timer();
+			this.downTimer.Enabled = false;
+			this.downTimer.Tick += new EventHandler(downTimer_Tick);
+		}
 		private void MakeLocalBlankingTimer()
 		{
 			this.localBlankingTimer = new Timer();
